@@ -1,0 +1,44 @@
+using UnityEngine;
+using System.Collections.Generic;
+using JsonFx.Json;
+
+[System.Serializable]
+public class LevelDifficultyControllerData : MonoBehaviour
+{
+	#region data
+	
+	public LevelDifficultyData 		currentDifficultyLevel; 					// the current level's difficulty
+	public List<LevelDifficultyData> levelList; 								// list of level difficulty data
+	
+	public string 					levelProgress = string.Empty; 				// json string
+	
+	#endregion
+	
+	#region json strings
+	
+	/// <summary>
+	/// levelList is serialized to its own JSON string, then nested as a string value, so the data
+	/// is encoded twice.
+	/// </summary>
+	public string GetJSON()
+	{
+		Dictionary<string, string> dataPack = new Dictionary<string, string> ();
+		dataPack["levelList"] = JsonWriter.Serialize ( levelList );
+		dataPack["levelProgress"] = levelProgress;
+		
+		return JsonWriter.Serialize ( dataPack );
+	}
+	
+	/// <summary>
+	/// Throws if either key is missing; the reverse of GetJSON's double encoding.
+	/// </summary>
+	public void LoadJSON( string jsonData )
+	{
+		Dictionary<string, string> loadedDataPack = JsonReader.Deserialize<Dictionary<string, string>> ( jsonData );
+
+		levelList = JsonReader.Deserialize<List<LevelDifficultyData>> ( loadedDataPack["levelList"] );
+		levelProgress = loadedDataPack["levelProgress"];
+	}
+
+	#endregion
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Page with no behaviour beyond the base page.
+/// </summary>
+public class UIPage_HighScores : UIPage {
+}

@@ -1,0 +1,87 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using EZData;
+
+public class UIPage_WatchVideo : UIPage {
+	public PF_Currency currencyCounter;
+	public Button_NGUI watchVideoButton;
+	public Button_NGUI closeDialogButton;
+
+	private bool playingVideo = false;
+	
+	protected override void Start () {
+		playingVideo = false;
+		
+		watchVideoButton.onButtonClick += this.cbWatchVideoClicked;
+		closeDialogButton.onButtonClick += this.cbCloseDialogClicked;
+
+		Advertisements_Controller.Instance.eventVideoAvailable += this.cbVideoAvailable;
+		Advertisements_Controller.Instance.eventVideoDisplayComplete += this.cbVideoDisplayComplete;
+		
+		base.Start();
+	}
+
+	/// <summary>
+	/// In the editor or with the debug switch on, currency is awarded at once with no ad shown.
+	/// </summary>
+	private void cbWatchVideoClicked() {
+		if( Application.isEditor || SaveData_Local_Controller.Instance.switch_debug_video_ads ) {
+			cbVideoDisplayComplete( string.Empty );
+		} else {
+			// playingVideo blocks a second start while the coroutine is running.
+			if( !playingVideo ) {
+				playingVideo = true;
+				watchVideoButton.gameObject.SetActive (false);
+				StartCoroutine("coWatchVideoChannel");
+			}
+		}
+	}
+
+	private void cbVideoDisplayFail() {
+
+	}
+
+	private void cbVideoDisplayComplete(string advertisementPlatform) {
+		Currency_Controller.Instance.AwardCurrency( SaveData_Local_Controller.Instance.ceServerSettingsData.adcolony_video_reward );
+	}
+
+	private void cbVideoAvailable(bool available) {
+		watchVideoButton.gameObject.SetActive (available);
+	}
+
+	private void cbCloseDialogClicked() {
+		Util.Instance.DebugLog(">>>>> UIPage_WatchVideo <<<<<  CLOSE DIALOG!!!", 21);
+		
+		UIPage uiPage = UIPage_Controller.instance.GetUIPage( GlobalReferences.UIPageType.UIPage_PlayGame );
+		UIPage_Controller.instance.PushUIPagePopFromBottom( uiPage );
+	}
+
+	// Coroutines: 
+	private IEnumerator coWatchVideoChannel() {
+		
+		int timesAttempted = 0;
+		bool canWatchVideo = false;
+		
+		// canWatchVideo is never set true, so the loop always waits five times 0.2 s, 1 s in
+		// total.
+		while( !canWatchVideo ) {
+			if( timesAttempted < 5 ) {
+				timesAttempted++;
+				yield return new WaitForSeconds( 0.2f );
+			} else {
+				break;
+			}
+		}
+		
+		// After the five attempts the completion handler is unsubscribed, so later completion
+		// events give no award from this page.
+		if( timesAttempted >= 5 ) {
+			Advertisements_Controller.Instance.eventVideoDisplayComplete -= this.cbVideoDisplayComplete;
+		}
+		
+		playingVideo = false;
+
+		yield return 0;
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+using GlobalReferences;
+
+[Serializable]
+public class UnlockControllerData : MonoBehaviour {
+	[NonSerialized]
+	public Dictionary<int, Unlock> unlockHash;
+	public List<Unlock> unlockList;
+
+	public string unlockProgress;
+}
