@@ -299,6 +299,13 @@ public class GameBoard : MonoBehaviour
 		ExplodeBonusLines();
 	}
 
+	// oncomplete of the shatter move: the shattered board is parked offscreen and hidden.
+	private void oniTweenGameBoardShatterEnd()
+	{
+		ResetGameBoardToOffscreen();
+		Util.Instance.HideGameObjectAndChildren(gameBoardObject, true);
+	}
+
 	public GameObject GetMainBoardTile()
 	{
 		return main_board_tile;

@@ -564,7 +564,7 @@ public class GameBoardController : MonoBehaviour
             gameBoardRoot.transform.localPosition = gameBoardLarge.transform.localPosition;
         }
         else
-            if (hudDisplay == GameHudController.GameHudStackDisplay.eHUD_DISPLAY_NORMAL)
+            if (hudDisplay == GameHudController.GameHudStackDisplay.eHUD_DISPLAY_BOARD_STACK)
         {
             // Set the root board to the small size only
             gameBoardRoot.transform.localScale = gameBoardSmall.transform.localScale;
@@ -592,7 +592,7 @@ public class GameBoardController : MonoBehaviour
                                                      "tween", iTween.EaseType.easeOutQuad));
         }
         else
-        if (hudDisplay == GameHudController.GameHudStackDisplay.eHUD_DISPLAY_NORMAL)
+        if (hudDisplay == GameHudController.GameHudStackDisplay.eHUD_DISPLAY_BOARD_STACK)
         {
             // Scale it normally
             iTween.ScaleTo(gameBoardRoot, iTween.Hash("name", "hudDisplayChanged",

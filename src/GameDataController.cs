@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using EZDataSystem;
 using UnityEngine;
 
 public class GameDataController : MonoBehaviour {
@@ -509,7 +508,7 @@ public class GameDataController : MonoBehaviour {
 		if (hudEvent.hudEventType == HudEvent.HudEventType.HudEventType_FreezePowerup) {			
 			frozenTimeLeft = SaveData_Local_Controller.Instance.ceServerSettingsData.freeze_time;
 			freezeTimeRunning = true;
-		} else if (hudEvent.hudEventType == HudEvent.HudEventType.HudEventType_StarPowerup) {
+		} else if (hudEvent.hudEventType == HudEvent.HudEventType.HudEventType_MultiplierPowerup) {
 			multiplierTimeLeft = SaveData_Local_Controller.Instance.ceServerSettingsData.multiplier_time;
 			multiplierTimeRunning = true;
 		}
@@ -685,7 +684,7 @@ public class GameDataController : MonoBehaviour {
 		// If the conditions to level up are based on the category of gameboards being played
 		} else if (levelUpSystem == eLevelUpSystem.BoardCategory) {
 			if (levelUpProgression == eLevelUpProgression.PlayerGameBoardProgression) {
-				if (dbCurrentGameBoard.board_category == (int)GlobalReferences.GameBoardCategory.LevelUp &&
+				if (dbCurrentGameBoard.board_category == (int)GlobalReferences.GameBoardCategory.GameBoardCategory_LevelUp &&
 					wwGameData.current_game_level < EVTELIO.GameLevelData.Controller.Instance.GetMaximumLevel()) {
 					return true;
 				}
@@ -759,7 +758,7 @@ public class GameDataController : MonoBehaviour {
 			float pointPlayerProgressPct = ((float)wwGameData.current_game_score_progression) / ((float)numReqPointsPlayerNeedsToLevelUp);
 			return Mathf.Min(1.0f, pointPlayerProgressPct);
 		} else if (levelUpSystem == eLevelUpSystem.BoardCategory) {
-			if (dbCurrentGameBoard.board_category == (int)GlobalReferences.GameBoardCategory.LevelUp) return 1.0f;
+			if (dbCurrentGameBoard.board_category == (int)GlobalReferences.GameBoardCategory.GameBoardCategory_LevelUp) return 1.0f;
 			
 			return 0.0f;
 		}
@@ -999,16 +998,16 @@ public class GameDataController : MonoBehaviour {
 			// Determine board randomization variables
 			int boardType = (int)type;
 			if (boardType == (int)GlobalReferences.GameBoardType.Type_Empty) {
-				boardType = EVTELIO.GameLevelData.Controller.Instance.GetNewGameBoardType(wwGameData.current_game_level, boardType);
+				boardType = EVTELIO.GameLevelData.Controller.Instance.GetNewGameBoardType(wwGameData.current_game_level, boardType, wwGameData.leveled_up_dirty);
 			}
 			
 			int boardCategory = 0;
 			// The level up category is decided from the creation progress before this board is
 			// counted, and LevelUpGameplay for that progress runs only after AddGameBoard.
 			if (levelUpSystem == eLevelUpSystem.BoardCategory && ConditionDidLevelUp(eLevelUpProgression.LevelGameBoardProgression)) {
-				boardCategory = (int)GlobalReferences.GameBoardCategory.LevelUp;
+				boardCategory = (int)GlobalReferences.GameBoardCategory.GameBoardCategory_LevelUp;
 			} else {
-				boardCategory = (int)GlobalReferences.GameBoardCategory.Standard;
+				boardCategory = (int)GlobalReferences.GameBoardCategory.GameBoardCategory_Normal;
 			}
 			
 			// Decide word information when creating the board

@@ -148,7 +148,7 @@ public class LevelLoader_Controller : MonoBehaviour {
 	/// </summary>
 	/// <param name="sceneType">Scene type.</param>
 	/// <param name="backgroundPriority">Raise the background loading priority.</param>
-	public void LoadLevel(LevelLoader_Controller.eSCENE_LIST sceneType, bool backgroundPriority)
+	public void LoadLevel(LevelLoader_Controller.eSCENE_LIST sceneType, bool backgroundPriority = false)
 	{
 		string levelName = GetSceneName(sceneType);
 		// Repeated requests for a scene already loading or loaded are ignored.
@@ -174,7 +174,7 @@ public class LevelLoader_Controller : MonoBehaviour {
 	/// </summary>
 	/// <param name="sceneType">Scene type.</param>
 	/// <param name="backgroundPriority">Raise the background loading priority.</param>
-	public void LoadLevelAsync(LevelLoader_Controller.eSCENE_LIST sceneType, bool backgroundPriority)
+	public void LoadLevelAsync(LevelLoader_Controller.eSCENE_LIST sceneType, bool backgroundPriority = false)
 	{
 		string levelName = GetSceneName(sceneType);
 		if(IsLevelLoaded(levelName) || IsLevelLoading(levelName))

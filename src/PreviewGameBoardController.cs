@@ -161,7 +161,7 @@ public class PreviewGameBoardController : MonoBehaviour {
 		{
 			stackRoot.transform.localPosition = offScreenObj.transform.localPosition;
 		}
-		else if (hudDisplay == GameHudController.GameHudStackDisplay.eHUD_DISPLAY_FULL)
+		else if (hudDisplay == GameHudController.GameHudStackDisplay.eHUD_DISPLAY_BOARD_STACK)
 		{
 			stackRoot.transform.localPosition = onScreenObj.transform.localPosition;
 		}
@@ -175,7 +175,7 @@ public class PreviewGameBoardController : MonoBehaviour {
 			                                    "time", 0.5f * GlobalReferences.WORDWAYS_GAMESIM_ANIMATION_SPEED, 
 			                                    "tween", iTween.EaseType.easeOutQuad));
 		}
-		else if (hudDisplay == GameHudController.GameHudStackDisplay.eHUD_DISPLAY_FULL)
+		else if (hudDisplay == GameHudController.GameHudStackDisplay.eHUD_DISPLAY_BOARD_STACK)
 		{
 			iTween.MoveTo(stackRoot, iTween.Hash("name", "hudDisplayChanged", "position", onScreenObj.transform.position, 
 			                                    "time", 0.5f * GlobalReferences.WORDWAYS_GAMESIM_ANIMATION_SPEED, 

@@ -10,4 +10,11 @@ public class ScalableHudEventSprite : MonoBehaviour {
         // This captures the scale set in the scene, which is the reference for all scaling tweens.
         originalScale = gameObject.transform.localScale;
     }
+
+    // onupdate of the alpha tweens run on this object.
+    void OnUpdateTweenAlpha(float alpha) {
+        Color color = sprite.color;
+        color.a = alpha;
+        sprite.color = color;
+    }
 }

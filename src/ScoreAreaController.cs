@@ -543,7 +543,7 @@ public class ScoreAreaController : MonoBehaviour
 		{
 			// Matches by substring of the enum name, so a bonus string naming several bonuses
 			// returns the first matching tile in row order.
-			if (currentWordScoreTiles[i].bonusType != ScoreAreaTileController.eScoreAreaTileBonus.NONE &&
+			if (currentWordScoreTiles[i].bonusType != GlobalReferences.BonusPickupType.BonusPickupType_None &&
 				bonus.Contains(currentWordScoreTiles[i].bonusType.ToString()))
 			{
 				return currentWordScoreTiles[i].gameObject;

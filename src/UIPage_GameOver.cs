@@ -77,7 +77,7 @@ public class UIPage_GameOver : UIPage
 
         // With the debug switch on, the animation is skipped and the offers and summary appear
         // straight away. Initialize returns early in the same case.
-        if (SaveData_Local_Controller.Instance.publishSettings == SaveData_Local_Controller.PublishSettings.publish_settings_debug &&
+        if (SaveData_Local_Controller.Instance.publishSettings == SaveData_Local_Controller.PublishSettings.PUBLISH_DEV &&
             SaveData_Local_Controller.Instance.switch_debug_game_over_startup == true)
         {
             ShowGameOverScreen();
@@ -93,7 +93,7 @@ public class UIPage_GameOver : UIPage
         if (!initialized)
         {
 			// DEBUG START
-			if( SaveData_Local_Controller.Instance.publishSettings == SaveData_Local_Controller.PublishSettings.publish_settings_debug &&
+			if( SaveData_Local_Controller.Instance.publishSettings == SaveData_Local_Controller.PublishSettings.PUBLISH_DEV &&
 			   SaveData_Local_Controller.Instance.switch_debug_game_over_startup == true )
 			{
 				base.Initialize ();

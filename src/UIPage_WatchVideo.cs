@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using EZData;
 
 public class UIPage_WatchVideo : UIPage {
 	public PF_Currency currencyCounter;

@@ -1,8 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using EZData;
-using GlobalReferences;
+using static GlobalReferences;
 
 /// <summary>
 /// Saved flags per unlockable; completed implies unlocked once Complete has run.

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using GlobalReferences;
+using static GlobalReferences;
 
 [Serializable]
 public class UnlockControllerData : MonoBehaviour {

@@ -32,12 +32,11 @@ public class UserAccount_Local_Controller : UserAccount_Controller
 	}
 	
 	/// <summary>
-	/// Clears the controller data, then logs in again right away; LoginGuest dereferences
-	/// controllerData.user, so the data must be reassigned before that call runs.
+	/// Replaces the user with a fresh one, then logs in again right away.
 	/// </summary>
 	protected override void ResetGuestAccount()
 	{
-		controllerData = null;
+		controllerData.user = new DB_User();
 		LoginGuest();
 	}
 }
