@@ -1,0 +1,153 @@
+// The host's part: what the engine does before the game's own code runs. It registers the scenes
+// (the objects each holds, with their inspector values), loads the splash scene, runs frames and
+// reads the player's commands from standard input.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using CameraType = GlobalReferences.CameraType;
+
+public static class Program
+{
+	static readonly List<string> scenes = new List<string> { "SplashScreen", "InitData", "LoadGame", "PostLoadLogic", "MainGameUI", "Gameplay" };
+
+	public static int Main(string[] args)
+	{
+		int i = Array.IndexOf(args, "--data");
+		string data = i >= 0 && i + 1 < args.Length ? args[i + 1] : Path.Combine(Path.GetTempPath(), "wordgame-data");
+		Start(data);
+		string line;
+		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
+		{
+			Execute(line, Console.Out);
+		}
+		if (!EngineHost.QuitRequested) EngineHost.Quit();
+		return 0;
+	}
+
+	// Registers the scene table and loads the first scene, as the engine does at launch.
+	public static void Start(string dataPath)
+	{
+		EngineHost.Reset(dataPath);
+		EngineHost.RegisterScene(scenes[0], BuildSplashScene);
+		EngineHost.RegisterScene(scenes[1], () => { Prefab("SaveData_Local_Controller"); Step<AS_InitData>(); });
+		EngineHost.RegisterScene(scenes[2], () => { Prefab("AdvertisementQueue"); Step<AS_LoadGame>(); });
+		EngineHost.RegisterScene(scenes[3], () => Step<AS_PostLoadLogic>());
+		EngineHost.RegisterScene(scenes[4], () => Step<AS_MainGameUI>());
+		EngineHost.RegisterScene(scenes[5], () => Step<AS_Gameplay>());
+		Application.LoadLevel(scenes[0]);
+		EngineHost.Frame();
+	}
+
+	static void BuildSplashScene()
+	{
+		GameObject loader = Inactive("LevelLoader_Controller");
+		loader.AddComponent<LevelLoader_Controller>().sceneList = new List<string>(scenes);
+		loader.SetActive(true);
+
+		GameObject uiRoot = Inactive("UIRoot");
+		UIRoot root = uiRoot.AddComponent<UIRoot>();
+		UIPage_Controller pages = uiRoot.AddComponent<UIPage_Controller>();
+		pages.uiCameras = new List<Camera> { CameraObject("UIMenuCamera", uiRoot), CameraObject("UIDialogCamera", uiRoot) };
+		pages.uiCameraTypes = new List<CameraType> { CameraType.UIMENU_CAMERA, CameraType.UIDIALOG_CAMERA };
+		pages.availableUIPages = new List<UIPage>();
+		pages.usedUIPages = new List<UIPage>();
+		CameraController cameras = uiRoot.AddComponent<CameraController>();
+		cameras.uiRoot = root;
+		uiRoot.SetActive(true);
+
+		Step<AS_SplashScreen>();
+	}
+
+	static Camera CameraObject(string name, GameObject parent)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		go.AddComponent<UICamera>();
+		return go.AddComponent<Camera>();
+	}
+
+	static GameObject Inactive(string name)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		return go;
+	}
+
+	static GameObject Prefab(string name)
+	{
+		GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(name));
+		go.name = name;
+		return go;
+	}
+
+	// Each scene's app step sits on an object named after it, as the code finds "AS_Gameplay".
+	static void Step<T>() where T : AppStep
+	{
+		new GameObject(typeof(T).Name).AddComponent<T>();
+	}
+
+	// Runs one command; returns false for an unknown one.
+	public static bool Execute(string line, TextWriter output)
+	{
+		string[] parts = line.Trim().Split(new[] { ' ' }, 2);
+		string arg = parts.Length > 1 ? parts[1].Trim() : string.Empty;
+		switch (parts[0])
+		{
+		case "tap":
+			GameObject target = EngineHost.FindAny(arg);
+			if (target == null) { output.WriteLine("no object " + arg); return false; }
+			target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			EngineHost.Frame();
+			return true;
+		case "key":
+			EngineHost.PressKey(arg == "escape" ? KeyCode.Escape : (KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+			EngineHost.Frame();
+			return true;
+		case "wait":
+			EngineHost.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+			return true;
+		case "show":
+			foreach (GameObject go in EngineHost.SceneRoots.ToList()) Show(go, string.Empty, output);
+			return true;
+		case "pause":
+			EngineHost.Pause(true);
+			return true;
+		case "resume":
+			EngineHost.Pause(false);
+			return true;
+		case "quit":
+			EngineHost.Quit();
+			return true;
+		case "":
+			return true;
+		}
+		output.WriteLine("unknown command " + parts[0]);
+		return false;
+	}
+
+	// Prints the screen as text: each active label, text mesh and shown sprite with its object's path.
+	static void Show(GameObject go, string parentPath, TextWriter output)
+	{
+		if (!go.activeInHierarchy) return;
+		string path = parentPath + go.name;
+		UILabel label = go.GetComponent<UILabel>();
+		if (label != null && label.enabled) output.WriteLine(path + ": \"" + label.text + "\"");
+		tk2dTextMesh mesh = go.GetComponent<tk2dTextMesh>();
+		if (mesh != null && Shown(go)) output.WriteLine(path + ": \"" + mesh.text + "\"");
+		UISprite sprite = go.GetComponent<UISprite>();
+		if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) output.WriteLine(path + ": [" + sprite.spriteName + "]");
+		tk2dBaseSprite tk = go.GetComponent<tk2dBaseSprite>();
+		if (tk != null && Shown(go) && !string.IsNullOrEmpty(tk.CurrentSpriteName)) output.WriteLine(path + ": [" + tk.CurrentSpriteName + "]");
+		foreach (Transform child in go.transform) Show(child.gameObject, path + "/", output);
+	}
+
+	static bool Shown(GameObject go)
+	{
+		Renderer r = go.GetComponent<Renderer>();
+		return r == null || r.enabled;
+	}
+}

@@ -1,0 +1,33 @@
+using System;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the game as the example does, on a new data folder, and drives it with the example's commands.
+public class Game
+{
+	public readonly string data = Path.Combine(Path.GetTempPath(), "wordgame-tests", Guid.NewGuid().ToString("N"));
+	public readonly StringWriter log = new StringWriter();
+
+	public Game(float wait = 5f)
+	{
+		Restart(wait);
+	}
+
+	public void Restart(float wait = 5f)
+	{
+		Console.SetOut(log);
+		Program.Start(data);
+		Run("wait " + wait);
+	}
+
+	public string Run(params string[] commands)
+	{
+		var output = new StringWriter();
+		foreach (string command in commands) Assert.True(Program.Execute(command, output), output.ToString());
+		return output.ToString();
+	}
+
+	public string Show() { return Run("show"); }
+}
