@@ -98,6 +98,7 @@ public static class Program
 		case "tap":
 			GameObject target = EngineHost.FindAny(arg);
 			if (target == null) { output.WriteLine("no object " + arg); return false; }
+			if (!Tappable(target)) { output.WriteLine(arg + " does not take taps now"); EngineHost.Frame(); return true; }
 			target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
@@ -132,7 +133,7 @@ public static class Program
 	// Prints the screen as text: each active label, text mesh and shown sprite with its object's path.
 	static void Show(GameObject go, string parentPath, TextWriter output)
 	{
-		if (!go.activeInHierarchy) return;
+		if (!go.activeInHierarchy || !Seen(go)) return;
 		string path = parentPath + go.name;
 		UILabel label = go.GetComponent<UILabel>();
 		if (label != null && label.enabled) output.WriteLine(path + ": \"" + label.text + "\"");
@@ -143,6 +144,28 @@ public static class Program
 		tk2dBaseSprite tk = go.GetComponent<tk2dBaseSprite>();
 		if (tk != null && Shown(go) && !string.IsNullOrEmpty(tk.CurrentSpriteName)) output.WriteLine(path + ": [" + tk.CurrentSpriteName + "]");
 		foreach (Transform child in go.transform) Show(child.gameObject, path + "/", output);
+	}
+
+	// An object under a switched-off camera is not seen, and one whose camera takes no input, whose
+	// collider is off or whose button is disabled takes no tap, as NGUI's event system does.
+	static bool Seen(GameObject go)
+	{
+		Camera camera = go.GetComponent<Camera>();
+		return camera == null || camera.enabled;
+	}
+
+	static bool Tappable(GameObject go)
+	{
+		if (!go.activeInHierarchy) return false;
+		Collider collider = go.GetComponent<Collider>();
+		UIButton button = go.GetComponent<UIButton>();
+		if (collider != null && !collider.enabled || button != null && !button.isEnabled) return false;
+		for (Transform t = go.transform; t != null; t = t.parent)
+		{
+			UICamera uiCamera = t.GetComponent<UICamera>();
+			if (!Seen(t.gameObject) || uiCamera != null && !uiCamera.enabled) return false;
+		}
+		return true;
 	}
 
 	static bool Shown(GameObject go)
