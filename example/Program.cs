@@ -10,13 +10,14 @@ using CameraType = GlobalReferences.CameraType;
 
 public static class Program
 {
+	static GameServer server;
 	static readonly List<string> scenes = new List<string> { "SplashScreen", "InitData", "LoadGame", "PostLoadLogic", "MainGameUI", "Gameplay" };
 
 	public static int Main(string[] args)
 	{
 		int i = Array.IndexOf(args, "--data");
 		string data = i >= 0 && i + 1 < args.Length ? args[i + 1] : Path.Combine(Path.GetTempPath(), "wordgame-data");
-		Start(data);
+		Start(data, Array.IndexOf(args, "--remote") >= 0);
 		string line;
 		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
 		{
@@ -26,13 +27,15 @@ public static class Program
 		return 0;
 	}
 
-	// Registers the scene table and loads the first scene, as the engine does at launch.
-	public static void Start(string dataPath)
+	// Registers the scene table and loads the first scene, as the engine does at launch. With remote,
+	// the scenes hold the remote controllers and a RemoteConnection pointed at the game-server stand-in.
+	public static void Start(string dataPath, bool remote = false)
 	{
 		EngineHost.Reset(dataPath);
-		EngineHost.RegisterScene(scenes[0], BuildSplashScene);
-		EngineHost.RegisterScene(scenes[1], () => { Prefab("SaveData_Local_Controller"); Step<AS_InitData>(); });
-		EngineHost.RegisterScene(scenes[2], () => { Prefab("AdvertisementQueue"); Step<AS_LoadGame>(); });
+		if (remote && server == null) server = new GameServer();
+		EngineHost.RegisterScene(scenes[0], () => BuildSplashScene(remote));
+		EngineHost.RegisterScene(scenes[1], () => { Prefab("SaveData_Local_Controller"); if (remote) new GameObject("UserAccount_Controller").AddComponent<UserAccount_Remote_Controller>(); Step<AS_InitData>(); });
+		EngineHost.RegisterScene(scenes[2], () => { Prefab("AdvertisementQueue"); if (remote) new GameObject("GameSession_Controller").AddComponent<GameSession_Remote_Controller>(); Step<AS_LoadGame>(); });
 		EngineHost.RegisterScene(scenes[3], () => Step<AS_PostLoadLogic>());
 		EngineHost.RegisterScene(scenes[4], () => Step<AS_MainGameUI>());
 		EngineHost.RegisterScene(scenes[5], () => Step<AS_Gameplay>());
@@ -40,8 +43,15 @@ public static class Program
 		EngineHost.Frame();
 	}
 
-	static void BuildSplashScene()
+	static void BuildSplashScene(bool remote)
 	{
+		if (remote)
+		{
+			RemoteConnection connection = new GameObject("RemoteConnection").AddComponent<RemoteConnection>();
+			connection.WORDWAYS_APP_DEV_URL = "127.0.0.1";
+			connection.WORDWAYS_API_DEV_PORT = server.port.ToString();
+			connection.WORDWAYS_REACHABILITY_URL = server.Url;
+		}
 		GameObject loader = Inactive("LevelLoader_Controller");
 		loader.AddComponent<LevelLoader_Controller>().sceneList = new List<string>(scenes);
 		loader.SetActive(true);

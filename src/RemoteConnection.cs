@@ -18,6 +18,8 @@ public class RemoteConnection : MonoBehaviour {
 	public string WORDWAYS_API_PRODUCTION_PORT = string.Empty;
 	public string WORDWAYS_APP_PRODUCTION_URL = string.Empty;
 
+	public string WORDWAYS_REACHABILITY_URL = string.Empty;
+
 	private const int WORDWAYS_SERVER_CONNECTION_ATTEMPTS_BEFORE_ERRBACK = 3;
 	private static RemoteConnection instance = null;
 
@@ -211,7 +213,7 @@ public class RemoteConnection : MonoBehaviour {
 		if (Application.isEditor && SaveData_Local_Controller.Instance.publishSettings == SaveData_Local_Controller.PublishSettings.PUBLISH_DEV) {
 			this.internetConnectionAvailable = true;
 		} else {
-			WWW www = new WWW("http://www.google.com");
+			WWW www = new WWW(WORDWAYS_REACHABILITY_URL);
 			yield return www;
 			if (www.error == null) {			
 				this.internetConnectionAvailable = true;
@@ -228,7 +230,7 @@ public class RemoteConnection : MonoBehaviour {
 				continue;
 			}
 
-			WWW www = new WWW ("http://www.google.com");
+			WWW www = new WWW (WORDWAYS_REACHABILITY_URL);
 			yield return www;
 			if (www.error != null) {
 				if (this.internetConnectionAvailable == true) {

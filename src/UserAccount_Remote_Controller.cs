@@ -20,6 +20,7 @@ public class UserAccount_Remote_Controller : UserAccount_Controller {
 		REST_UserAccount.Instance.eventLoginSuccess -= new REST_UserAccount.EventLoginSuccess_EventHandler(cbREST_LoginSuccess);
 		REST_UserAccount.Instance.eventLoginFail -= new REST_UserAccount.EventLoginFail_EventHandler(cbREST_LoginFail);
 		
+		controllerData.user = userAccountData.user;
 		cbLoginSuccess(false);
 	}
 	
@@ -31,7 +32,7 @@ public class UserAccount_Remote_Controller : UserAccount_Controller {
 		// Only this exact exception text offers the Reset button; any other failure shows the
 		// message and goes straight to cbLoginFail.
 		if (exception == "Password Error") {
-			UIPage_Controller.ins.PushException(exception, description, "Ok", "Reset", cbResetGuestAccount, cbLoginFail);
+			UIPage_Controller.ins.PushException(exception, description, "Ok", "Reset", cbLoginFail, cbResetGuestAccount);
 		} else {
 			UIPage_Controller.ins.PushException(exception, description, string.Empty, string.Empty, null, cbLoginFail);
 		}		

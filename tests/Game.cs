@@ -10,15 +10,18 @@ public class Game
 	public readonly string data = Path.Combine(Path.GetTempPath(), "wordgame-tests", Guid.NewGuid().ToString("N"));
 	public readonly StringWriter log = new StringWriter();
 
-	public Game(float wait = 5f)
+	public readonly bool remote;
+
+	public Game(float wait = 5f, bool remote = false)
 	{
+		this.remote = remote;
 		Restart(wait);
 	}
 
 	public void Restart(float wait = 5f)
 	{
 		Console.SetOut(log);
-		Program.Start(data);
+		Program.Start(data, remote);
 		Run("wait " + wait);
 	}
 

@@ -1,4 +1,5 @@
-// Stands in for the Unity engine: Application, the levels built from the host's scene table, quitting, paths.
+// Stands in for the Unity engine: Application, the levels built from the host's scene table (an async load ends
+// with the frame after the one that asks for it), quitting, paths.
 namespace UnityEngine
 {
 	public enum ThreadPriority { Low, BelowNormal, Normal, High }
@@ -17,7 +18,7 @@ namespace UnityEngine
 
 		public static AsyncOperation LoadLevelAdditiveAsync(string levelName)
 		{
-			EngineCore.LoadLevel(levelName, true);
+			EngineCore.asyncLoads.Add(levelName);
 			return new AsyncOperation();
 		}
 

@@ -66,6 +66,7 @@ namespace UnityEngine
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly List<(string, bool)> pendingLoads = new List<(string, bool)>();
+		internal static readonly List<string> asyncLoads = new List<string>();
 		internal static int frame;
 		internal static double time;
 		static bool inFrame;
@@ -77,6 +78,7 @@ namespace UnityEngine
 			coroutines.Clear();
 			scenes.Clear();
 			pendingLoads.Clear();
+			asyncLoads.Clear();
 			frame = 0;
 			time = 0.0;
 		}
@@ -183,6 +185,8 @@ namespace UnityEngine
 		{
 			inFrame = true;
 			frame++;
+			pendingLoads.AddRange(asyncLoads.Select(name => (name, true)));
+			asyncLoads.Clear();
 			Time.deltaTime = EngineHost.Step * Time.timeScale;
 			time += Time.deltaTime;
 			Input.pressed.Clear();
