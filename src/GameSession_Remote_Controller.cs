@@ -111,13 +111,15 @@ public class GameSession_Remote_Controller : GameSession_Controller {
 	}
 	
 	/// <summary>
-	/// Returns on null; for other input nothing is sent, so the submit callbacks below are reached
-	/// only if something else subscribes them.
+	/// Returns on null; otherwise sends the session to the server, answered by the submit callbacks below.
 	/// </summary>
 	public override void SubmitYourGameSession(DB_GameSession sessionData)
 	{
 		if(sessionData == null)
 			return;
+		REST_API.Instance.eventSubmitGameSessionDataSuccess += cbRest_SubmitGameSessionSuccess;
+		REST_API.Instance.eventSubmitGameSessionDataFail += cbRest_SubmitGameSessionFail;
+		REST_API.Instance.SubmitGameSession(UserAccount_Controller.Instance.controllerData.user.user_id, sessionData.session_id, sessionData);
 	}
 	/// <summary>
 	/// Raises the REST call on success event.

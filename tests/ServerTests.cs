@@ -87,4 +87,58 @@ public class ServerTests
 		game.Restart();
 		Assert.Equal(reset.user_id, User.user_id);
 	}
+
+	[Fact]
+	public void EachKindOfGameSessionIsCreatedOnTheServer()
+	{
+		var game = Remote();
+		User.account_name = "friend";
+		UserAccount_Controller.Instance.SaveUserData();
+		long friend = User.user_id;
+		game = Remote();
+		GameSession_Controller sessions = GameSession_Controller.Instance;
+		long me = User.user_id;
+		string pw = User.session_password;
+		int created = 0;
+		sessions.eventCreateGameSuccess += () => created++;
+		Action<Action, int, long> create = (call, type, opponent) =>
+		{
+			call();
+			game.Run("wait 1");
+			Assert.Equal(type, sessions.controllerData.current_session.session_type);
+			Assert.Equal(me, sessions.controllerData.current_session.player1_user_id);
+			Assert.Equal(opponent, sessions.controllerData.current_session.player2_user_id);
+		};
+		create(() => sessions.CreateNewHotSeatSession(me, pw, 0), 0, 1);
+		create(() => sessions.CreateNewRandomOpponentGameSession(me, pw), 1, friend);
+		create(() => sessions.CreateNewEmailOrUserGameSession(me, pw, "", "friend", -1), 2, friend);
+		create(() => sessions.CreateNewFacebookGameSession(me, pw, friend), 3, friend);
+		Assert.Equal(4, created);
+	}
+
+	[Fact]
+	public void SubmittedSessionDataComesBackInTheUpdate()
+	{
+		var game = Remote();
+		GameSession_Controller sessions = GameSession_Controller.Instance;
+		sessions.CreateNewHotSeatSession(User.user_id, User.session_password, 1);
+		game.Run("wait 1");
+		DB_GameSession session = sessions.controllerData.current_session;
+		session.player1_session_score = 42;
+		session.current_player_id = 1;
+		bool submitted = false, updated = false;
+		DB_UpdatePacketGameData packet = null;
+		sessions.eventSubmitGameSessionSuccess += () => submitted = true;
+		sessions.eventUpdateGameSessionDataSuccess += () => updated = true;
+		EVTELIO.GameSession.REST_API.Instance.eventGetSessionDataSuccess += p => packet = p;
+		sessions.SubmitYourGameSession(session);
+		game.Run("wait 1");
+		sessions.UpdateGameSessionData();
+		game.Run("wait 1");
+		Assert.True(submitted && updated);
+		DB_GameSession theirs = Assert.Single(packet.their_games);
+		Assert.Equal(42, theirs.player1_session_score);
+		Assert.Equal(session.session_id, theirs.session_id);
+		Assert.Equal(User.user_id, packet.user.user_id);
+	}
 }
