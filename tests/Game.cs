@@ -21,8 +21,16 @@ public class Game
 	public void Restart(float wait = 5f)
 	{
 		Console.SetOut(log);
+		// Each start is a new launch of the app: the statics that outlive the scene's objects start anew.
+		Reset(typeof(GameSession_Controller), "initialized", false);
+		Reset(typeof(EVTELIO.GameLevelData.Controller), "ins", null);
 		Program.Start(data, remote);
 		Run("wait " + wait);
+	}
+
+	static void Reset(Type type, string field, object value)
+	{
+		type.GetField(field, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, value);
 	}
 
 	public string Run(params string[] commands)

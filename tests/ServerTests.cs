@@ -4,13 +4,7 @@ using Xunit;
 // The server jobs, run against the game-server stand-in as the example's --remote runs them.
 public class ServerTests
 {
-	static Game Remote()
-	{
-		var game = new Game(remote: true);
-		// Initialize binds the session data once a process; a new Game is a new launch of the app.
-		GameSession_Controller.Instance.controllerData = SaveData_Local_Controller.Instance.ceGameSessionData;
-		return game;
-	}
+	static Game Remote() { return new Game(remote: true); }
 
 	static DB_User User { get { return UserAccount_Controller.Instance.controllerData.user; } }
 
