@@ -35,7 +35,7 @@ public static class Program
 		EngineHost.RegisterScene(scenes[2], () => { Prefab("AdvertisementQueue"); Step<AS_LoadGame>(); });
 		EngineHost.RegisterScene(scenes[3], () => Step<AS_PostLoadLogic>());
 		EngineHost.RegisterScene(scenes[4], () => Step<AS_MainGameUI>());
-		EngineHost.RegisterScene(scenes[5], () => Step<AS_Gameplay>());
+		EngineHost.RegisterScene(scenes[5], BuildGameplayScene);
 		Application.LoadLevel(scenes[0]);
 		EngineHost.Frame();
 	}
@@ -58,6 +58,16 @@ public static class Program
 		uiRoot.SetActive(true);
 
 		Step<AS_SplashScreen>();
+	}
+
+	// The pages around the game need the input controller's collision plane (the gameplay scene's own
+	// objects come with the gameplay prefabs).
+	static void BuildGameplayScene()
+	{
+		GameInput_Controller input = new GameObject("GameInput_Controller").AddComponent<GameInput_Controller>();
+		input.collisionPlane = new GameObject("CollisionPlane");
+		input.collisionPlane.transform.parent = input.transform;
+		Step<AS_Gameplay>();
 	}
 
 	static Camera CameraObject(string name, GameObject parent)
