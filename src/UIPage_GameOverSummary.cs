@@ -41,6 +41,7 @@ public class UIPage_GameOverSummary : UIPage
         if (!initialized)
         {
             InitializeGameResults();
+            CameraController.instance.EnableCamera(uiPageData.cameraType, true, true);
 
             if (cancelButton != null)
             {

@@ -42,4 +42,42 @@ public class PagesTests
 		Assert.Equal(played + 1, User.games_played);
 		Assert.Equal(AppStepType.AppStep_Gameplay, UnityAppState_Controller.Instance.GetCurrentAppStepType());
 	}
+
+	// A finished round of two scored boards (the second with a bonus on its first letter) and an unscored one.
+	static void PlayedRound()
+	{
+		GameSession_Controller.Instance.CreateNewSinglePlayerSession();
+		DB_GameRound round = GameSession_Controller.Instance.controllerData.current_session.game_rounds[0];
+		string[] words = { "HOUSE", "CAT", null };
+		for (int i = 0; i < 3; i++)
+		{
+			var board = new DB_GameBoard();
+			board.SetBoardData(i, (int)GameBoardType.Type_5C, 0, 0, "", "");
+			if (words[i] != null) board.SubmitBoardScore(i + 7, 1f, words[i], i == 1 ? "BonusPickupType_DoubleLetter,," : "", "", true, false);
+			round.AddGameBoard(board);
+		}
+		round.player1_round_score = 15;
+	}
+
+	[Fact]
+	public void SummaryListsTheScoredBoardsOnTheDialogCameraAndCloses()
+	{
+		var game = new Game();
+		PlayedRound();
+		EndGame(15, 8, 1);
+		string screen = game.Run("wait 4", "tap SummaryButton", "wait 1", "show");
+		string rows = "UIRoot/UIDialogCamera/UIPage_GameOverSummary(Clone)/Panel/";
+		Assert.Contains(rows + "TotalWords: \"2 Words\"", screen);
+		Assert.Contains(rows + "TotalScore: \"15\"", screen);
+		Assert.Contains(rows + "Boards/UIPage_SinglePlayerSummary_BoardEntry(Clone)/Score: \"8\"", screen);
+		Assert.Contains("Letters/UIPage_SinglePlayerSummary_LetterEntry(Clone)/Bonus: [bonus_", screen);
+		Assert.Equal(8, screen.Split('\n').Count(l => l.Contains("/Letter: ")));
+		game.Run("tap CloseButton", "wait 1");
+		Assert.DoesNotContain("UIPage_GameOverSummary", game.Show());
+		Pages.PushUIPagePopFromBottom(UIPage_SinglePlayerSummary.Instance);
+		screen = game.Run("wait 1", "show");
+		Assert.Contains("UIPage_SinglePlayerSummary(Clone)/Panel/TotalWords: \"2 Words\"", screen);
+		game.Run("tap PlayAgainButton", "wait 1");
+		Assert.Equal(AppStepType.AppStep_Gameplay, UnityAppState_Controller.Instance.GetCurrentAppStepType());
+	}
 }
