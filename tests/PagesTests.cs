@@ -1,6 +1,7 @@
 using System.Linq;
 using Xunit;
 using static GlobalReferences;
+using CameraType = GlobalReferences.CameraType;
 
 public class PagesTests
 {
@@ -18,6 +19,7 @@ public class PagesTests
 	{
 		GameDataController.Instance.wwGameData = new DB_WordWays_GameData { current_round_score = score, current_round_letters_used = letters, current_round_bonuses = bonuses };
 		Pages.PushUIPagePopFromBottom(Pages.GetUIPage(UIPageType.UIPage_GameOver));
+		CameraController.instance.SetCamera(CameraType.UIMENU_CAMERA);
 		GameDataController.Instance.SaveLastGameSessionData();
 	}
 
@@ -79,5 +81,26 @@ public class PagesTests
 		Assert.Contains("UIPage_SinglePlayerSummary(Clone)/Panel/TotalWords: \"2 Words\"", screen);
 		game.Run("tap PlayAgainButton", "wait 1");
 		Assert.Equal(AppStepType.AppStep_Gameplay, UnityAppState_Controller.Instance.GetCurrentAppStepType());
+	}
+
+	[Fact]
+	public void FreeGiftLeadsToThePowerupReelWhoseStopNamesThePowerupForTheNextGame()
+	{
+		var game = new Game();
+		EndGame(40, 5, 0);
+		game.Run("wait 4", "tap FreeGiftOffer/offerButton", "wait 2");
+		Assert.Equal(1, User.free_gift_offer_consumed);
+		Assert.Contains("UIPage_GameOverPowerup(Clone)/Panel/Reel/Highlight: [", game.Show());
+		string screen = game.Run("tap StopButton", "wait 10", "show");
+		GlobalReferences.PowerupType won = UIPage_GameOverPowerup.Instance.powerupType;
+		Assert.NotEqual(PowerupType.PowerupType_None, won);
+		Assert.Contains("Overview/Title: \"" + GetPowerupName(won) + "\"", screen);
+		game.Run("tap PlayButton", "wait 1");
+		Assert.Equal(won, GameDataController.Instance.powerupButtonType);
+		Assert.Equal(AppStepType.AppStep_Gameplay, UnityAppState_Controller.Instance.GetCurrentAppStepType());
+		EndGame(40, 5, 0);
+		screen = game.Run("wait 4", "show");
+		Assert.Contains("FreeGiftOffer/timerText: \"FREE GIFT IN +3H 59M\"", screen);
+		Assert.Contains("VideoOffer/offerButton/Label", screen);
 	}
 }
