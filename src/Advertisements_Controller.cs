@@ -403,9 +403,6 @@ public class Advertisements_Controller : MonoBehaviour
 	public void cbVideoFinished(bool success) 
 	{
 		Util.Instance.DebugLog("!!AD CONVERSIONS - AD COLONY!! cbVideoFinished: " + success, 26);	
-		if(success && eventVideoDisplayComplete != null) {
-			eventVideoDisplayComplete(GlobalReferences.ADCOLONY_PLATFORM);
-		}
 	}
 	
 	public void cbV4VCResult(bool success, string currencyName, int currencyAwarded) 

@@ -29,7 +29,7 @@ public class PF_Currency : MonoBehaviour {
 	/// Payout rate is read once here, so later changes to it do not reach the countdown.
 	/// </summary>
 	void Start() {
-		if (moreCurrency != null) {
+		if (moreCurrencyButton != null) {
 			moreCurrencyButton.onButtonClick += cbMoreCurrencyButtonClicked;
 		}
 

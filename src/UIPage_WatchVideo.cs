@@ -62,9 +62,8 @@ public class UIPage_WatchVideo : UIPage {
 		int timesAttempted = 0;
 		bool canWatchVideo = false;
 		
-		// canWatchVideo is never set true, so the loop always waits five times 0.2 s, 1 s in
-		// total.
-		while( !canWatchVideo ) {
+		// Up to five checks 0.2 s apart for a video to show; the first ready one is played.
+		while( !( canWatchVideo = AdvertisementQueue.Instance.CanShowVideoAd() ) ) {
 			if( timesAttempted < 5 ) {
 				timesAttempted++;
 				yield return new WaitForSeconds( 0.2f );
@@ -73,7 +72,10 @@ public class UIPage_WatchVideo : UIPage {
 			}
 		}
 		
-		// After the five attempts the completion handler is unsubscribed, so later completion
+		if( canWatchVideo ) {
+			AdvertisementQueue.Instance.PlayWatchVideoChannel();
+		}
+		// After five failed attempts the completion handler is unsubscribed, so later completion
 		// events give no award from this page.
 		if( timesAttempted >= 5 ) {
 			Advertisements_Controller.Instance.eventVideoDisplayComplete -= this.cbVideoDisplayComplete;

@@ -103,4 +103,20 @@ public class PagesTests
 		Assert.Contains("FreeGiftOffer/timerText: \"FREE GIFT IN +3H 59M\"", screen);
 		Assert.Contains("VideoOffer/offerButton/Label", screen);
 	}
+
+	[Fact]
+	public void TokensShowTheirCountdownAndAWatchedVideoAwardsTheRewardOnce()
+	{
+		var game = new Game();
+		Currency_Controller.Instance.Consume(8);
+		string screen = game.Run("wait 1", "show");
+		Assert.Contains("UIPage_PlayGame(Clone)/Panel/Tokens/Amount: \"2\"", screen);
+		Assert.Contains("Tokens/Timer: \"29 : 5", screen);
+		screen = game.Run("tap MoreButton", "wait 1", "show");
+		Assert.Contains("UIPage_WatchVideo(Clone)/Panel/Tokens/Amount: \"2\"", screen);
+		screen = game.Run("tap WatchButton", "wait 2", "show");
+		Assert.Contains("[AdColony] video finished", game.log.ToString());
+		Assert.Contains("UIPage_WatchVideo(Clone)/Panel/Tokens/Amount: \"4\"", screen);
+		Assert.Contains("UIPage_PlayGame(Clone)", game.Run("tap CloseButton", "wait 1", "show"));
+	}
 }
