@@ -280,13 +280,13 @@ public class UIPage_Controller : MonoBehaviour {
 		UIPage_CustomPrompt uiPage = GetUIPage( UIPageType.UIPage_CustomNormal ) as UIPage_CustomPrompt;
 		UIPageData_CustomPrompt uiData = (UIPageData_CustomPrompt)uiPage.uiPageData;
 
-		uiPage.title = exception;
-		uiPage.description = description;
+		uiData.title = exception;
+		uiData.description = description;
 		
 		// Empty ok or decline leaves the page's existing text; only when both are given does the
 		// dialog get two buttons.
 		if( ok != string.Empty ) {
-			uiPage.accept = ok;
+			uiData.accept = ok;
 		}
 		
 		if( callback != null ) {
@@ -294,7 +294,7 @@ public class UIPage_Controller : MonoBehaviour {
 		}
 		
 		if( decline != string.Empty ) {
-			uiPage.decline = decline;
+			uiData.decline = decline;
 		}
 		
 		if( errback != null ) {

@@ -119,4 +119,23 @@ public class PagesTests
 		Assert.Contains("UIPage_WatchVideo(Clone)/Panel/Tokens/Amount: \"4\"", screen);
 		Assert.Contains("UIPage_PlayGame(Clone)", game.Run("tap CloseButton", "wait 1", "show"));
 	}
+
+	[Fact]
+	public void PushedExceptionShowsItsTextsAndItsButtonsCallBack()
+	{
+		var game = new Game();
+		string answer = null;
+		Pages.PushException("No connection", "Try again?", "Retry", "Later", () => answer = "ok", () => answer = "no");
+		string screen = game.Run("wait 1", "show");
+		Assert.Contains("UIPage_CustomNormal(Clone)/Panel/Title: \"No connection\"", screen);
+		Assert.Contains("Panel/Description: \"Try again?\"", screen);
+		Assert.Contains("Panel/DeclineButton/Label: \"Later\"", screen);
+		game.Run("tap DeclineButton", "wait 1");
+		Assert.Equal("no", answer);
+		Assert.DoesNotContain("UIPage_CustomNormal", game.Show());
+		Pages.PushException("Server error", "Please try later.");
+		screen = game.Run("wait 1", "show");
+		Assert.Contains("Panel/AcceptButton/Label: \"OK\"", screen);
+		Assert.DoesNotContain("DeclineButton", screen);
+	}
 }
