@@ -138,4 +138,26 @@ public class PagesTests
 		Assert.Contains("Panel/AcceptButton/Label: \"OK\"", screen);
 		Assert.DoesNotContain("DeclineButton", screen);
 	}
+
+	[Fact]
+	public void EscapeTwiceQuitsAndPauseOrQuitSaveWhatTheNextStartReads()
+	{
+		var game = new Game();
+		User.best_score = 321;
+		User.nextGiftOfferTime = System.DateTime.UtcNow.AddHours(2);
+		Currency_Controller.Instance.Consume(3);
+		game.Run("key escape", "wait 1");
+		Assert.Contains("[Etcetera] toast: Press again to quit", game.log.ToString());
+		Assert.False(UnityEngine.EngineHost.QuitRequested);
+		game.Run("key escape");
+		Assert.True(UnityEngine.EngineHost.QuitRequested);
+		game.Restart();
+		Assert.Equal(321, User.best_score);
+		Assert.Equal(7, Currency_Controller.Instance.GetCurrencyAmmount());
+		Assert.InRange((User.nextGiftOfferTime - System.DateTime.UtcNow).TotalMinutes, 118, 120);
+		User.best_tiles_consumed = 9;
+		game.Run("pause");
+		game.Restart();
+		Assert.Equal(9, User.best_tiles_consumed);
+	}
 }
