@@ -40,6 +40,8 @@ public class AS_MainGameUI : AppStep
             Analytics_Controller.Instance.LogScreen("MainGameUI");
             // Normal entry: logs the screen, then shows the PlayGame page on the UI menu camera.
             UIPage_Controller.instance.PushUIPagePopFromBottom(UIPage_Controller.instance.GetUIPage(GlobalReferences.UIPageType.UIPage_PlayGame), GlobalReferences.CameraType.UIMENU_CAMERA);
+            UIPage_PowerupShop.Instance.onButtonClicked += cbPowerupShopButtonClicked;
+            UIPage_PowerupShop.Instance.onHideComplete += delegate { cbPowerUpShopHideCompleteEvent(); };
         }
         // The app step is set only after the first page has been pushed.
         base.Initialize();

@@ -221,12 +221,11 @@ public class UIPage_PowerupShop : UIPage {
 	}
 	
 	/// <summary>
-	/// Cost is recalculated before the new pick is added, so the token check below uses the cost
-	/// from the previous count.
+	/// Cost is recalculated after the new pick is added, so the token check below uses the new
+	/// count.
 	/// </summary>
 	private void AddPowerupButtonClicked(GlobalReferences.PowerupType type) {
 		SelectPowerupFromStore(type);
-		UpdatePowerupCosts();
 		if (powerupTypes.Count < 3) {
 			powerupTypes.Add(type);
 			if (powerupTypes.Count == 1) {
@@ -241,6 +240,7 @@ public class UIPage_PowerupShop : UIPage {
 				starPowerup.enabled = false;
 			}
 		}
+		UpdatePowerupCosts();
 		if (!Currency_Controller.Instance.CanConsume(roundCost + powerupCost)) {
 			cbPlayerRanOutOfTokens();
 		}

@@ -160,4 +160,34 @@ public class PagesTests
 		game.Restart();
 		Assert.Equal(9, User.best_tiles_consumed);
 	}
+
+	[Fact]
+	public void SocialPostCountsTheCharactersLeft()
+	{
+		var game = new Game();
+		var post = ((UnityEngine.GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("UIPage_SocialPostMessage"))).GetComponent<UIPage_SocialPostMessage>();
+		post.Setup("twitter_icon", 140);
+		Pages.PushUIPage(post);
+		post.text_input.text = "Just made HOUSE!";
+		Assert.Contains("UIPage_SocialPostMessage(Clone)/Panel/CharactersLeft: \"124 characters left\"", game.Run("wait 1", "show"));
+	}
+
+	[Fact]
+	public void ShopPicksUpToThreeCostsTokensAndStartsTheGameWhenPaid()
+	{
+		var game = new Game();
+		UIPage_PowerupShop shop = UIPage_PowerupShop.Instance;
+		Pages.PushUIPagePopFromBottom(shop);
+		string screen = game.Run("wait 1", "tap HintButton", "tap StarButton", "show");
+		Assert.Contains("UIPage_PowerupShop(Clone)/Panel/Cost: \"4\"", screen);
+		Assert.Contains("Panel/Slot2/Label: \"" + GetPowerupName(PowerupType.PowerupType_Star) + "\"", screen);
+		Assert.Contains("Panel/Slot3/Label: \"2 Token\"", screen);
+		Currency_Controller.Instance.Consume(7);
+		game.Run("tap StartButton");
+		Assert.Equal(3, Currency_Controller.Instance.GetCurrencyAmmount());
+		game.Run("tap Slot2/Button", "tap StartButton", "wait 1");
+		Assert.Equal(2, Currency_Controller.Instance.GetCurrencyAmmount());
+		Assert.Equal(AppStepType.AppStep_Gameplay, UnityAppState_Controller.Instance.GetCurrentAppStepType());
+		Assert.DoesNotContain("UIPage_PowerupShop", game.Show());
+	}
 }
