@@ -190,4 +190,19 @@ public class PagesTests
 		Assert.Equal(AppStepType.AppStep_Gameplay, UnityAppState_Controller.Instance.GetCurrentAppStepType());
 		Assert.DoesNotContain("UIPage_PowerupShop", game.Show());
 	}
+
+	[Fact]
+	public void BannerShowsAtLoadWhenSwitchedOnAndChartboostShowsThroughItsStandIn()
+	{
+		var game = new Game(0);
+		while (UnityEngine.Object.FindObjectOfType<SaveData_Local_Controller>() == null) game.Run("wait 0.03");
+		SaveData_Local_Controller.Instance.switch_global_banner_ads = true;
+		game.Run("wait 5");
+		Assert.Contains("[AdMob] show banner: admob_banner_1", game.log.ToString());
+		Chartboost_Controller.Instance.ShowInterstitial("Default");
+		Chartboost_Controller.Instance.ShowMoreApps();
+		game.Run("wait 1");
+		Assert.Contains("[Chartboost] show interstitial: Default", game.log.ToString());
+		Assert.Contains("[Chartboost] show More Apps", game.log.ToString());
+	}
 }
