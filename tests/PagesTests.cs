@@ -5,12 +5,6 @@ using CameraType = GlobalReferences.CameraType;
 
 public class PagesTests
 {
-	// A new process starts with the controllers' static flags cleared; tests share one process.
-	public PagesTests()
-	{
-		typeof(GameSession_Controller).GetField("initialized", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
-	}
-
 	static UIPage_Controller Pages { get { return UIPage_Controller.instance; } }
 	static DB_User User { get { return UserAccount_Controller.Instance.controllerData.user; } }
 
