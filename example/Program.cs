@@ -35,7 +35,7 @@ public static class Program
 		EngineHost.RegisterScene(scenes[2], () => { Prefab("AdvertisementQueue"); Step<AS_LoadGame>(); });
 		EngineHost.RegisterScene(scenes[3], () => Step<AS_PostLoadLogic>());
 		EngineHost.RegisterScene(scenes[4], () => Step<AS_MainGameUI>());
-		EngineHost.RegisterScene(scenes[5], () => Step<AS_Gameplay>());
+		EngineHost.RegisterScene(scenes[5], BuildGameplayScene);
 		Application.LoadLevel(scenes[0]);
 		EngineHost.Frame();
 	}
@@ -58,6 +58,17 @@ public static class Program
 		uiRoot.SetActive(true);
 
 		Step<AS_SplashScreen>();
+	}
+
+	// The game camera holds the HUD, the score row and the preview stack; the boards and the spawn
+	// helpers go under it too, so they are seen only while the game camera is on.
+	static void BuildGameplayScene()
+	{
+		Prefab("GameDataController");
+		Transform hud = Prefab("GameHudController").transform;
+		Prefab("GameBoardController").transform.parent = hud;
+		Prefab("SpawnHelperController").transform.parent = hud;
+		Step<AS_Gameplay>();
 	}
 
 	static Camera CameraObject(string name, GameObject parent)

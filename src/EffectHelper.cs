@@ -52,8 +52,6 @@ public class EffectHelper : MonoBehaviour {
 			// timer runs out.
 			if((animationObject != null && !animationObject.animation.isPlaying) || _timerEnded) {
 				_timerEnded = false;
-				_animationStarted = false;
-				_animationPlaying = false;
 				
 				if(messageTarget != null) {
 					// DontRequireReceiver keeps a missing handler on the target from logging an

@@ -78,6 +78,8 @@ public class GameHudController : MonoBehaviour
     /// </summary>
     public SubmitButton submitButton;
     public PassButton passButton;
+    public DelButton delButton, clearButton;
+    public PauseButton pauseButton;
     public PowerupButton powerupButton;
 
     public GameObject hudEventStartPosObj;
@@ -199,6 +201,9 @@ public class GameHudController : MonoBehaviour
     {
         // hud event registration
         passButton.eventButtonClicked += new GameHudButton.eventButtonClicked_EventHandler(cbPassClickedEvent);
+        delButton.eventButtonClicked += cbDelClickedEvent;
+        clearButton.eventButtonClicked += cbClearClickedEvent;
+        pauseButton.eventButtonClicked += cbPauseClickedEvent;
         submitButton.eventButtonEnabled += new GameHudButton.eventButtonEnabled_EventHandler(cbSubmitButtonEnabled);
         submitButton.eventButtonClicked += new GameHudButton.eventButtonClicked_EventHandler(cbSubmitClickedEvent);
         GameDataController.Instance.eventBonusTimeEarned += new GameDataController.EventBonusTimeEarned_EventHandler(cbBonusTimeEarnedEvent);    

@@ -83,7 +83,7 @@ public class GameInput_Controller : MonoBehaviour
 	// Enables/disables input
 	public void EnableInput(GlobalReferences.InputControllerType type, bool enable, bool enableCollisionPlane = false, string parameters = "")
 	{
-		if (type == GlobalReferences.InputControllerType.Input_Gameplay)
+		if (type == GlobalReferences.InputControllerType.Input_Gameplay || type == GlobalReferences.InputControllerType.Input_All)
 		{
 			gameBoardInputEnabled = enable;
 			scoreAreaInputEnabled = enable;

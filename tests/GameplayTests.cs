@@ -1,0 +1,78 @@
+using System.Linq;
+using System.Reflection;
+using Xunit;
+using GR = GlobalReferences;
+
+// The gameplay jobs, from a tap on Play to game over, driven by the example's commands.
+public class GameplayTests
+{
+	static GameDataController Data { get { return GameDataController.Instance; } }
+	static GameBoard Board { get { return GameBoardController.Instance.currentGameBoard; } }
+
+	// Taps Play and waits out the Get Ready count.
+	static Game Play()
+	{
+		// The session controller's init flag is static: a new game in this process starts as a new app would.
+		typeof(GameSession_Controller).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		var game = new Game();
+		game.Run("tap PlayButton", "wait 4.2");
+		return game;
+	}
+
+	// Taps the board's letters of a word, one a tap, as a player does.
+	static void Spell(Game game, string letters)
+	{
+		foreach (char c in letters)
+		{
+			GameBoardSetupPiece piece = Board.setupBoardPieces.First(p => p.eState == GameBoardSetupPiece.eSetupPiece_State.eSTATE_LETTER && p.letterTile.characterString == c.ToString());
+			game.Run("tap " + Board.name + "/" + piece.name, "wait 0.5");
+		}
+	}
+
+	static int LettersOnBoard() { return Board.setupBoardPieces.Count(p => p.eState == GameBoardSetupPiece.eSetupPiece_State.eSTATE_LETTER); }
+
+	[Fact]
+	public void LettersGoToTheScoreRowInOrderAndATappedTileReturnsItAndTheRest()
+	{
+		Game game = Play();
+		string word = Data.wwGameData.original_word;
+		Spell(game, word.Substring(0, 3));
+		Assert.Equal(word.Substring(0, 3), Data.wwGameData.current_written_word);
+		Assert.Contains("ScoreArea/T2/Tile/Letter: \"" + word[2] + "\"", game.Show());
+		game.Run("tap ScoreArea/T1", "wait 0.5");
+		Assert.Equal(word.Substring(0, 1), Data.wwGameData.current_written_word);
+		Assert.Equal(word.Length - 1, LettersOnBoard());
+		Assert.DoesNotContain("ScoreArea/T1/Tile/Letter", game.Show());
+	}
+
+	[Fact]
+	public void AnInvalidWordLeavesSubmitDisabledAndScoresNothing()
+	{
+		Game game = Play();
+		string word = Data.wwGameData.original_word;
+		Spell(game, word.Substring(word.Length - 2) + word.Substring(0, 1));
+		Assert.False(WordDictionary.Instance.DoesWordExist(Data.wwGameData.current_written_word));
+		Assert.Contains("SubmitButton: [SubmitButtonDisabled]", game.Show());
+		Assert.Contains("does not take taps", game.Run("tap SubmitButton", "wait 3"));
+		Assert.Equal(0, Data.wwGameData.current_round_score);
+	}
+
+	[Fact]
+	public void AValidWordScoresItsLettersBonusesAndPerfectBonusAndTheNextBoardComes()
+	{
+		Game game = Play();
+		string word = Data.wwGameData.original_word;
+		Spell(game, word);
+		int letters = word.Sum(c => GR.GetLetterPointValue(c.ToString()));
+		int bonus = ScoreAreaController.Instance.currentWordScoreTiles.Sum(t => t.bonusType == GR.BonusPickupType.BonusPickupType_None ? 0 : t.bonusType - GR.BonusPickupType.BonusPickupType_PlusOne + 1);
+		Assert.True(bonus > 0);
+		Assert.Contains("SubmitButton: [SubmitButton]", game.Show());
+		game.Run("tap SubmitButton", "wait 4");
+		int score = letters + bonus + (word.Length - 4) * 5;
+		Assert.Equal(score, Data.wwGameData.current_round_score);
+		Assert.Contains("ScoreDisplay: \"" + score + "\"", game.Show());
+		Assert.Equal(1, Data.wwGameData.current_game_board_index);
+		Assert.NotEqual(word, Data.wwGameData.original_word);
+		Assert.Equal(Data.wwGameData.original_word.Length, LettersOnBoard());
+	}
+}
