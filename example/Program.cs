@@ -112,7 +112,11 @@ public static class Program
 			if (!Tappable(target)) { output.WriteLine(arg + " does not take taps now"); EngineHost.Frame(); return true; }
 			target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-			target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			// A 2D Toolkit button hears the tap itself and raises its click event; NGUI's OnClick
+			// message is for NGUI objects only (a HUD button's own OnClick is its click handler).
+			tk2dButton tk = target.GetComponent<tk2dButton>();
+			if (tk == null) target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			else if (tk.enabled) tk.OnClickedEvent();
 			EngineHost.Frame();
 			return true;
 		case "key":

@@ -614,7 +614,7 @@ public class GameDataController : MonoBehaviour {
 		// Update the Games data with the results
 		RegisterWordSubmissionToGameHistory();
 		
-		ProgressCurrentGameBoard();
+		if (submissionType != eWORD_SUBMISSION.WORD_PASSED) ProgressCurrentGameBoard();
 		
 		ScoreAreaBonusController.Instance.RunBonusConsumedByWordSubmittedLogic(submissionType);
 
@@ -632,7 +632,7 @@ public class GameDataController : MonoBehaviour {
 		wwGameData.leveled_up_dirty = false;
 		
 		if (IsGameplayLogicRunning()) {
-			RunCurrentGameBoardSpawnLogic();
+			ShuffleGameBoard();
 		} else {
 			if (eventGameBoardReadyToSpawn != null) eventGameBoardReadyToSpawn();
 		}
@@ -1086,7 +1086,7 @@ public class GameDataController : MonoBehaviour {
 		// Record essential game data to db and persistent memory
 		existingBoard.SetBoardData(boardIndex, boardType, boardCategory, randomBoardSeed, word, shuffledWord);
 		
-		if (eventGameBoardInitialized != null) eventGameBoardInitialized(boardIndex, existingBoard.word_scrambled, (GlobalReferences.GameBoardType)existingBoard.board_type, (GlobalReferences.GameBoardCategory)existingBoard.board_category);
+		ShowCurrentGameBoard();
 	}
 	
 	protected virtual void ShowCurrentGameBoard() {

@@ -247,9 +247,7 @@ public class ScoreAreaController : MonoBehaviour
 
 	public void cbLetterDeleted(string newWord)
 	{
-		// Deleting clears every tile rather than only the last, so listeners are expected to
-		// re-enter the remaining letters.
-		for (int i = currentWordScoreTiles.Count - 1; i >= 0; i--)
+		for (int i = currentWordScoreTiles.Count - 1; i >= newWord.Length; i--)
 		{
 			ScoreAreaTileController scoreTile = currentWordScoreTiles[i];
 			

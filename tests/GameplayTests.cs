@@ -75,4 +75,59 @@ public class GameplayTests
 		Assert.NotEqual(word, Data.wwGameData.original_word);
 		Assert.Equal(Data.wwGameData.original_word.Length, LettersOnBoard());
 	}
+
+	[Fact]
+	public void ClearingABonusLineSpawnsAPickupAndReturningALetterBlocksItAgain()
+	{
+		Game game = Play();
+		GameBoardBonusLines line = Board.gameBoardBonusLines[0];
+		foreach (GameBoardSetupPiece piece in line.setupPieces) game.Run("tap " + Board.name + "/" + piece.name, "wait 0.5");
+		game.Run("wait 1");
+		Assert.True(line.IsBonusLineCleared());
+		ScoreAreaTileController tile = ScoreAreaController.Instance.currentWordScoreTiles.Single(t => t.bonusType != GR.BonusPickupType.BonusPickupType_None);
+		Assert.Contains(tile.name + "/Bonus: [bonus_", game.Show());
+		Assert.Contains("Line0/Path/Line: [combo_lineflat_activated]", game.Show());
+		game.Run("tap ScoreArea/T0", "wait 1");
+		Assert.False(line.IsBonusLineCleared());
+		Assert.Equal(GR.BonusPickupType.BonusPickupType_None, tile.bonusType);
+		Assert.DoesNotContain("/Bonus: [", game.Show());
+	}
+
+	[Fact]
+	public void PassShufflesANewWordOnTheSameBoardAndWaitsOutItsCooldown()
+	{
+		Game game = Play();
+		string word = Data.wwGameData.original_word;
+		GR.GameBoardType type = Board.boardType;
+		Spell(game, word.Substring(0, 2));
+		game.Run("tap PassButton", "wait 2");
+		Assert.Equal(type, Board.boardType);
+		Assert.NotEqual(word, Data.wwGameData.original_word);
+		Assert.Equal(0, Data.wwGameData.current_game_board_index);
+		Assert.Equal(word.Length, LettersOnBoard());
+		Assert.Contains("PassButton/Label: \"2\"", game.Show());
+		Assert.Contains("does not take taps", game.Run("tap PassButton"));
+		game.Run("wait 4");
+		Assert.Contains("PassButton/Label: \"Pass\"", game.Show());
+		game.Run("tap PassButton", "wait 2");
+		Assert.Equal(word.Length, LettersOnBoard());
+	}
+
+	[Fact]
+	public void DelReturnsTheLastLetterAndClearReturnsAll()
+	{
+		Game game = Play();
+		string word = Data.wwGameData.original_word;
+		Spell(game, word.Substring(0, 3));
+		game.Run("tap DelButton", "wait 0.5");
+		Assert.Equal(word.Substring(0, 2), Data.wwGameData.current_written_word);
+		string screen = game.Show();
+		Assert.Contains("ScoreArea/T1/Tile/Letter: \"" + word[1] + "\"", screen);
+		Assert.DoesNotContain("ScoreArea/T2/Tile/Letter", screen);
+		Assert.Equal(word.Length - 2, LettersOnBoard());
+		game.Run("tap ClearButton", "wait 0.5");
+		Assert.Equal("", Data.wwGameData.current_written_word);
+		Assert.Equal(word.Length, LettersOnBoard());
+		Assert.DoesNotContain("ScoreArea/T0/Tile/Letter", game.Show());
+	}
 }

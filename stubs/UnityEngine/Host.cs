@@ -199,6 +199,12 @@ namespace UnityEngine
 				else if (c.Ready()) c.Step();
 			}
 			coroutines.RemoveAll(c => c.done);
+			// A body that is not kinematic falls under the engine's default gravity.
+			foreach (Rigidbody rb in objects.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.comps.OfType<Rigidbody>()))
+			{
+				rb.velocity = rb.isKinematic ? Vector3.zero : rb.velocity + new Vector3(0f, -9.81f, 0f) * Time.deltaTime;
+				rb.transform.position += rb.velocity * Time.deltaTime;
+			}
 			foreach (MonoBehaviour mb in live) if (Running(mb) && mb.started) mb.Receive("LateUpdate", null);
 			while (pendingDestroy.Count > 0)
 			{

@@ -1,5 +1,5 @@
 // Stands in for the Unity engine: logging, input, screen, device, time, attributes, and the parts that
-// draw, simulate or sound (here plain state holders: nothing is drawn, simulated or heard).
+// draw, simulate or sound (here plain state holders: nothing is drawn or heard; a body only falls).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -99,6 +99,7 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public bool isKinematic, detectCollisions = true;
+		public Vector3 velocity;
 
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { }
 		public void AddTorque(Vector3 torque) { }
