@@ -233,6 +233,7 @@ public class GameDataController : MonoBehaviour {
 			GameHudController.Instance.eventClearClicked += cbLettersClearedEvent;
 			GameHudController.Instance.eventPassClicked += cbPassClickedEvent;
 			GameHudController.Instance.eventPowerupClicked += cbPowerupClickedEvent;
+			GameHudController.Instance.eventPauseGame += () => PauseGameSession(true);
 			
 			GameHudController.Instance.eventHudEventStarted += cbHudEventStarted;
 			GameHudController.Instance.eventHudEventEnded += cbHudEventEnded;
@@ -302,7 +303,7 @@ public class GameDataController : MonoBehaviour {
 	}
 	
 	private void cbApplicationPause(bool pause) {
-		appPaused = pause;
+		PauseGameSession(appPaused = pause);
 	}
 	
 	public virtual void QuitGameSession(){

@@ -324,7 +324,7 @@ public class HudEvent_FreezeEffect : HudEvent
         {
             Util.Instance.DebugLog(">>HUD EVENT - FREEZE EFFECT<< Freeze powerup END EVENT!!!", (int) Util.iTweenDebug_Type.Function_Trace);
 
-            running = false;
+            base.EndEvent();
 
             float delay = 0;
 

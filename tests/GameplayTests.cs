@@ -10,11 +10,14 @@ public class GameplayTests
 	static GameBoard Board { get { return GameBoardController.Instance.currentGameBoard; } }
 
 	// Taps Play and waits out the Get Ready count.
-	static Game Play()
+	static Game Play(GR.PowerupType powerup = GR.PowerupType.PowerupType_None)
 	{
 		// The session controller's init flag is static: a new game in this process starts as a new app would.
 		typeof(GameSession_Controller).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		var game = new Game();
+		// A starting powerup as the debug switch gives one.
+		SaveData_Local_Controller.Instance.switch_debug_starting_powerups = powerup != GR.PowerupType.PowerupType_None;
+		SaveData_Local_Controller.Instance.debug_starting_powerup = powerup;
 		game.Run("tap PlayButton", "wait 4.2");
 		return game;
 	}
@@ -129,5 +132,82 @@ public class GameplayTests
 		Assert.Equal("", Data.wwGameData.current_written_word);
 		Assert.Equal(word.Length, LettersOnBoard());
 		Assert.DoesNotContain("ScoreArea/T0/Tile/Letter", game.Show());
+	}
+
+	[Fact]
+	public void PauseStopsTheBoardTimerAndResumeGoesOn()
+	{
+		Game game = Play();
+		game.Run("wait 5", "tap PauseButton");
+		float left = Data.tetrisBoardTime;
+		game.Run("wait 10");
+		Assert.Equal(left, Data.tetrisBoardTime);
+		game.Run("resume", "wait 10");
+		Assert.True(Data.tetrisBoardTime < left - 9);
+	}
+
+	[Fact]
+	public void BoardsArriveOnTheTimerAndScoringEnoughLevelsUp()
+	{
+		Game game = Play();
+		Assert.Equal(3, PreviewGameBoardController.Instance.incomingPreviewBoards.Count);
+		game.Run("wait 21");
+		Assert.Equal(4, PreviewGameBoardController.Instance.incomingPreviewBoards.Count);
+		Assert.Contains("Preview/Stack/P3: [board_", game.Show());
+		for (int i = 0; i < 2; i++)
+		{
+			Spell(game, Data.wwGameData.original_word);
+			game.Run("tap SubmitButton", "wait 6");
+		}
+		Assert.Equal(2, Data.wwGameData.current_game_level);
+		Assert.Contains("LevelDisplay: \"2\"", game.Show());
+	}
+
+	// Starts a game holding a powerup and taps it.
+	static Game PlayWith(GR.PowerupType type)
+	{
+		Game game = Play(type);
+		game.Run("tap PowerupButton", "wait 0.2");
+		return game;
+	}
+
+	[Fact]
+	public void FreezeStopsTheTimerStarDoublesTheWordAndHintSpellsIt()
+	{
+		Game game = PlayWith(GR.PowerupType.PowerupType_FreezeTime);
+		float left = Data.tetrisBoardTime;
+		Assert.Contains("TimeDisplay/Icon: [Timer_Frozen]", game.Show());
+		game.Run("wait 5");
+		Assert.Equal(left, Data.tetrisBoardTime);
+		game.Run("wait 6");
+		Assert.False(GameHudController.Instance.freezeEffect.running);
+		Assert.Contains("TimeDisplay/Icon: [Timer]", game.Show());
+		Assert.True(Data.tetrisBoardTime < left);
+
+		game = PlayWith(GR.PowerupType.PowerupType_Star);
+		string word = Data.wwGameData.original_word;
+		Spell(game, word);
+		int baseScore = ScoreAreaController.Instance.currentWordScoreTiles.Sum(t => t.GetBoardSetupPiece().letterTile.letterValue + (t.bonusType == GR.BonusPickupType.BonusPickupType_None ? 0 : t.bonusType - GR.BonusPickupType.BonusPickupType_PlusOne + 1));
+		game.Run("tap SubmitButton", "wait 4");
+		Assert.Equal(baseScore * 2 + (word.Length - 4) * 5, Data.wwGameData.current_round_score);
+
+		game = PlayWith(GR.PowerupType.PowerupType_Hint);
+		game.Run("wait 3");
+		Assert.Equal(Data.wwGameData.original_word, Data.wwGameData.current_written_word);
+		Assert.Contains("SubmitButton: [SubmitButton]", game.Show());
+	}
+
+	[Fact]
+	public void ABoardWithNoFreeSlotEndsTheGameAndAsksForTheGameOverPage()
+	{
+		Game game = Play();
+		Spell(game, Data.wwGameData.original_word);
+		game.Run("tap SubmitButton", "wait 4");
+		int score = Data.wwGameData.current_round_score;
+		game.Run("wait 80");
+		Assert.False(Data.gameStarted);
+		Assert.True(Data.dbCurrentGameRound.round_completed);
+		Assert.Contains("event EndGame: user_id=-1, score=" + score, game.log.ToString());
+		Assert.Contains("GetUIPage type.ToString()UIPage_GameOver", game.log.ToString());
 	}
 }
