@@ -70,13 +70,14 @@ public static class Program
 		Step<AS_SplashScreen>();
 	}
 
-	// The pages around the game need the input controller's collision plane (the gameplay scene's own
-	// objects come with the gameplay prefabs).
+	// The game camera holds the HUD, the score row and the preview stack; the boards and the spawn
+	// helpers go under it too, so they are seen only while the game camera is on.
 	static void BuildGameplayScene()
 	{
-		GameInput_Controller input = new GameObject("GameInput_Controller").AddComponent<GameInput_Controller>();
-		input.collisionPlane = new GameObject("CollisionPlane");
-		input.collisionPlane.transform.parent = input.transform;
+		Prefab("GameDataController");
+		Transform hud = Prefab("GameHudController").transform;
+		Prefab("GameBoardController").transform.parent = hud;
+		Prefab("SpawnHelperController").transform.parent = hud;
 		Step<AS_Gameplay>();
 	}
 
@@ -121,7 +122,11 @@ public static class Program
 			if (!Tappable(target)) { output.WriteLine(arg + " does not take taps now"); EngineHost.Frame(); return true; }
 			target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-			target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			// A 2D Toolkit button hears the tap itself and raises its click event; NGUI's OnClick
+			// message is for NGUI objects only (a HUD button's own OnClick is its click handler).
+			tk2dButton tk = target.GetComponent<tk2dButton>();
+			if (tk == null) target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			else if (tk.enabled) tk.OnClickedEvent();
 			EngineHost.Frame();
 			return true;
 		case "key":

@@ -1,0 +1,213 @@
+using System.Linq;
+using System.Reflection;
+using Xunit;
+using GR = GlobalReferences;
+
+// The gameplay jobs, from a tap on Play to game over, driven by the example's commands.
+public class GameplayTests
+{
+	static GameDataController Data { get { return GameDataController.Instance; } }
+	static GameBoard Board { get { return GameBoardController.Instance.currentGameBoard; } }
+
+	// Taps Play and waits out the Get Ready count.
+	static Game Play(GR.PowerupType powerup = GR.PowerupType.PowerupType_None)
+	{
+		// The session controller's init flag is static: a new game in this process starts as a new app would.
+		typeof(GameSession_Controller).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		var game = new Game();
+		// A starting powerup as the debug switch gives one.
+		SaveData_Local_Controller.Instance.switch_debug_starting_powerups = powerup != GR.PowerupType.PowerupType_None;
+		SaveData_Local_Controller.Instance.debug_starting_powerup = powerup;
+		game.Run("tap PlayButton", "wait 4.2");
+		return game;
+	}
+
+	// Taps the board's letters of a word, one a tap, as a player does.
+	static void Spell(Game game, string letters)
+	{
+		foreach (char c in letters)
+		{
+			GameBoardSetupPiece piece = Board.setupBoardPieces.First(p => p.eState == GameBoardSetupPiece.eSetupPiece_State.eSTATE_LETTER && p.letterTile.characterString == c.ToString());
+			game.Run("tap " + Board.name + "/" + piece.name, "wait 0.5");
+		}
+	}
+
+	static int LettersOnBoard() { return Board.setupBoardPieces.Count(p => p.eState == GameBoardSetupPiece.eSetupPiece_State.eSTATE_LETTER); }
+
+	[Fact]
+	public void LettersGoToTheScoreRowInOrderAndATappedTileReturnsItAndTheRest()
+	{
+		Game game = Play();
+		string word = Data.wwGameData.original_word;
+		Spell(game, word.Substring(0, 3));
+		Assert.Equal(word.Substring(0, 3), Data.wwGameData.current_written_word);
+		Assert.Contains("ScoreArea/T2/Tile/Letter: \"" + word[2] + "\"", game.Show());
+		game.Run("tap ScoreArea/T1", "wait 0.5");
+		Assert.Equal(word.Substring(0, 1), Data.wwGameData.current_written_word);
+		Assert.Equal(word.Length - 1, LettersOnBoard());
+		Assert.DoesNotContain("ScoreArea/T1/Tile/Letter", game.Show());
+	}
+
+	[Fact]
+	public void AnInvalidWordLeavesSubmitDisabledAndScoresNothing()
+	{
+		Game game = Play();
+		string word = Data.wwGameData.original_word;
+		Spell(game, word.Substring(word.Length - 2) + word.Substring(0, 1));
+		Assert.False(WordDictionary.Instance.DoesWordExist(Data.wwGameData.current_written_word));
+		Assert.Contains("SubmitButton: [SubmitButtonDisabled]", game.Show());
+		Assert.Contains("does not take taps", game.Run("tap SubmitButton", "wait 3"));
+		Assert.Equal(0, Data.wwGameData.current_round_score);
+	}
+
+	[Fact]
+	public void AValidWordScoresItsLettersBonusesAndPerfectBonusAndTheNextBoardComes()
+	{
+		Game game = Play();
+		string word = Data.wwGameData.original_word;
+		Spell(game, word);
+		int letters = word.Sum(c => GR.GetLetterPointValue(c.ToString()));
+		int bonus = ScoreAreaController.Instance.currentWordScoreTiles.Sum(t => t.bonusType == GR.BonusPickupType.BonusPickupType_None ? 0 : t.bonusType - GR.BonusPickupType.BonusPickupType_PlusOne + 1);
+		Assert.True(bonus > 0);
+		Assert.Contains("SubmitButton: [SubmitButton]", game.Show());
+		game.Run("tap SubmitButton", "wait 4");
+		int score = letters + bonus + (word.Length - 4) * 5;
+		Assert.Equal(score, Data.wwGameData.current_round_score);
+		Assert.Contains("ScoreDisplay: \"" + score + "\"", game.Show());
+		Assert.Equal(1, Data.wwGameData.current_game_board_index);
+		Assert.NotEqual(word, Data.wwGameData.original_word);
+		Assert.Equal(Data.wwGameData.original_word.Length, LettersOnBoard());
+	}
+
+	[Fact]
+	public void ClearingABonusLineSpawnsAPickupAndReturningALetterBlocksItAgain()
+	{
+		Game game = Play();
+		GameBoardBonusLines line = Board.gameBoardBonusLines[0];
+		foreach (GameBoardSetupPiece piece in line.setupPieces) game.Run("tap " + Board.name + "/" + piece.name, "wait 0.5");
+		game.Run("wait 1");
+		Assert.True(line.IsBonusLineCleared());
+		ScoreAreaTileController tile = ScoreAreaController.Instance.currentWordScoreTiles.Single(t => t.bonusType != GR.BonusPickupType.BonusPickupType_None);
+		Assert.Contains(tile.name + "/Bonus: [bonus_", game.Show());
+		Assert.Contains("Line0/Path/Line: [combo_lineflat_activated]", game.Show());
+		game.Run("tap ScoreArea/T0", "wait 1");
+		Assert.False(line.IsBonusLineCleared());
+		Assert.Equal(GR.BonusPickupType.BonusPickupType_None, tile.bonusType);
+		Assert.DoesNotContain("/Bonus: [", game.Show());
+	}
+
+	[Fact]
+	public void PassShufflesANewWordOnTheSameBoardAndWaitsOutItsCooldown()
+	{
+		Game game = Play();
+		string word = Data.wwGameData.original_word;
+		GR.GameBoardType type = Board.boardType;
+		Spell(game, word.Substring(0, 2));
+		game.Run("tap PassButton", "wait 2");
+		Assert.Equal(type, Board.boardType);
+		Assert.NotEqual(word, Data.wwGameData.original_word);
+		Assert.Equal(0, Data.wwGameData.current_game_board_index);
+		Assert.Equal(word.Length, LettersOnBoard());
+		Assert.Contains("PassButton/Label: \"2\"", game.Show());
+		Assert.Contains("does not take taps", game.Run("tap PassButton"));
+		game.Run("wait 4");
+		Assert.Contains("PassButton/Label: \"Pass\"", game.Show());
+		game.Run("tap PassButton", "wait 2");
+		Assert.Equal(word.Length, LettersOnBoard());
+	}
+
+	[Fact]
+	public void DelReturnsTheLastLetterAndClearReturnsAll()
+	{
+		Game game = Play();
+		string word = Data.wwGameData.original_word;
+		Spell(game, word.Substring(0, 3));
+		game.Run("tap DelButton", "wait 0.5");
+		Assert.Equal(word.Substring(0, 2), Data.wwGameData.current_written_word);
+		string screen = game.Show();
+		Assert.Contains("ScoreArea/T1/Tile/Letter: \"" + word[1] + "\"", screen);
+		Assert.DoesNotContain("ScoreArea/T2/Tile/Letter", screen);
+		Assert.Equal(word.Length - 2, LettersOnBoard());
+		game.Run("tap ClearButton", "wait 0.5");
+		Assert.Equal("", Data.wwGameData.current_written_word);
+		Assert.Equal(word.Length, LettersOnBoard());
+		Assert.DoesNotContain("ScoreArea/T0/Tile/Letter", game.Show());
+	}
+
+	[Fact]
+	public void PauseStopsTheBoardTimerAndResumeGoesOn()
+	{
+		Game game = Play();
+		game.Run("wait 5", "tap PauseButton");
+		float left = Data.tetrisBoardTime;
+		game.Run("wait 10");
+		Assert.Equal(left, Data.tetrisBoardTime);
+		game.Run("resume", "wait 10");
+		Assert.True(Data.tetrisBoardTime < left - 9);
+	}
+
+	[Fact]
+	public void BoardsArriveOnTheTimerAndScoringEnoughLevelsUp()
+	{
+		Game game = Play();
+		Assert.Equal(3, PreviewGameBoardController.Instance.incomingPreviewBoards.Count);
+		game.Run("wait 21");
+		Assert.Equal(4, PreviewGameBoardController.Instance.incomingPreviewBoards.Count);
+		Assert.Contains("Preview/Stack/P3: [board_", game.Show());
+		for (int i = 0; i < 2; i++)
+		{
+			Spell(game, Data.wwGameData.original_word);
+			game.Run("tap SubmitButton", "wait 6");
+		}
+		Assert.Equal(2, Data.wwGameData.current_game_level);
+		Assert.Contains("LevelDisplay: \"2\"", game.Show());
+	}
+
+	// Starts a game holding a powerup and taps it.
+	static Game PlayWith(GR.PowerupType type)
+	{
+		Game game = Play(type);
+		game.Run("tap PowerupButton", "wait 0.2");
+		return game;
+	}
+
+	[Fact]
+	public void FreezeStopsTheTimerStarDoublesTheWordAndHintSpellsIt()
+	{
+		Game game = PlayWith(GR.PowerupType.PowerupType_FreezeTime);
+		float left = Data.tetrisBoardTime;
+		Assert.Contains("TimeDisplay/Icon: [Timer_Frozen]", game.Show());
+		game.Run("wait 5");
+		Assert.Equal(left, Data.tetrisBoardTime);
+		game.Run("wait 6");
+		Assert.False(GameHudController.Instance.freezeEffect.running);
+		Assert.Contains("TimeDisplay/Icon: [Timer]", game.Show());
+		Assert.True(Data.tetrisBoardTime < left);
+
+		game = PlayWith(GR.PowerupType.PowerupType_Star);
+		string word = Data.wwGameData.original_word;
+		Spell(game, word);
+		int baseScore = ScoreAreaController.Instance.currentWordScoreTiles.Sum(t => t.GetBoardSetupPiece().letterTile.letterValue + (t.bonusType == GR.BonusPickupType.BonusPickupType_None ? 0 : t.bonusType - GR.BonusPickupType.BonusPickupType_PlusOne + 1));
+		game.Run("tap SubmitButton", "wait 4");
+		Assert.Equal(baseScore * 2 + (word.Length - 4) * 5, Data.wwGameData.current_round_score);
+
+		game = PlayWith(GR.PowerupType.PowerupType_Hint);
+		game.Run("wait 3");
+		Assert.Equal(Data.wwGameData.original_word, Data.wwGameData.current_written_word);
+		Assert.Contains("SubmitButton: [SubmitButton]", game.Show());
+	}
+
+	[Fact]
+	public void ABoardWithNoFreeSlotEndsTheGameAndAsksForTheGameOverPage()
+	{
+		Game game = Play();
+		Spell(game, Data.wwGameData.original_word);
+		game.Run("tap SubmitButton", "wait 4");
+		int score = Data.wwGameData.current_round_score;
+		game.Run("wait 80");
+		Assert.False(Data.gameStarted);
+		Assert.True(Data.dbCurrentGameRound.round_completed);
+		Assert.Contains("event EndGame: user_id=-1, score=" + score, game.log.ToString());
+		Assert.Contains("GetUIPage type.ToString()UIPage_GameOver", game.log.ToString());
+	}
+}
