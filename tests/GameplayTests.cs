@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using Xunit;
 using GR = GlobalReferences;
 
@@ -12,8 +11,6 @@ public class GameplayTests
 	// Taps Play and waits out the Get Ready count.
 	static Game Play(GR.PowerupType powerup = GR.PowerupType.PowerupType_None)
 	{
-		// The session controller's init flag is static: a new game in this process starts as a new app would.
-		typeof(GameSession_Controller).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		var game = new Game();
 		// A starting powerup as the debug switch gives one.
 		SaveData_Local_Controller.Instance.switch_debug_starting_powerups = powerup != GR.PowerupType.PowerupType_None;
@@ -198,7 +195,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void ABoardWithNoFreeSlotEndsTheGameAndAsksForTheGameOverPage()
+	public void ABoardWithNoFreeSlotEndsTheGameKeepsTheBestsAndShowsGameOver()
 	{
 		Game game = Play();
 		Spell(game, Data.wwGameData.original_word);
@@ -208,6 +205,9 @@ public class GameplayTests
 		Assert.False(Data.gameStarted);
 		Assert.True(Data.dbCurrentGameRound.round_completed);
 		Assert.Contains("event EndGame: user_id=-1, score=" + score, game.log.ToString());
-		Assert.Contains("GetUIPage type.ToString()UIPage_GameOver", game.log.ToString());
+		Assert.Equal(score, UserAccount_Controller.Instance.controllerData.user.best_score);
+		Assert.Contains("UIPage_GameOver(Clone)/Panel/ScoreHighlight: \"" + score + "\"", game.Run("wait 3", "show"));
+		game.Run("tap UIPage_GameOver(Clone)/Panel/PlayButton", "wait 5");
+		Assert.True(Data.gameStarted);
 	}
 }
