@@ -69,17 +69,17 @@ public class ServerTests
 	}
 
 	[Fact]
-	public void ResetGuestAccountGivesTheDeviceANewGuest()
+	public void APasswordErrorAtLoginOffersResetAndResetGivesTheDeviceANewGuest()
 	{
 		var game = Remote();
 		long old = User.user_id;
-		DB_User reset = null;
-		REST_UserAccount.Instance.eventResetGuestAccountSuccess += user => reset = user;
-		REST_UserAccount.Instance.ResetGuestAccount();
-		game.Run("wait 1");
-		Assert.NotEqual(old, reset.user_id);
+		REST_UserAccount.Instance.UserSubmitNewPassword(User.user_id, User.session_password, "secret", "secret");
+		game.Run("wait 1", "quit");
 		game.Restart();
-		Assert.Equal(reset.user_id, User.user_id);
+		Assert.Contains("UIPage_CustomNormal(Clone)/Panel/Title: \"Password Error\"", game.Show());
+		game.Run("tap DeclineButton", "wait 5");
+		Assert.NotEqual(old, User.user_id);
+		Assert.Contains("PlayButton/Label: \"Play\"", game.Show());
 	}
 
 	[Fact]
