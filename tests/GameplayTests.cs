@@ -154,10 +154,13 @@ public class GameplayTests
 		for (int i = 0; i < 2; i++)
 		{
 			Spell(game, Data.wwGameData.original_word);
-			game.Run("tap SubmitButton", "wait 6");
+			game.Run("tap SubmitButton", "wait 3");
+			Assert.Equal(i == 1, game.Show().Contains("LevelUp/Text: \"Level Up\""));
+			game.Run("wait 3");
 		}
 		Assert.Equal(2, Data.wwGameData.current_game_level);
 		Assert.Contains("LevelDisplay: \"2\"", game.Show());
+		Assert.DoesNotContain("LevelUp/Text", game.Show());
 	}
 
 	// Starts a game holding a powerup and taps it.
@@ -207,7 +210,10 @@ public class GameplayTests
 		Assert.Contains("event EndGame: user_id=-1, score=" + score, game.log.ToString());
 		Assert.Equal(score, UserAccount_Controller.Instance.controllerData.user.best_score);
 		Assert.Contains("UIPage_GameOver(Clone)/Panel/ScoreHighlight: \"" + score + "\"", game.Run("wait 3", "show"));
-		game.Run("tap UIPage_GameOver(Clone)/Panel/PlayButton", "wait 5");
+		game.Run("tap UIPage_GameOver(Clone)/Panel/PlayButton", "wait 1");
+		Assert.Contains("GetReady/Text: \"Get Ready\"", game.Show());
+		game.Run("wait 4");
 		Assert.True(Data.gameStarted);
+		Assert.DoesNotContain("GetReady/Text", game.Show());
 	}
 }
