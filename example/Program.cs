@@ -155,19 +155,20 @@ public static class Program
 		return false;
 	}
 
-	// Prints the screen as text: each active label, text mesh and shown sprite with its object's path.
+	// Prints the screen as text: each active label, text mesh and shown sprite with its object's path;
+	// one whose color alpha is 0 is not seen.
 	static void Show(GameObject go, string parentPath, TextWriter output)
 	{
 		if (!go.activeInHierarchy || !Seen(go)) return;
 		string path = parentPath + go.name;
 		UILabel label = go.GetComponent<UILabel>();
-		if (label != null && label.enabled) output.WriteLine(path + ": \"" + label.text + "\"");
+		if (label != null && label.enabled && label.color.a > 0f) output.WriteLine(path + ": \"" + label.text + "\"");
 		tk2dTextMesh mesh = go.GetComponent<tk2dTextMesh>();
-		if (mesh != null && Shown(go)) output.WriteLine(path + ": \"" + mesh.text + "\"");
+		if (mesh != null && Shown(go) && mesh.color.a > 0f) output.WriteLine(path + ": \"" + mesh.text + "\"");
 		UISprite sprite = go.GetComponent<UISprite>();
-		if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) output.WriteLine(path + ": [" + sprite.spriteName + "]");
+		if (sprite != null && sprite.enabled && sprite.color.a > 0f && !string.IsNullOrEmpty(sprite.spriteName)) output.WriteLine(path + ": [" + sprite.spriteName + "]");
 		tk2dBaseSprite tk = go.GetComponent<tk2dBaseSprite>();
-		if (tk != null && Shown(go) && !string.IsNullOrEmpty(tk.CurrentSpriteName)) output.WriteLine(path + ": [" + tk.CurrentSpriteName + "]");
+		if (tk != null && Shown(go) && tk.color.a > 0f && !string.IsNullOrEmpty(tk.CurrentSpriteName)) output.WriteLine(path + ": [" + tk.CurrentSpriteName + "]");
 		foreach (Transform child in go.transform) Show(child.gameObject, path + "/", output);
 	}
 

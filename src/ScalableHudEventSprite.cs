@@ -1,7 +1,8 @@
 using UnityEngine;
 
 public class ScalableHudEventSprite : MonoBehaviour {
-    public tk2dSprite sprite;
+    public tk2dBaseSprite sprite;
+    public tk2dTextMesh textMesh;
     
     public Vector3 originalScale;
     public bool activated = false;
@@ -11,10 +12,17 @@ public class ScalableHudEventSprite : MonoBehaviour {
         originalScale = gameObject.transform.localScale;
     }
 
-    // onupdate of the alpha tweens run on this object.
+    // onupdate of the alpha tweens run on this object: sets the alpha of its sprite or text mesh.
     void OnUpdateTweenAlpha(float alpha) {
-        Color color = sprite.color;
-        color.a = alpha;
-        sprite.color = color;
+        if (sprite != null) {
+            Color color = sprite.color;
+            color.a = alpha;
+            sprite.color = color;
+        }
+        if (textMesh != null) {
+            Color color = textMesh.color;
+            color.a = alpha;
+            textMesh.color = color;
+        }
     }
 }

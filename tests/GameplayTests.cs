@@ -91,6 +91,8 @@ public class GameplayTests
 		Assert.False(line.IsBonusLineCleared());
 		Assert.Equal(GR.BonusPickupType.BonusPickupType_None, tile.bonusType);
 		Assert.DoesNotContain("/Bonus: [", game.Show());
+		// The flash of the line blocked again has faded out.
+		Assert.DoesNotContain("Line0/Path/Fx", game.Show());
 	}
 
 	[Fact]
