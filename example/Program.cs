@@ -103,10 +103,11 @@ public static class Program
 		return go;
 	}
 
-	// Each scene's app step sits on an object named after it, as the code finds "AS_Gameplay".
+	// Each scene's app step sits on an object named after it, as the code finds "AS_Gameplay", with its
+	// step type set as in the inspector (AS_InitData: AppStep_InitData).
 	static void Step<T>() where T : AppStep
 	{
-		new GameObject(typeof(T).Name).AddComponent<T>();
+		new GameObject(typeof(T).Name).AddComponent<T>().appStepType = (GlobalReferences.AppStepType)Enum.Parse(typeof(GlobalReferences.AppStepType), "AppStep_" + typeof(T).Name.Substring(3));
 	}
 
 	// Runs one command; returns false for an unknown one.

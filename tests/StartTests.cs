@@ -16,5 +16,6 @@ public class StartTests
 		Assert.DoesNotContain("UIPage_Loading", screen);
 		var stack = UIPage_Controller.instance.uiCameraHash[GlobalReferences.CameraType.UIMENU_CAMERA].uiStack;
 		Assert.Equal(GlobalReferences.UIPageType.UIPage_PlayGame, stack[stack.Count - 1].uiPageData.dialogType);
+		Assert.Equal(GlobalReferences.AppStepType.AppStep_MainGameUI, UnityAppState_Controller.Instance.GetCurrentAppStepType());
 	}
 }
