@@ -1,5 +1,5 @@
-// Stands in for 2D Toolkit's tk2dButton: a tap (the host's OnPress/OnClick messages) raises pressed, then clicked,
-// while the button is enabled and not overridden.
+// Stands in for 2D Toolkit's tk2dButton: a tap raises pressed (the host's OnPress message), then clicked (the host
+// calls OnClickedEvent while the button is enabled), unless overridden.
 using UnityEngine;
 
 public class tk2dButton : MonoBehaviour {
@@ -9,10 +9,6 @@ public class tk2dButton : MonoBehaviour {
 
 	void OnPress(bool down) {
 		if (down && enabled && !disableOverride && onButtonPressed != null) onButtonPressed();
-	}
-
-	void OnClick() {
-		if (enabled) OnClickedEvent();
 	}
 
 	public void OnClickedEvent() {
