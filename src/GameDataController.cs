@@ -296,9 +296,16 @@ public class GameDataController : MonoBehaviour {
 	}
 	
 	public virtual void PauseGameSession(bool pause) {
-		// Pausing has no effect before data exists or before the game has started.
+		// Pausing has no effect before data exists or before the game has started. A pause stops
+		// play and input; play goes on again through Get Ready, as at the start of the game, which
+		// shows the current board anew, so the letters written on it go back first.
 		if (wwGameData != null && gameStarted) {
-			gameplayLogicRunning = !pause;
+			gameplayLogicRunning = false;
+			GameInput_Controller.Instance.EnableInput(GlobalReferences.InputControllerType.Input_All, false, false);
+			if (!pause) {
+				if (inWordCreateMode) cbLettersClearedEvent();
+				StartGame();
+			}
 		}
 	}
 	
@@ -727,10 +734,11 @@ public class GameDataController : MonoBehaviour {
 			wwGameData.current_game_level++;
 			// Under scoring mode, the score progress resets to 0 and any points beyond the
 			// threshold are dropped. The level for new boards also rises together with the player
-			// level.
+			// level, and its count of boards made starts again.
 			wwGameData.leveled_up_dirty = true;
 			wwGameData.next_game_board_level++;
 			wwGameData.current_game_score_progression = 0;
+			wwGameData.game_boards_created_progress = 0;
 		} else if (levelUpSystem == eLevelUpSystem.BoardCategory) {
 			if (levelUpComponent == eLevelUpProgression.PlayerGameBoardProgression) {
 				wwGameData.current_game_level++;
@@ -873,11 +881,11 @@ public class GameDataController : MonoBehaviour {
 					} else if (bonusType == GlobalReferences.BonusPickupType.BonusPickupType_QuadLetter) {
 						tileScore *= 4;
 					} else if (bonusType == GlobalReferences.BonusPickupType.BonusPickupType_DoubleWord) {
-						wordMultiplierBoost = 2;
+						wordMultiplierBoost = Math.Max(wordMultiplierBoost, 2);
 					} else if (bonusType == GlobalReferences.BonusPickupType.BonusPickupType_TripleWord) {
-						wordMultiplierBoost = 3;
+						wordMultiplierBoost = Math.Max(wordMultiplierBoost, 3);
 					} else if (bonusType == GlobalReferences.BonusPickupType.BonusPickupType_QuadWord) {
-						wordMultiplierBoost = 4;
+						wordMultiplierBoost = Math.Max(wordMultiplierBoost, 4);
 					}
 				} else {
 					lastWordBonusString +=" ";
@@ -887,9 +895,9 @@ public class GameDataController : MonoBehaviour {
 			}
 		}
 		
-		// A word multiplier is applied once to the sum of all tiles. Only the last word bonus seen
-		// in the loop takes effect, because each one overwrites wordMultiplierBoost rather than
-		// stacking. For example, tiles 3 + 2*2 + 1 = 8 with TripleWord gives 24.
+		// A word multiplier is applied once to the sum of all tiles. The strongest word bonus seen
+		// in the loop takes effect; they do not stack. For example, tiles 3 + 2*2 + 1 = 8 with
+		// TripleWord gives 24.
 		lastWordScore *= wordMultiplierBoost;
 		
 		// If this is a perfect word
@@ -999,7 +1007,7 @@ public class GameDataController : MonoBehaviour {
 			// Determine board randomization variables
 			int boardType = (int)type;
 			if (boardType == (int)GlobalReferences.GameBoardType.Type_Empty) {
-				boardType = EVTELIO.GameLevelData.Controller.Instance.GetNewGameBoardType(wwGameData.current_game_level, boardType, wwGameData.leveled_up_dirty);
+				boardType = EVTELIO.GameLevelData.Controller.Instance.GetNewGameBoardType(wwGameData.current_game_level, boardType, wwGameData.next_game_board_level > 1 && wwGameData.game_boards_created_progress == 1);
 			}
 			
 			int boardCategory = 0;

@@ -294,9 +294,14 @@ public class ScoreAreaTileController
 	{
 		if(letterSpawnHelper!=null)
 		{
+			// The letter still in flight goes back to its board piece.
+			GameBoardSetupPiece returnedSetupPiece=letterSpawnHelper.targetSetupPiece;
+			
 			SetContentFlag(ScoreAreaTileController.eScoreAreaTileContentFlag.FLAG_LETTER_SPAWN, false);
 			SpawnHelperController.Instance.ResetLetterTileHelper(letterSpawnHelper);
 			letterSpawnHelper=null;
+			
+			returnedSetupPiece.ReturnStateLetter();
 		}
 	}
 	//--------------------------------

@@ -50,6 +50,7 @@ public class SubmitButton : GameHudButton
         GameDataController.Instance.eventLetterEntered += OnLetterEnteredEvent;
         GameDataController.Instance.eventLetterRemovedFromScoreArea += OnLetterRemovedFromScoreAreaEvent;
         GameDataController.Instance.eventLetterDeleted += OnLetterDeletedEvent;
+        GameDataController.Instance.eventLettersCleared += OnLettersClearedEvent;
 
         base.cbInitializeCoreGameControllers();
     }
@@ -94,6 +95,11 @@ public class SubmitButton : GameHudButton
 
         if (newWord.Length + 1 == GameDataController.Instance.wwGameData.current_scrambled_word.Length)
             GameHudController.Instance.submitButton.ResetPerfectWordEffect(); 
+    }
+
+    private void OnLettersClearedEvent()
+    {
+        CheckWord(string.Empty);
     }
 
     private void OnPassClickedEvent()

@@ -46,6 +46,18 @@ public class GameplayTests
 	}
 
 	[Fact]
+	public void AUsedBoardLetterTakesNoSecondTapUntilItIsReturned()
+	{
+		Game game = Play();
+		string tap = "tap " + Board.name + "/" + Board.setupBoardPieces[0].name;
+		game.Run(tap, "wait 0.5", tap, "wait 0.5");
+		Assert.Equal(1, Data.wwGameData.current_written_word.Length);
+		Assert.DoesNotContain("ScoreArea/T1/Tile/Letter", game.Show());
+		game.Run("tap ScoreArea/T0", "wait 0.5", tap, "wait 0.5");
+		Assert.Equal(Board.setupBoardPieces[0].letterTile.characterString, Data.wwGameData.current_written_word);
+	}
+
+	[Fact]
 	public void AnInvalidWordLeavesSubmitDisabledAndScoresNothing()
 	{
 		Game game = Play();
@@ -74,6 +86,20 @@ public class GameplayTests
 		Assert.Equal(1, Data.wwGameData.current_game_board_index);
 		Assert.NotEqual(word, Data.wwGameData.original_word);
 		Assert.Equal(Data.wwGameData.original_word.Length, LettersOnBoard());
+	}
+
+	[Fact]
+	public void TheStrongerOfTwoWordBonusesMultipliesTheWord()
+	{
+		Game game = Play();
+		string word = Data.wwGameData.original_word;
+		Spell(game, word);
+		var tiles = ScoreAreaController.Instance.currentWordScoreTiles;
+		foreach (ScoreAreaTileController t in tiles) t.bonusType = GR.BonusPickupType.BonusPickupType_None;
+		tiles[0].bonusType = GR.BonusPickupType.BonusPickupType_TripleWord;
+		tiles[word.Length - 1].bonusType = GR.BonusPickupType.BonusPickupType_DoubleWord;
+		game.Run("tap SubmitButton", "wait 4");
+		Assert.Equal(word.Sum(c => GR.GetLetterPointValue(c.ToString())) * 3 + (word.Length - 4) * 5, Data.wwGameData.current_round_score);
 	}
 
 	[Fact]
@@ -116,7 +142,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void DelReturnsTheLastLetterAndClearReturnsAll()
+	public void DelReturnsTheLastLetterAndClearReturnsAllAndTurnsSubmitOff()
 	{
 		Game game = Play();
 		string word = Data.wwGameData.original_word;
@@ -127,22 +153,64 @@ public class GameplayTests
 		Assert.Contains("ScoreArea/T1/Tile/Letter: \"" + word[1] + "\"", screen);
 		Assert.DoesNotContain("ScoreArea/T2/Tile/Letter", screen);
 		Assert.Equal(word.Length - 2, LettersOnBoard());
+		Spell(game, word.Substring(2));
+		Assert.Contains("SubmitButton: [SubmitButton]", game.Show());
 		game.Run("tap ClearButton", "wait 0.5");
 		Assert.Equal("", Data.wwGameData.current_written_word);
 		Assert.Equal(word.Length, LettersOnBoard());
 		Assert.DoesNotContain("ScoreArea/T0/Tile/Letter", game.Show());
+		Assert.Contains("does not take taps", game.Run("tap SubmitButton"));
 	}
 
 	[Fact]
-	public void PauseStopsTheBoardTimerAndResumeGoesOn()
+	public void DelOrClearWhileALetterFliesToTheRowReturnsItToTheBoard()
 	{
 		Game game = Play();
-		game.Run("wait 5", "tap PauseButton");
+		string word = Data.wwGameData.original_word;
+		foreach (string button in new[] { "DelButton", "ClearButton" })
+		{
+			game.Run("tap " + Board.name + "/" + Board.setupBoardPieces[0].name, "tap " + button, "wait 1");
+			Assert.Equal("", Data.wwGameData.current_written_word);
+			Assert.Equal(word.Length, LettersOnBoard());
+		}
+		Spell(game, word);
+		Assert.Equal(word, Data.wwGameData.current_written_word);
+	}
+
+	[Fact]
+	public void PauseStopsTheTimerAndTheBoardAndResumeGoesOnThroughGetReady()
+	{
+		Game game = Play();
+		string tap = "tap " + Board.name + "/" + Board.setupBoardPieces[0].name;
+		game.Run("wait 5", "tap PauseButton", tap, "wait 0.5");
+		Assert.Equal("", Data.wwGameData.current_written_word);
+		Assert.Contains("does not take taps", game.Run("tap PassButton"));
 		float left = Data.tetrisBoardTime;
 		game.Run("wait 10");
 		Assert.Equal(left, Data.tetrisBoardTime);
-		game.Run("resume", "wait 10");
-		Assert.True(Data.tetrisBoardTime < left - 9);
+		game.Run("resume", "wait 1");
+		Assert.Contains("GetReady/Text: \"Get Ready\"", game.Show());
+		game.Run("wait 3.2", tap, "wait 5");
+		Assert.Equal(1, Data.wwGameData.current_written_word.Length);
+		Assert.True(Data.tetrisBoardTime < left - 4);
+		left = Data.tetrisBoardTime;
+		game.Run("tap PauseButton", "wait 5");
+		Assert.Equal(left, Data.tetrisBoardTime);
+	}
+
+	[Fact]
+	public void APauseDuringScoringBringsTheNextBoardAfterResume()
+	{
+		Game game = Play();
+		string word = Data.wwGameData.original_word;
+		Spell(game, word);
+		game.Run("tap SubmitButton", "wait 0.2", "tap PauseButton", "wait 5", "resume", "wait 6");
+		Assert.Equal(1, Data.wwGameData.current_game_board_index);
+		Assert.NotEqual(word, Data.wwGameData.original_word);
+		Assert.Equal(Data.wwGameData.original_word.Length, LettersOnBoard());
+		float left = Data.tetrisBoardTime;
+		game.Run("wait 2");
+		Assert.True(Data.tetrisBoardTime < left);
 	}
 
 	[Fact]
@@ -152,17 +220,24 @@ public class GameplayTests
 		Assert.Equal(3, PreviewGameBoardController.Instance.incomingPreviewBoards.Count);
 		game.Run("wait 21");
 		Assert.Equal(4, PreviewGameBoardController.Instance.incomingPreviewBoards.Count);
+		// Two free slots of six raise the stack's warning; one board fewer drops it.
 		Assert.Contains("Preview/Stack/P3: [board_", game.Show());
+		Assert.Contains("Preview/Warning: [warning]", game.Show());
 		for (int i = 0; i < 2; i++)
 		{
 			Spell(game, Data.wwGameData.original_word);
 			game.Run("tap SubmitButton", "wait 3");
 			Assert.Equal(i == 1, game.Show().Contains("LevelUp/Text: \"Level Up\""));
+			Assert.DoesNotContain("Preview/Warning", game.Show());
 			game.Run("wait 3");
 		}
 		Assert.Equal(2, Data.wwGameData.current_game_level);
 		Assert.Contains("LevelDisplay: \"2\"", game.Show());
 		Assert.DoesNotContain("LevelUp/Text", game.Show());
+		// The first board made in the new level comes from its first-board table.
+		int made = Data.dbCurrentGameRound.game_boards.Count;
+		game.Run("wait 20");
+		Assert.Equal((int)GR.GameBoardType.Type_5C, Data.dbCurrentGameRound.game_boards[made].board_type);
 	}
 
 	// Starts a game holding a powerup and taps it.
@@ -206,7 +281,7 @@ public class GameplayTests
 		Spell(game, Data.wwGameData.original_word);
 		game.Run("tap SubmitButton", "wait 4");
 		int score = Data.wwGameData.current_round_score;
-		game.Run("wait 80");
+		game.Run("wait 100");
 		Assert.False(Data.gameStarted);
 		Assert.True(Data.dbCurrentGameRound.round_completed);
 		Assert.Contains("event EndGame: user_id=-1, score=" + score, game.log.ToString());
