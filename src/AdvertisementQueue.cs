@@ -84,6 +84,7 @@ public class AdvertisementQueue : MonoBehaviour
 		Advertisements_Controller.Instance.eventVideoAvailable += new Advertisements_Controller.EventVideoAvailable_EventHandler(this.cbVideoAdAvailable);
 		// When a video ends, the video flag is cleared and availability is checked again.
 		Advertisements_Controller.Instance.eventVideoDisplayComplete += new Advertisements_Controller.OnVideoDisplayComplete_EventHandler(this.cbVideoAdComplete);
+		Advertisements_Controller.Instance.eventVideoDisplayStart += new Advertisements_Controller.OnVideoDisplayStart_EventHandler(this.cbVideoAdStarted);
 
         // All banner ads are made up front so ShowBannerAd can choose between any ready key.
         foreach(string key in adMobBannerKeys)

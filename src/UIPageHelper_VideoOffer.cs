@@ -24,6 +24,7 @@ public class UIPageHelper_VideoOffer : UIPageHelper_GameOverOffer
 		// granted at once.
 		if(!Application.isEditor)
 		{
+			Advertisements_Controller.Instance.eventVideoDisplayComplete	-= cbVideoDisplayComplete;
 			Advertisements_Controller.Instance.eventVideoDisplayComplete	+= cbVideoDisplayComplete;
 			AdvertisementQueue.Instance.PlayWatchVideoChannel();
 		}

@@ -49,6 +49,12 @@ public class UIPage_WatchVideo : UIPage {
 		watchVideoButton.gameObject.SetActive (available);
 	}
 
+	public override void OnHideCompleteEvent() {
+		Advertisements_Controller.Instance.eventVideoAvailable -= this.cbVideoAvailable;
+		Advertisements_Controller.Instance.eventVideoDisplayComplete -= this.cbVideoDisplayComplete;
+		base.OnHideCompleteEvent();
+	}
+
 	private void cbCloseDialogClicked() {
 		Util.Instance.DebugLog(">>>>> UIPage_WatchVideo <<<<<  CLOSE DIALOG!!!", 21);
 		

@@ -96,6 +96,9 @@ public class PagesTests
 		screen = game.Run("wait 4", "show");
 		Assert.Contains("FreeGiftOffer/timerText: \"FREE GIFT IN +3H 59M\"", screen);
 		Assert.Contains("VideoOffer/offerButton/Label", screen);
+		game.Run("tap VideoOffer/offerButton", "tap VideoOffer/offerButton", "wait 3");
+		Assert.Equal(1, User.video_offers_consumed);
+		Assert.Single(game.log.ToString().Split('\n'), l => l.StartsWith("[AdColony] show video"));
 	}
 
 	[Fact]
@@ -112,6 +115,9 @@ public class PagesTests
 		Assert.Contains("[AdColony] video finished", game.log.ToString());
 		Assert.Contains("UIPage_WatchVideo(Clone)/Panel/Tokens/Amount: \"4\"", screen);
 		Assert.Contains("UIPage_PlayGame(Clone)", game.Run("tap CloseButton", "wait 1", "show"));
+		screen = game.Run("tap MoreButton", "wait 1", "tap WatchButton", "wait 2", "show");
+		Assert.Contains("UIPage_WatchVideo(Clone)/Panel/Tokens/Amount: \"6\"", screen);
+		Assert.Contains("UIPage_WatchVideo(Clone)/Panel/WatchButton/Label", screen);
 	}
 
 	[Fact]

@@ -1,5 +1,6 @@
 // Stands in for the AdColony SDK (rewarded videos, "V4VC"): no network; each configured zone has a video ready, and a
-// shown video starts on the next frame, then finishes and reports its reward (the zone's name, amount 1).
+// shown video starts on the next frame, then finishes and reports its reward (the zone's name, amount 1) and the
+// zone's availability again.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -34,6 +35,7 @@ public static class AdColony
 				Debug.Log("[AdColony] video finished: " + zoneId);
 				if (OnVideoFinished != null) OnVideoFinished(true);
 				if (OnV4VCResult != null) OnV4VCResult(true, zoneId, 1);
+				if (OnAdAvailabilityChange != null) OnAdAvailabilityChange(true, zoneId);
 			});
 		});
 		return true;
