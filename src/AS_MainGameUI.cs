@@ -40,8 +40,6 @@ public class AS_MainGameUI : AppStep
             Analytics_Controller.Instance.LogScreen("MainGameUI");
             // Normal entry: logs the screen, then shows the PlayGame page on the UI menu camera.
             UIPage_Controller.instance.PushUIPagePopFromBottom(UIPage_Controller.instance.GetUIPage(GlobalReferences.UIPageType.UIPage_PlayGame), GlobalReferences.CameraType.UIMENU_CAMERA);
-            UIPage_PowerupShop.Instance.onButtonClicked += cbPowerupShopButtonClicked;
-            UIPage_PowerupShop.Instance.onHideComplete += delegate { cbPowerUpShopHideCompleteEvent(); };
         }
         // The app step is set only after the first page has been pushed.
         base.Initialize();
@@ -53,6 +51,15 @@ public class AS_MainGameUI : AppStep
     /////////////////////////////////////////////
     #region PRIVATE METHODS
 
+    //--------------------------------------------
+    // Play opens the shop here: a hidden page is destroyed, so each new shop page is joined to the start, and its
+    // hide starts the game only after Start (not when Get tokens leaves it).
+    private void ShowPowerupShop()
+    {
+        UIPage_PowerupShop.Instance.onButtonClicked += cbPowerupShopButtonClicked;
+        UIPage_PowerupShop.Instance.onHideComplete += delegate(UIPage page) { if (page.lastClickType == UIPage.eButtonClick.eClick_Ok) cbPowerUpShopHideCompleteEvent(); };
+        UIPage_Controller.instance.PushUIPagePopFromBottom(UIPage_PowerupShop.Instance, GlobalReferences.CameraType.UIMENU_CAMERA);
+    }
     //--------------------------------------------
     private void cbPowerupShopButtonClicked( UIPage uiDialog, UIPage.eButtonClick clickType  )
     {
@@ -74,6 +81,8 @@ public class AS_MainGameUI : AppStep
             // Sets the gameplay app step before the core data is built.
             UnityAppState_Controller.Instance.SetCurrentAppStep(GlobalReferences.AppStepType.AppStep_Gameplay);
 
+            // The game holds one powerup: the first pick.
+            GameDataController.Instance.InitializePowerups(powerupShop.GetListPowerupsPurchased().Count > 0 ? powerupShop.GetListPowerupsPurchased()[0] : GlobalReferences.PowerupType.PowerupType_None);
             // Core data is built here, but play starts only when the shop has finished hiding.
             GameDataController.Instance.InitializeCoreGameData();
             // Popping the shop page leads to its hide finishing, and then

@@ -31,7 +31,9 @@ public class UIPage_PlayGame : UIPage {
 			GameDataController.Instance.InitializePowerups(_powerupType);
 		}
 		GameObject gameplayAppState = GameObject.Find("AS_Gameplay");
-		if (gameplayAppState != null) {
+		if (UIPage_PowerupShop.Instance.showPowerupShop) {
+			GameObject.Find("AS_MainGameUI").SendMessage("ShowPowerupShop");
+		} else if (gameplayAppState != null) {
 			gameplayAppState.SendMessage("StartGameSession", SendMessageOptions.DontRequireReceiver);
 		}
 	}

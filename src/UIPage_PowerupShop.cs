@@ -94,6 +94,7 @@ public class UIPage_PowerupShop : UIPage {
 	}
 	
 	private void cbGetTokensClickedEvent() {
+		UIPage_Controller.instance.PushUIPagePopFromBottom(UIPage_Controller.instance.GetUIPage(GlobalReferences.UIPageType.UIPage_WatchVideo), GlobalReferences.CameraType.UIMENU_CAMERA, true);
 	}
 
 	private void cbBackButtonEvent(){

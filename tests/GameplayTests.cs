@@ -8,14 +8,14 @@ public class GameplayTests
 	static GameDataController Data { get { return GameDataController.Instance; } }
 	static GameBoard Board { get { return GameBoardController.Instance.currentGameBoard; } }
 
-	// Taps Play and waits out the Get Ready count.
+	// Taps Play, then the shop's Start, and waits out the Get Ready count.
 	static Game Play(GR.PowerupType powerup = GR.PowerupType.PowerupType_None)
 	{
 		var game = new Game();
 		// A starting powerup as the debug switch gives one.
 		SaveData_Local_Controller.Instance.switch_debug_starting_powerups = powerup != GR.PowerupType.PowerupType_None;
 		SaveData_Local_Controller.Instance.debug_starting_powerup = powerup;
-		game.Run("tap PlayButton", "wait 4.2");
+		game.Run("tap PlayButton", "tap StartButton", "wait 4.2");
 		return game;
 	}
 

@@ -173,22 +173,21 @@ public class PagesTests
 	}
 
 	[Fact]
-	public void ShopPicksUpToThreeCostsTokensAndStartsTheGameWhenPaid()
+	public void PlayOpensTheShopWhoseStartChargesThePicksAndHandsTheFirstToTheGame()
 	{
 		var game = new Game();
-		UIPage_PowerupShop shop = UIPage_PowerupShop.Instance;
-		Pages.PushUIPagePopFromBottom(shop);
-		string screen = game.Run("wait 1", "tap HintButton", "tap StarButton", "show");
-		Assert.Contains("UIPage_PowerupShop(Clone)/Panel/Cost: \"4\"", screen);
-		Assert.Contains("Panel/Slot2/Label: \"" + GetPowerupName(PowerupType.PowerupType_Star) + "\"", screen);
-		Assert.Contains("Panel/Slot3/Label: \"2 Token\"", screen);
 		Currency_Controller.Instance.Consume(7);
-		game.Run("tap StartButton");
-		Assert.Equal(3, Currency_Controller.Instance.GetCurrencyAmmount());
-		game.Run("tap Slot2/Button", "tap StartButton", "wait 1");
+		string screen = game.Run("tap PlayButton", "tap StarButton", "tap HintButton", "show");
+		Assert.Contains("UIPage_PowerupShop(Clone)/Panel/Cost: \"4\"", screen);
+		Assert.Contains("Panel/Slot2/Label: \"" + GetPowerupName(PowerupType.PowerupType_Hint) + "\"", screen);
+		Assert.Contains("Panel/Slot3/Label: \"2 Token\"", screen);
+		screen = game.Run("tap StartButton", "tap GetTokensButton", "wait 1", "show");
+		Assert.Contains("UIPage_WatchVideo(Clone)/Panel/Tokens/Amount: \"3\"", screen);
+		Assert.DoesNotContain("GameHudController", screen);
+		screen = game.Run("tap CloseButton", "wait 1", "tap PlayButton", "tap StarButton", "tap HintButton", "tap Slot2/Button", "tap StartButton", "wait 1", "show");
 		Assert.Equal(2, Currency_Controller.Instance.GetCurrencyAmmount());
-		Assert.Equal(AppStepType.AppStep_Gameplay, UnityAppState_Controller.Instance.GetCurrentAppStepType());
-		Assert.DoesNotContain("UIPage_PowerupShop", game.Show());
+		Assert.Contains("GameHudController/PowerupButton/Icon: [powerup_star]", screen);
+		Assert.DoesNotContain("UIPage_PowerupShop", screen);
 	}
 
 	[Fact]
