@@ -28,14 +28,15 @@ public static class Program
 	}
 
 	// Registers the scene table and loads the first scene, as the engine does at launch. With remote,
-	// the scenes hold the remote controllers and a RemoteConnection pointed at the game-server stand-in.
+	// the scenes hold the remote account controller and a RemoteConnection pointed at the game-server
+	// stand-in; play keeps the local session controller.
 	public static void Start(string dataPath, bool remote = false)
 	{
 		EngineHost.Reset(dataPath);
 		if (remote && server == null) server = new GameServer();
 		EngineHost.RegisterScene(scenes[0], () => BuildSplashScene(remote));
 		EngineHost.RegisterScene(scenes[1], () => { Prefab("SaveData_Local_Controller"); if (remote) new GameObject("UserAccount_Controller").AddComponent<UserAccount_Remote_Controller>(); Step<AS_InitData>(); });
-		EngineHost.RegisterScene(scenes[2], () => { Prefab("AdvertisementQueue"); if (remote) new GameObject("GameSession_Controller").AddComponent<GameSession_Remote_Controller>(); Step<AS_LoadGame>(); });
+		EngineHost.RegisterScene(scenes[2], () => { Prefab("AdvertisementQueue"); Step<AS_LoadGame>(); });
 		EngineHost.RegisterScene(scenes[3], () => Step<AS_PostLoadLogic>());
 		EngineHost.RegisterScene(scenes[4], () => Step<AS_MainGameUI>());
 		EngineHost.RegisterScene(scenes[5], BuildGameplayScene);

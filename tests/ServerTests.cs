@@ -8,6 +8,15 @@ public class ServerTests
 
 	static DB_User User { get { return UserAccount_Controller.Instance.controllerData.user; } }
 
+	// Play keeps the local session controller; the remote session calls are reached on a remote
+	// controller that shares its session data.
+	static GameSession_Controller RemoteSessions()
+	{
+		GameSession_Controller sessions = new UnityEngine.GameObject("GameSession_Remote_Controller").AddComponent<GameSession_Remote_Controller>();
+		sessions.controllerData = GameSession_Controller.Instance.controllerData;
+		return sessions;
+	}
+
 	[Fact]
 	public void GuestLogsInOnTheServerAndReachesThePlayGamePage()
 	{
@@ -90,7 +99,7 @@ public class ServerTests
 		UserAccount_Controller.Instance.SaveUserData();
 		long friend = User.user_id;
 		game = Remote();
-		GameSession_Controller sessions = GameSession_Controller.Instance;
+		GameSession_Controller sessions = RemoteSessions();
 		long me = User.user_id;
 		string pw = User.session_password;
 		int created = 0;
@@ -114,7 +123,7 @@ public class ServerTests
 	public void SubmittedSessionDataComesBackInTheUpdate()
 	{
 		var game = Remote();
-		GameSession_Controller sessions = GameSession_Controller.Instance;
+		GameSession_Controller sessions = RemoteSessions();
 		sessions.CreateNewHotSeatSession(User.user_id, User.session_password, 1);
 		game.Run("wait 1");
 		DB_GameSession session = sessions.controllerData.current_session;
