@@ -391,6 +391,7 @@ public class GameDataController : MonoBehaviour {
         if (UserAccount_Controller.Instance.controllerData.user.best_bonuses_consumed < wwGameData.current_round_bonuses) {
 			UserAccount_Controller.Instance.controllerData.user.best_bonuses_consumed = wwGameData.current_round_bonuses;
 		}
+		UserAccount_Controller.Instance.SaveUserData();
 	}
 	
 	protected virtual void OnBonusGameTime(float time) {

@@ -9,9 +9,9 @@ public class GameplayTests
 	static GameBoard Board { get { return GameBoardController.Instance.currentGameBoard; } }
 
 	// Taps Play and waits out the Get Ready count.
-	static Game Play(GR.PowerupType powerup = GR.PowerupType.PowerupType_None)
+	internal static Game Play(GR.PowerupType powerup = GR.PowerupType.PowerupType_None, bool remote = false)
 	{
-		var game = new Game();
+		var game = new Game(remote: remote);
 		// A starting powerup as the debug switch gives one.
 		SaveData_Local_Controller.Instance.switch_debug_starting_powerups = powerup != GR.PowerupType.PowerupType_None;
 		SaveData_Local_Controller.Instance.debug_starting_powerup = powerup;
@@ -20,7 +20,7 @@ public class GameplayTests
 	}
 
 	// Taps the board's letters of a word, one a tap, as a player does.
-	static void Spell(Game game, string letters)
+	internal static void Spell(Game game, string letters)
 	{
 		foreach (char c in letters)
 		{

@@ -144,4 +144,21 @@ public class ServerTests
 		Assert.Equal(session.session_id, theirs.session_id);
 		Assert.Equal(User.user_id, packet.user.user_id);
 	}
+
+	[Fact]
+	public void AGameUnderRemoteEndsAndTheUsersGamesAndBestReachTheServer()
+	{
+		Game game = GameplayTests.Play(remote: true);
+		GameplayTests.Spell(game, GameDataController.Instance.wwGameData.original_word);
+		game.Run("tap SubmitButton", "wait 90");
+		int score = GameDataController.Instance.wwGameData.current_round_score;
+		Assert.True(score > 0);
+		Assert.Contains("UIPage_GameOver(Clone)/Panel/ScoreHighlight: \"" + score + "\"", game.Show());
+		game.Run("tap UIPage_GameOver(Clone)/Panel/PlayButton", "wait 5");
+		Assert.True(GameDataController.Instance.gameStarted);
+		// The next start's guest login hands back what the server holds.
+		game.Restart();
+		Assert.Equal(1, User.games_played);
+		Assert.Equal(score, User.best_score);
+	}
 }
