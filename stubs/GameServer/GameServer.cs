@@ -63,7 +63,7 @@ public class GameServer
 			foreach (JObject u in users.Values.Where(u => (string)u["device_udid"] == device).ToList()) u["device_udid"] = "";
 			return NewUser(device);
 		case "Home/LoginLiveUserNameEmail":
-			user = users.Values.FirstOrDefault(u => ((string)u["account_name"] == (string)data["account_name"] || (string)u["email"] == (string)data["email"]) && (string)u["session_password"] == password);
+			user = users.Values.FirstOrDefault(u => ((string)u["account_name"] == (string)data["account_name"] && (string)data["account_name"] != "" || (string)u["email"] == (string)data["email"] && (string)data["email"] != "") && (string)u["session_password"] == password);
 			return user == null ? Error("Login Error", "No account with that name or e-mail and password.") : new JObject { ["user"] = user };
 		case "Home/SubmitUserSessionData":
 			JObject session = sessions.ContainsKey((long)data["session_id"]) ? sessions[(long)data["session_id"]] : null;
