@@ -122,6 +122,8 @@ public class ServerTests
 	[Fact]
 	public void SubmittedSessionDataComesBackInTheUpdate()
 	{
+		// A guest of another device comes first, so user 1, the hot seat's opponent, is not this user.
+		Remote();
 		var game = Remote();
 		GameSession_Controller sessions = RemoteSessions();
 		sessions.CreateNewHotSeatSession(User.user_id, User.session_password, 1);
