@@ -72,6 +72,9 @@ public class AS_MainGameUI : AppStep
             // Charges the round cost and the powerup cost together in one Consume call before the
             // session is made.
             Currency_Controller.Instance.Consume(powerupShop.roundCost + powerupShop.powerupCost);
+            // A game started from the shop is counted as played, as AS_Gameplay counts one started at once.
+            UserAccount_Controller.Instance.controllerData.user.games_played_this_session++;
+            UserAccount_Controller.Instance.controllerData.user.games_played++;
             // The new session must exist before StartGameSession reads current_session.
             GameSession_Controller.Instance.CreateNewSinglePlayerSession();
 

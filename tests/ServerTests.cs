@@ -8,6 +8,15 @@ public class ServerTests
 
 	static DB_User User { get { return UserAccount_Controller.Instance.controllerData.user; } }
 
+	// Play keeps the local session controller; the remote session calls are reached on a remote
+	// controller that shares its session data.
+	static GameSession_Controller RemoteSessions()
+	{
+		GameSession_Controller sessions = new UnityEngine.GameObject("GameSession_Remote_Controller").AddComponent<GameSession_Remote_Controller>();
+		sessions.controllerData = GameSession_Controller.Instance.controllerData;
+		return sessions;
+	}
+
 	[Fact]
 	public void GuestLogsInOnTheServerAndReachesThePlayGamePage()
 	{
@@ -90,7 +99,7 @@ public class ServerTests
 		UserAccount_Controller.Instance.SaveUserData();
 		long friend = User.user_id;
 		game = Remote();
-		GameSession_Controller sessions = GameSession_Controller.Instance;
+		GameSession_Controller sessions = RemoteSessions();
 		long me = User.user_id;
 		string pw = User.session_password;
 		int created = 0;
@@ -113,8 +122,10 @@ public class ServerTests
 	[Fact]
 	public void SubmittedSessionDataComesBackInTheUpdate()
 	{
+		// A guest of another device comes first, so user 1, the hot seat's opponent, is not this user.
+		Remote();
 		var game = Remote();
-		GameSession_Controller sessions = GameSession_Controller.Instance;
+		GameSession_Controller sessions = RemoteSessions();
 		sessions.CreateNewHotSeatSession(User.user_id, User.session_password, 1);
 		game.Run("wait 1");
 		DB_GameSession session = sessions.controllerData.current_session;
@@ -134,5 +145,22 @@ public class ServerTests
 		Assert.Equal(42, theirs.player1_session_score);
 		Assert.Equal(session.session_id, theirs.session_id);
 		Assert.Equal(User.user_id, packet.user.user_id);
+	}
+
+	[Fact]
+	public void AGameUnderRemoteEndsAndTheUsersGamesAndBestReachTheServer()
+	{
+		Game game = GameplayTests.Play(remote: true);
+		GameplayTests.Spell(game, GameDataController.Instance.wwGameData.original_word);
+		game.Run("tap SubmitButton", "wait 110");
+		int score = GameDataController.Instance.wwGameData.current_round_score;
+		Assert.True(score > 0);
+		Assert.Contains("UIPage_GameOver(Clone)/Panel/ScoreHighlight: \"" + score + "\"", game.Show());
+		game.Run("tap UIPage_GameOver(Clone)/Panel/PlayButton", "wait 5");
+		Assert.True(GameDataController.Instance.gameStarted);
+		// The next start's guest login hands back what the server holds.
+		game.Restart();
+		Assert.Equal(1, User.games_played);
+		Assert.Equal(score, User.best_score);
 	}
 }
