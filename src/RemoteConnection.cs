@@ -87,7 +87,7 @@ public class RemoteConnection : MonoBehaviour {
 
 		string httpAddress = string.Empty;
 
-		Util.Instance.DebugLog("ALERT: Remote JSON call going to server!! JSON: " + json, LogType.REMOTE_CONNECTION);
+		Util.Instance.DebugLog("ALERT: Remote JSON call going to server!! Call: " + remote_location, LogType.REMOTE_CONNECTION);
 
 		if(SaveData_Local_Controller.Instance.publishSettings == SaveData_Local_Controller.PublishSettings.PUBLISH_DEV)
 			httpAddress += "http://" + WORDWAYS_APP_DEV_URL + ":" + WORDWAYS_API_DEV_PORT +"/" + remote_location;
@@ -96,7 +96,7 @@ public class RemoteConnection : MonoBehaviour {
 			httpAddress += "http://" + WORDWAYS_APP_STAGING_URL + ":" + WORDWAYS_API_STAGING_PORT +"/" + remote_location;
 
 		if(SaveData_Local_Controller.Instance.publishSettings == SaveData_Local_Controller.PublishSettings.PUBLISH_PRODUCTION)
-			httpAddress += "http://" + WORDWAYS_APP_PRODUCTION_URL + ":" + WORDWAYS_API_PRODUCTION_PORT +"/" + remote_location;
+			httpAddress += "https://" + WORDWAYS_APP_PRODUCTION_URL + ":" + WORDWAYS_API_PRODUCTION_PORT +"/" + remote_location;
 
 		ASCIIEncoding ASCII = new ASCIIEncoding();
 		byte[] encoding = ASCII.GetBytes(json);
@@ -126,11 +126,11 @@ public class RemoteConnection : MonoBehaviour {
 		yield return wwwCall;
 		if (wwwCall.isDone) {
 			if (wwwCall.error == null) {
-				if ((wwwCall.text.Contains ("exception") || wwwCall.text.Length <= 0) && remoteCall.errback != null) {
+				if ((this.IsServerException (wwwCall.text) || wwwCall.text.Length <= 0) && remoteCall.errback != null) {
 					Util.Instance.DebugLog (">>REMOTE CONNECTION ERROR<< Server exception: " + wwwCall.text, LogType.REMOTE_CONNECTION);
-					remoteCall.errback.Invoke (wwwCall.text);
+					remoteCall.errback.Invoke (wwwCall.text.Length > 0 ? wwwCall.text : remoteConnectionErrorJSON);
 				} else {
-					Util.Instance.DebugLog (">>REMOTE CONNECTION SUCCESS<< Call success: " + wwwCall.text, LogType.REMOTE_CONNECTION);
+					Util.Instance.DebugLog (">>REMOTE CONNECTION SUCCESS<< Call success: " + remoteCall.httpAddress, LogType.REMOTE_CONNECTION);
 					if (remoteCall.callback != null) {
 						remoteCall.callback.Invoke (wwwCall.text);
 					}
@@ -138,17 +138,18 @@ public class RemoteConnection : MonoBehaviour {
 				wwwCall.Dispose ();
 				this.remoteCalls.Remove (remoteCall.wwwCall);
 			} else {
-				if (remoteCall.errback != null) {
-					Util.Instance.DebugLog (">>REMOTE CONNECTION ERROR<< Remote call error: " + wwwCall.error, LogType.REMOTE_CONNECTION);
-					if(wwwCall.error == "Empty reply from server"){
-						this.AttemptProcessServerPackageError(remoteCall, false);
-					}
-					else if( (wwwCall.text.Contains("exception") || wwwCall.text.Length <= 0) ){
-						Util.Instance.DebugLog(">>REMOTE CONNECTION ERROR<< Server exception: " + wwwCall.text, LogType.REMOTE_CONNECTION);
-						remoteCall.errback(wwwCall.text);
-						wwwCall.Dispose ();
-						this.remoteCalls.Remove (remoteCall.wwwCall);
-					}
+				Util.Instance.DebugLog (">>REMOTE CONNECTION ERROR<< Remote call error: " + wwwCall.error, LogType.REMOTE_CONNECTION);
+				if(wwwCall.error == "Empty reply from server"){
+					this.AttemptProcessServerPackageError(remoteCall, false);
+				}
+				else {
+					// A body that is not the server's exception (none, or an error page) reaches the
+					// errback as the connection error.
+					Util.Instance.DebugLog(">>REMOTE CONNECTION ERROR<< Server exception: " + wwwCall.text, LogType.REMOTE_CONNECTION);
+					if (remoteCall.errback != null)
+						remoteCall.errback(this.IsServerException(wwwCall.text) ? wwwCall.text : remoteConnectionErrorJSON);
+					wwwCall.Dispose ();
+					this.remoteCalls.Remove (remoteCall.wwwCall);
 				}
 			}
 		} else {
@@ -162,13 +163,28 @@ public class RemoteConnection : MonoBehaviour {
 			remoteCall.attempts += 1;
 			if (remoteCall.attempts >= RemoteConnection.WORDWAYS_SERVER_CONNECTION_ATTEMPTS_BEFORE_ERRBACK || failAllAttempts) {
 				Util.Instance.DebugLog(">>REMOTE CONNECTION ERROR<< TOO MANY ATTEMPTS!!", LogType.REMOTE_CONNECTION);
-				remoteCall.errback(remoteConnectionErrorJSON);
+				if (remoteCall.errback != null)
+					remoteCall.errback(remoteConnectionErrorJSON);
 				remoteCall.wwwCall.Dispose();
 				this.remoteCalls.Remove (remoteCall.wwwCall);
 			} else if (remoteCall.attempts < RemoteConnection.WORDWAYS_SERVER_CONNECTION_ATTEMPTS_BEFORE_ERRBACK) {
 				Util.Instance.DebugLog (">>REMOTE CONNECTION ERROR<< Attempt Again!! " + remoteCall.attempts.ToString (), LogType.REMOTE_CONNECTION);
+				// A finished WWW answers no more: the attempt sends the request anew.
+				this.remoteCalls.Remove (remoteCall.wwwCall);
+				remoteCall.wwwCall = new WWW(remoteCall.wwwCall.url, Encoding.ASCII.GetBytes(remoteCall.json), new Hashtable{ {"Content-Type", "application/json"}, {"Content-Length", remoteCall.json.Length} });
+				this.remoteCalls.Add (remoteCall.wwwCall, remoteCall);
 				this.StartCoroutine (this.YieldRemoteCall (remoteCall));
 			}
+		}
+	}
+
+	// A server exception is a JSON object holding the "exception" key; a reply that only holds the word is not one.
+	private bool IsServerException(string text){
+		try {
+			Dictionary<string, object> reply = JsonReader.Deserialize<Dictionary<string, object>>(text);
+			return reply != null && reply.ContainsKey("exception");
+		} catch (Exception) {
+			return false;
 		}
 	}
 	#endregion
@@ -226,7 +242,7 @@ public class RemoteConnection : MonoBehaviour {
 	IEnumerator coCheckForInternetReachability(){
 		while (true) {
 			yield return new WaitForSeconds(1f);
-			if (Application.isEditor || SaveData_Local_Controller.Instance.publishSettings == SaveData_Local_Controller.PublishSettings.PUBLISH_DEV) {
+			if (Application.isEditor && SaveData_Local_Controller.Instance.publishSettings == SaveData_Local_Controller.PublishSettings.PUBLISH_DEV) {
 				continue;
 			}
 

@@ -35,6 +35,8 @@ public class ServerTests
 	{
 		var game = Remote();
 		User.games_played = 7;
+		// A reply that holds the word "exception" in the user's data is still a success.
+		User.full_name = "no exceptions";
 		UserAccount_Controller.Instance.SaveUserData();
 		game.Run("wait 1");
 		DB_User fetched = null;
@@ -42,6 +44,7 @@ public class ServerTests
 		REST_UserAccount.Instance.GetUserDataPacket();
 		game.Run("wait 1");
 		Assert.Equal(7, fetched.games_played);
+		Assert.Equal("no exceptions", fetched.full_name);
 		Assert.Equal(User.user_id, fetched.user_id);
 	}
 
@@ -59,6 +62,30 @@ public class ServerTests
 		REST_UserAccount.Instance.UserSubmitNewPassword(User.user_id, User.session_password, "other", "other");
 		game.Run("wait 1");
 		Assert.Equal("Password Error: Wrong user or password.", refused);
+		// Neither the request nor the reply carrying the new password is written to the log.
+		Assert.DoesNotContain("secret", game.log.ToString());
+	}
+
+	[Fact]
+	public void AnErrorPageOrNoAnswerFromTheServerRaisesTheConnectionError()
+	{
+		var game = Remote();
+		string refused = null;
+		REST_UserAccount.Instance.eventGetUserDataFail += (title, text) => refused = title + ": " + text;
+		// The server answers a host name it does not serve with 404 and a page of its own.
+		RemoteConnection.Instance.WORDWAYS_APP_DEV_URL = "localhost";
+		REST_UserAccount.Instance.GetUserDataPacket();
+		game.Run("wait 1");
+		Assert.Equal("Connection Error: Please check your connection", refused);
+		// Nothing listens on the port: no answer at all.
+		refused = null;
+		var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		probe.Start();
+		RemoteConnection.Instance.WORDWAYS_API_DEV_PORT = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port.ToString();
+		probe.Stop();
+		REST_UserAccount.Instance.GetUserDataPacket();
+		game.Run("wait 1");
+		Assert.Equal("Connection Error: Please check your connection", refused);
 	}
 
 	[Fact]

@@ -13,6 +13,7 @@ namespace UnityEngine
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		readonly Task task;
 
+		public string url { get; private set; }
 		public string text { get; private set; } = "";
 		public string error { get; private set; }
 		public bool isDone { get { return task.IsCompleted; } }
@@ -20,7 +21,7 @@ namespace UnityEngine
 
 		public WWW(string url) : this(url, null, null) { }
 
-		public WWW(string url, byte[] postData, Hashtable headers) { task = Send(url, postData, headers); }
+		public WWW(string url, byte[] postData, Hashtable headers) { this.url = url; task = Send(url, postData, headers); }
 
 		async Task Send(string url, byte[] postData, Hashtable headers)
 		{
