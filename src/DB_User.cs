@@ -90,6 +90,9 @@ public class DB_User : MonoBehaviour //Based on Users Database Table
 		fb_id = string.Empty;
 		fb_access_token = string.Empty;
 		fb_num_friends_invited = 0;
+		tango_num_friends_invited = 0;
+		tango_id = string.Empty;
+		tango_signed_in = false;
 		first_name = string.Empty;
 		full_name = string.Empty;
 		push_prompted = false;
@@ -151,6 +154,9 @@ public class DB_User : MonoBehaviour //Based on Users Database Table
 			{"fb_id",fb_id},
 			{"fb_access_token",fb_access_token},
 			{"fb_num_friends_invited",fb_num_friends_invited.ToString()},
+			{"tango_num_friends_invited",tango_num_friends_invited.ToString()},
+			{"tango_id",tango_id},
+			{"tango_signed_in",tango_signed_in.ToString()},
 			{"first_name",first_name},
 			{"full_name",full_name},
 			{"push_prompted",push_prompted.ToString()},
@@ -213,6 +219,9 @@ public class DB_User : MonoBehaviour //Based on Users Database Table
 		fb_id								= JSON_Map.ContainsKey("fb_id") ? JSON_Map["fb_id"].ToString() : string.Empty;
 		fb_access_token						= JSON_Map.ContainsKey("fb_access_token") ? JSON_Map["fb_access_token"].ToString() : string.Empty;
 		fb_num_friends_invited				= JSON_Map.ContainsKey("fb_num_friends_invited") ? int.Parse(JSON_Map["fb_num_friends_invited"]) : 0;
+		tango_num_friends_invited			= JSON_Map.ContainsKey("tango_num_friends_invited") ? int.Parse(JSON_Map["tango_num_friends_invited"]) : 0;
+		tango_id							= JSON_Map.ContainsKey("tango_id") ? JSON_Map["tango_id"].ToString() : string.Empty;
+		tango_signed_in						= JSON_Map.ContainsKey("tango_signed_in") ? bool.Parse(JSON_Map["tango_signed_in"]) : false;
 		first_name							= JSON_Map.ContainsKey("first_name") ? JSON_Map["first_name"].ToString() : string.Empty;
 		full_name							= JSON_Map.ContainsKey("full_name") ? JSON_Map["full_name"].ToString() : string.Empty;
 		push_prompted						= JSON_Map.ContainsKey("push_prompted") ? bool.Parse(JSON_Map["push_prompted"]) : false;

@@ -175,8 +175,8 @@ public class REST_UserAccount
 	public void LoginGuest(string clientPlatform, string deviceUdid)
 	{
 		Dictionary<string, object> parameters = new Dictionary<string, object>();
-		parameters.Add("clientPlatform", SaveData_Local_Controller.Instance.clientPlatform);
-		parameters.Add("device_udid", UnityEngine.SystemInfo.deviceUniqueIdentifier);
+		parameters.Add("clientPlatform", clientPlatform);
+		parameters.Add("device_udid", deviceUdid);
 		
 		RemoteConnection.Instance.RemoteJSONCall
 		(

@@ -44,15 +44,14 @@ public class UserAccount_Remote_Controller : UserAccount_Controller {
 	}
 
 	/// <summary>
-	/// Only the loggedIn flag changes here; the DB_User built below is a local and is not stored
-	/// anywhere.
+	/// Clears the loggedIn flag; with clearUserData the stored user is replaced by a fresh one.
 	/// </summary>
 	public override void LogoutUser(bool clearUserData) {
 		
 		UserAccount_Controller.loggedIn = false;
 		
 		if(clearUserData) {
-			DB_User userData = new DB_User();
+			controllerData.user = new DB_User();
 		}
 	}
 

@@ -45,11 +45,19 @@ public class ControllerTests
 		var game = new Game();
 		Currency_Controller.Instance.AwardCurrency(7);
 		int tokens = Currency_Controller.Instance.GetCurrencyAmmount();
-		UserAccount_Controller.Instance.controllerData.user.games_played = 4;
+		DB_User user = UserAccount_Controller.Instance.controllerData.user;
+		user.games_played = 4;
+		user.tango_id = "t-42";
+		user.tango_signed_in = true;
+		user.tango_num_friends_invited = 3;
 		game.Run("quit");
 		game.Restart();
 		Assert.Equal(tokens, Currency_Controller.Instance.GetCurrencyAmmount());
-		Assert.Equal(4, UserAccount_Controller.Instance.controllerData.user.games_played);
+		user = UserAccount_Controller.Instance.controllerData.user;
+		Assert.Equal(4, user.games_played);
+		Assert.Equal("t-42", user.tango_id);
+		Assert.True(user.tango_signed_in);
+		Assert.Equal(3, user.tango_num_friends_invited);
 		Assert.Contains("new_user=False", game.log.ToString());
 	}
 }
