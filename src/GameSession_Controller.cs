@@ -75,14 +75,14 @@ public class GameSession_Controller : MonoBehaviour
 	}
 	
 		/// <summary>
-		/// The flag is static, so once any instance has initialized, a new instance skips this and
-		/// keeps a null controllerData.
+		/// The flag is static, so a new instance made after the first one initialized (a reloaded
+		/// level) still binds its own controllerData.
 		/// </summary>
 		public void Initialize()
 	{
 		// to prevent it from trying to re-init itself if
 		// it is already connected to the load manager
-		if ( initialized == false )
+		if ( initialized == false || controllerData == null )
 		{
 			controllerData = SaveData_Local_Controller.Instance.ceGameSessionData;
 			initialized = true;

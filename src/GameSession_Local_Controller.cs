@@ -38,8 +38,9 @@ public class GameSession_Local_Controller : GameSession_Controller
 			return;
 		}
 		
-		// Drops the session without saving; the argument is checked only for null.
+		// Drops the session without saving, and reports the submit done; the argument is checked only for null.
 		controllerData.current_session 			= null;
+		cbSubmitGameSessionSuccess();
 	}
 
 	public override void UpdateGameSessionData()

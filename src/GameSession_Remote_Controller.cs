@@ -31,9 +31,10 @@ public class GameSession_Remote_Controller : GameSession_Controller {
 	}
 	public override void CreateNewHotSeatSession(long userId, string sessionPassword, long targetId)
 	{
-		// Handlers are added per request and removed only in the success or fail callback, so two
-		// create calls before a reply stack two subscriptions and each reply then runs the
-		// handlers twice.
+		// Handlers are added per request and removed in the success or fail callback; removing them
+		// first keeps one subscription when a create call comes before the last one's reply.
+		REST_API.Instance.eventCreateSessionSuccess  -= cbREST_CreateSessionSuccess;
+		REST_API.Instance.eventCreateSessionFail  -= cbREST_CreateSessionFail;
 		REST_API.Instance.eventCreateSessionSuccess  += cbREST_CreateSessionSuccess;
 		REST_API.Instance.eventCreateSessionFail  += cbREST_CreateSessionFail;
 		
@@ -41,6 +42,8 @@ public class GameSession_Remote_Controller : GameSession_Controller {
 	}
 	public override void CreateNewRandomOpponentGameSession(long userId, string sessionPassword)
 	{
+		REST_API.Instance.eventCreateSessionSuccess  -= cbREST_CreateSessionSuccess;
+		REST_API.Instance.eventCreateSessionFail  -= cbREST_CreateSessionFail;
 		REST_API.Instance.eventCreateSessionSuccess  += cbREST_CreateSessionSuccess;
 		REST_API.Instance.eventCreateSessionFail  += cbREST_CreateSessionFail;
 		
@@ -48,6 +51,8 @@ public class GameSession_Remote_Controller : GameSession_Controller {
 	}
 	public override void CreateNewEmailOrUserGameSession(long userId, string sessionPassword, string targetEmail, string targetAccountName, long targetId)
 	{
+		REST_API.Instance.eventCreateSessionSuccess  -= cbREST_CreateSessionSuccess;
+		REST_API.Instance.eventCreateSessionFail  -= cbREST_CreateSessionFail;
 		REST_API.Instance.eventCreateSessionSuccess  += cbREST_CreateSessionSuccess;
 		REST_API.Instance.eventCreateSessionFail  += cbREST_CreateSessionFail;
 		
@@ -55,6 +60,8 @@ public class GameSession_Remote_Controller : GameSession_Controller {
 	}
 	public override void CreateNewFacebookGameSession(long userId, string sessionPassword, long targetId)
 	{
+		REST_API.Instance.eventCreateSessionSuccess  -= cbREST_CreateSessionSuccess;
+		REST_API.Instance.eventCreateSessionFail  -= cbREST_CreateSessionFail;
 		REST_API.Instance.eventCreateSessionSuccess  += cbREST_CreateSessionSuccess;
 		REST_API.Instance.eventCreateSessionFail  += cbREST_CreateSessionFail;
 		
@@ -66,6 +73,8 @@ public class GameSession_Remote_Controller : GameSession_Controller {
 	/// </summary>
 	public override void CreateNewTangoGameSession(long targetId)
 	{
+		REST_API.Instance.eventCreateSessionSuccess  -= cbREST_CreateSessionSuccess;
+		REST_API.Instance.eventCreateSessionFail  -= cbREST_CreateSessionFail;
 		REST_API.Instance.eventCreateSessionSuccess  += cbREST_CreateSessionSuccess;
 		REST_API.Instance.eventCreateSessionFail  += cbREST_CreateSessionFail;
 		

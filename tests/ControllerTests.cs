@@ -60,6 +60,20 @@ public class ControllerTests
 		Assert.Equal(3, user.tango_num_friends_invited);
 		Assert.Contains("new_user=False", game.log.ToString());
 	}
+
+	[Fact]
+	public void ASessionControllerOfAReloadedLevelKeepsTheSessionDataAndReportsASubmittedGame()
+	{
+		new Game();
+		var sessions = new UnityEngine.GameObject("GameSession_Controller").AddComponent<GameSession_Local_Controller>();
+		sessions.Initialize();
+		bool submitted = false;
+		sessions.eventSubmitGameSessionSuccess += () => submitted = true;
+		sessions.CreateNewSinglePlayerSession();
+		Assert.Same(SaveData_Local_Controller.Instance.ceGameSessionData.current_session, sessions.controllerData.current_session);
+		sessions.SubmitYourGameSession(sessions.controllerData.current_session);
+		Assert.True(submitted);
+	}
 }
 
 public class SaveDataJsonTests
