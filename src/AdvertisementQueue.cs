@@ -82,8 +82,9 @@ public class AdvertisementQueue : MonoBehaviour
 		// Video availability can arrive from the ad controller at any time and overwrite the
 		// cached flag.
 		Advertisements_Controller.Instance.eventVideoAvailable += new Advertisements_Controller.EventVideoAvailable_EventHandler(this.cbVideoAdAvailable);
-		// When a video ends, the video flag is cleared and availability is checked again.
+		// When a video ends or fails, the video flag is cleared and availability is checked again.
 		Advertisements_Controller.Instance.eventVideoDisplayComplete += new Advertisements_Controller.OnVideoDisplayComplete_EventHandler(this.cbVideoAdComplete);
+		Advertisements_Controller.Instance.eventVideoDisplayFail += new Advertisements_Controller.OnVideoDisplayFail_EventHandler(this.cbVideoAdComplete);
 		Advertisements_Controller.Instance.eventVideoDisplayStart += new Advertisements_Controller.OnVideoDisplayStart_EventHandler(this.cbVideoAdStarted);
 
         // All banner ads are made up front so ShowBannerAd can choose between any ready key.

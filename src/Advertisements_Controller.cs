@@ -51,10 +51,12 @@ public class Advertisements_Controller : MonoBehaviour
 	// ON SUCCESSFUL COMPLETION 
 	public delegate void EventVideoAvailable_EventHandler(bool available);
 	public delegate void OnVideoDisplayComplete_EventHandler(string advertisementPlatform);
+	public delegate void OnVideoDisplayFail_EventHandler(string advertisementPlatform);
 
 	public event EventVideoAvailable_EventHandler eventVideoAvailable;
 	public event OnVideoDisplayStart_EventHandler eventVideoDisplayStart;
 	public event OnVideoDisplayComplete_EventHandler eventVideoDisplayComplete;
+	public event OnVideoDisplayFail_EventHandler eventVideoDisplayFail;
 
 	public bool videoAdAvailable = true;
 
@@ -181,6 +183,7 @@ public class Advertisements_Controller : MonoBehaviour
 				Util.Instance.DebugLog(">>ADVERTISEMENT CONTROLLER<< INITIALIZATION COMPLETE", 26);
 			}
 #endif
+			initialized = true;
 		}
 	}
 	
@@ -222,6 +225,9 @@ public class Advertisements_Controller : MonoBehaviour
 			}
 			bannerHandler.adMobBanner.Show();
 		} else {
+			bannerHandler.adMobBanner.OnAdLoaded -= cbAdMobBannerLoaded;
+			bannerHandler.adMobBanner.OnAdClosed -= cbAdMobBannerClosed;
+			bannerHandler.adMobBanner.OnAdFailedToLoad -= cbAdMobBannerFailedToLoad;
 			bannerHandler.adMobBanner.OnAdLoaded += cbAdMobBannerLoaded;
 			bannerHandler.adMobBanner.OnAdClosed += cbAdMobBannerClosed;
 			bannerHandler.adMobBanner.OnAdFailedToLoad += cbAdMobBannerFailedToLoad;
@@ -403,6 +409,9 @@ public class Advertisements_Controller : MonoBehaviour
 	public void cbVideoFinished(bool success) 
 	{
 		Util.Instance.DebugLog("!!AD CONVERSIONS - AD COLONY!! cbVideoFinished: " + success, 26);	
+		if(!success && eventVideoDisplayFail != null) {
+			eventVideoDisplayFail(GlobalReferences.ADCOLONY_PLATFORM);
+		}
 	}
 	
 	public void cbV4VCResult(bool success, string currencyName, int currencyAwarded) 
@@ -410,6 +419,8 @@ public class Advertisements_Controller : MonoBehaviour
 		Util.Instance.DebugLog("!!AD CONVERSIONS - AD COLONY!! V4VC RESULT EVENT SUCCESS: " + success, 26);
 		if(success && eventVideoDisplayComplete != null) {
 			eventVideoDisplayComplete(GlobalReferences.ADCOLONY_PLATFORM);
+		} else if(!success && eventVideoDisplayFail != null) {
+			eventVideoDisplayFail(GlobalReferences.ADCOLONY_PLATFORM);
 		}
 	}
 	

@@ -26,6 +26,8 @@ public class UIPageHelper_VideoOffer : UIPageHelper_GameOverOffer
 		{
 			Advertisements_Controller.Instance.eventVideoDisplayComplete	-= cbVideoDisplayComplete;
 			Advertisements_Controller.Instance.eventVideoDisplayComplete	+= cbVideoDisplayComplete;
+			Advertisements_Controller.Instance.eventVideoDisplayFail		-= cbVideoDisplayFail;
+			Advertisements_Controller.Instance.eventVideoDisplayFail		+= cbVideoDisplayFail;
 			AdvertisementQueue.Instance.PlayWatchVideoChannel();
 		}
 		else
@@ -38,6 +40,7 @@ public class UIPageHelper_VideoOffer : UIPageHelper_GameOverOffer
 	{
 		// Unsubscribed first, so later video completions do not credit this offer again.
 		Advertisements_Controller.Instance.eventVideoDisplayComplete	-= cbVideoDisplayComplete;
+		Advertisements_Controller.Instance.eventVideoDisplayFail		-= cbVideoDisplayFail;
 		
 		OfferSuccess();
 	}
@@ -54,5 +57,6 @@ public class UIPageHelper_VideoOffer : UIPageHelper_GameOverOffer
 	private void cbVideoDisplayFail(string adKey)
 	{
 		Advertisements_Controller.Instance.eventVideoDisplayComplete	-= cbVideoDisplayComplete;
+		Advertisements_Controller.Instance.eventVideoDisplayFail		-= cbVideoDisplayFail;
 	}
 }

@@ -32,6 +32,9 @@ public class UIPage_WatchVideo : UIPage {
 			if( !playingVideo ) {
 				playingVideo = true;
 				watchVideoButton.gameObject.SetActive (false);
+				// Added again in case an earlier try found no video and removed it.
+				Advertisements_Controller.Instance.eventVideoDisplayComplete -= this.cbVideoDisplayComplete;
+				Advertisements_Controller.Instance.eventVideoDisplayComplete += this.cbVideoDisplayComplete;
 				StartCoroutine("coWatchVideoChannel");
 			}
 		}
@@ -81,10 +84,11 @@ public class UIPage_WatchVideo : UIPage {
 		if( canWatchVideo ) {
 			AdvertisementQueue.Instance.PlayWatchVideoChannel();
 		}
-		// After five failed attempts the completion handler is unsubscribed, so later completion
-		// events give no award from this page.
-		if( timesAttempted >= 5 ) {
+		// When no check found a video the completion handler is unsubscribed, so later completion
+		// events give no award from this page, and the button comes back for another try.
+		if( !canWatchVideo ) {
 			Advertisements_Controller.Instance.eventVideoDisplayComplete -= this.cbVideoDisplayComplete;
+			watchVideoButton.gameObject.SetActive (true);
 		}
 		
 		playingVideo = false;

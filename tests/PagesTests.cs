@@ -102,6 +102,28 @@ public class PagesTests
 	}
 
 	[Fact]
+	public void ASkippedOfferVideoCreditsNothingAndTheNextVideoPlaysAndPaysTokens()
+	{
+		var game = new Game();
+		User.nextGiftOfferTime = System.DateTime.UtcNow.AddHours(4);
+		EndGame(40, 5, 0);
+		game.Run("wait 4");
+		var result = AdColony.OnV4VCResult;
+		// The player skips the video: the SDK reports no reward.
+		AdColony.OnV4VCResult = (success, zone, amount) => result(false, zone, 0);
+		game.Run("tap VideoOffer/offerButton", "wait 3");
+		AdColony.OnV4VCResult = result;
+		Assert.Equal(0, User.video_offers_consumed);
+		int tokens = Currency_Controller.Instance.GetCurrencyAmmount();
+		Pages.PushUIPagePopFromBottom(Pages.GetUIPage(UIPageType.UIPage_WatchVideo));
+		string screen = game.Run("wait 1", "tap WatchButton", "wait 2", "show");
+		Assert.Equal(2, game.log.ToString().Split('\n').Count(l => l.StartsWith("[AdColony] show video")));
+		Assert.Contains("UIPage_WatchVideo(Clone)/Panel/Tokens/Amount: \"" + (tokens + 2) + "\"", screen);
+		Assert.Equal(0, User.video_offers_consumed);
+		Assert.DoesNotContain("UIPage_GameOverPowerup", screen);
+	}
+
+	[Fact]
 	public void TokensShowTheirCountdownAndAWatchedVideoAwardsTheRewardOnce()
 	{
 		var game = new Game();
