@@ -24,6 +24,7 @@ public class LevelLoader_Controller : MonoBehaviour {
 
 	private ArrayList levelsLoaded;
 	private ArrayList levelsLoading;
+	private Dictionary<string, AsyncOperation> levelsLoadingAsync = new Dictionary<string, AsyncOperation>();
 
 	/// <summary>
 	/// ENUM For Scene List
@@ -67,9 +68,10 @@ public class LevelLoader_Controller : MonoBehaviour {
 			for(int i = 0; i < levelsLoading.Count; i++)
 			{
 				string levelName = levelsLoading[i].ToString();
-				// A level counts as loaded when it is fully streamed or is the active level, even
-				// if the additive load has not finished.
-				if(Application.GetStreamProgressForLevel(levelName) >= 1.0f || Application.loadedLevelName == levelName)
+				// A level loaded asynchronously counts as loaded once its load is done; any other
+				// once it is fully streamed or is the active level.
+				AsyncOperation asyncLoad;
+				if(levelsLoadingAsync.TryGetValue(levelName, out asyncLoad) ? asyncLoad.isDone : (Application.GetStreamProgressForLevel(levelName) >= 1.0f || Application.loadedLevelName == levelName))
 				{
 					levelsLoading.RemoveAt(i);
 					levelsLoaded.Add(levelName);
@@ -188,7 +190,7 @@ public class LevelLoader_Controller : MonoBehaviour {
 			{
 				Application.backgroundLoadingPriority = ThreadPriority.High;
 			}
-			Application.LoadLevelAdditiveAsync(levelName);
+			levelsLoadingAsync[levelName] = Application.LoadLevelAdditiveAsync(levelName);
 			levelsLoading.Add(levelName);
 		}
 	}

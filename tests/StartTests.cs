@@ -18,4 +18,16 @@ public class StartTests
 		Assert.Equal(GlobalReferences.UIPageType.UIPage_PlayGame, stack[stack.Count - 1].uiPageData.dialogType);
 		Assert.Equal(GlobalReferences.AppStepType.AppStep_MainGameUI, UnityAppState_Controller.Instance.GetCurrentAppStepType());
 	}
+
+	[Fact]
+	public void AnAsyncLoadedLevelCountsAsLoadedOnlyOnceItsObjectsAreThere()
+	{
+		var game = new Game(0);
+		while (!LevelLoader_Controller.ins.IsLevelLoaded("LoadGame"))
+		{
+			Assert.False(LevelLoader_Controller.ins.IsLevelLoaded("InitData") && Object.FindObjectOfType<AS_InitData>() == null);
+			game.Run("wait 0.03");
+		}
+		Assert.NotNull(Object.FindObjectOfType<AS_LoadGame>());
+	}
 }

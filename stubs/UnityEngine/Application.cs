@@ -18,8 +18,9 @@ namespace UnityEngine
 
 		public static AsyncOperation LoadLevelAdditiveAsync(string levelName)
 		{
-			EngineCore.asyncLoads.Add(levelName);
-			return new AsyncOperation();
+			var op = new AsyncOperation { level = levelName };
+			EngineCore.asyncLoads.Add(op);
+			return op;
 		}
 
 		public static void Quit() { EngineHost.Quit(); }

@@ -14,7 +14,9 @@ namespace UnityEngine
 
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get { return true; } }
+		internal string level;
+		internal bool done;
+		public bool isDone { get { return done; } }
 	}
 
 	public sealed class Coroutine : YieldInstruction

@@ -66,7 +66,7 @@ namespace UnityEngine
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly List<(string, bool)> pendingLoads = new List<(string, bool)>();
-		internal static readonly List<string> asyncLoads = new List<string>();
+		internal static readonly List<AsyncOperation> asyncLoads = new List<AsyncOperation>();
 		internal static int frame;
 		internal static double time;
 		static bool inFrame;
@@ -185,7 +185,8 @@ namespace UnityEngine
 		{
 			inFrame = true;
 			frame++;
-			pendingLoads.AddRange(asyncLoads.Select(name => (name, true)));
+			AsyncOperation[] loading = asyncLoads.ToArray();
+			pendingLoads.AddRange(loading.Select(op => (op.level, true)));
 			asyncLoads.Clear();
 			Time.deltaTime = EngineHost.Step * Time.timeScale;
 			time += Time.deltaTime;
@@ -223,6 +224,7 @@ namespace UnityEngine
 				pendingLoads.RemoveAt(0);
 				LoadLevel(name, additive);
 			}
+			foreach (AsyncOperation op in loading) op.done = true;
 		}
 
 		internal static GameObject FindPath(string path, bool activeOnly)
