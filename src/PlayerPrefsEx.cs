@@ -113,7 +113,7 @@ public class PlayerPrefsEx {
 	
 	//packing functions
 	private static string pack(float[] arr){
-		string[] values = System.Array.ConvertAll(arr,x => System.Convert.ToString(x));
+		string[] values = System.Array.ConvertAll(arr,x => System.Convert.ToString(x, System.Globalization.CultureInfo.InvariantCulture));
 		return string.Join(delimiter, values);
 	}
 	private static string pack(int[] arr){
@@ -126,20 +126,26 @@ public class PlayerPrefsEx {
 	
 	//unpacking functions
 	private static float[] unpackFloatArray(string str){
+		if (str.Length == 0)
+			return new float[0];
 		return System.Array.ConvertAll(Regex.Split(str, delimiter), toFloat);
 	}
 	
 	private static int[] unpackIntArray(string str){
+		if (str.Length == 0)
+			return new int[0];
 		return System.Array.ConvertAll(Regex.Split(str, delimiter), toInt);
 	}
 	
 	private static string[] unpackStringArray(string str){
+		if (str.Length == 0)
+			return new string[0];
 		return Regex.Split(str, delimiter);
 	}
 	
 	//array conversion helpers
 	private static float toFloat(string str){
-		return (float)(System.Convert.ToDouble(str));
+		return (float)(System.Convert.ToDouble(str, System.Globalization.CultureInfo.InvariantCulture));
 	}
 	
 	private static int toInt(string str){

@@ -57,15 +57,20 @@ public class ControllerTests
 public class SaveDataJsonTests
 {
 	[Fact]
-	public void LevelTableRoundTripsThroughItsJson()
+	public void LevelTableRoundTripsThroughItsJsonAndItsLevelsWorkAfterARestart()
 	{
-		new Game();
+		var game = new Game();
 		LevelDifficultyControllerData levels = SaveData_Local_Controller.Instance.ceLevelDifficultyData;
 		levels.levelProgress = "3";
-		var copy = new UnityEngine.GameObject("copy").AddComponent<LevelDifficultyControllerData>();
-		copy.LoadJSON(levels.GetJSON());
+		string saved = levels.GetJSON();
+		game.Restart();
+		LevelDifficultyControllerData copy = SaveData_Local_Controller.Instance.ceLevelDifficultyData;
+		copy.LoadJSON(saved);
 		Assert.Equal("3", copy.levelProgress);
 		Assert.Equal(levels.levelList.Count, copy.levelList.Count);
 		Assert.Equal("Level0", copy.levelList[1].DifficultyKey);
+		Assert.Equal(4, copy.levelList[1].MaxLevel);
+		Assert.True(copy.levelList[1].GetScoreNeededToLevel(1) > 0);
+		Assert.Equal(GlobalReferences.BonusPickupType.BonusPickupType_None, copy.levelList[1].GetBonusPickupOverride(0));
 	}
 }
