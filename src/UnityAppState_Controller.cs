@@ -16,6 +16,7 @@ public class UnityAppState_Controller : MonoBehaviour {
 	public event EventApplicationQuit_EventHandler eventApplicationQuit;
 
 	private bool backButtonTimerRunning = false;
+	private bool quitting = false;
 	
 	public bool suspended{
 		get{return this._suspended;}
@@ -71,6 +72,11 @@ public class UnityAppState_Controller : MonoBehaviour {
 	}
 
 	protected virtual void OnApplicationQuit(){
+		// QuitApplication calls this before Application.Quit, which sends it again.
+		if (this.quitting) {
+			return;
+		}
+		this.quitting = true;
 		if (eventApplicationQuit != null) {
 			eventApplicationQuit();
 		}
