@@ -130,13 +130,11 @@ public class BonusLine : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Leaves the line hidden, fully transparent, at the back layer and with _pathControl back at
-	/// its local origin and unit scale, undoing the fly-off move.
+	/// Leaves the line hidden, fully transparent, with _pathControl back at its local origin and
+	/// unit scale, undoing the fly-off move, and then at the back layer's depth.
 	/// </summary>
 	public void ResetToDefaultState()
 	{
-		SendToBack();
-		
 		// bonus lines
 		onScreen = false;
 		
@@ -151,6 +149,7 @@ public class BonusLine : MonoBehaviour
 		// before the line is shown again.
 		_pathControl.transform.localPosition = Vector3.zero;
 		_pathControl.transform.localScale = Vector3.one;
+		SendToBack();
 		
 		// Renderers are turned off and alpha set to zero, so the next fade-in starts from nothing
 		// rather than a leftover colour.

@@ -106,6 +106,8 @@ public class GameplayTests
 	public void ClearingABonusLineSpawnsAPickupAndReturningALetterBlocksItAgain()
 	{
 		Game game = Play();
+		// A new board's lines sit at the back layer's depth.
+		Assert.All(Board.gameBoardBonusLines, l => Assert.Equal(BonusLine.BONUS_LINE_Z_BACK, l.bonusLine._pathControl.transform.localPosition.z));
 		GameBoardBonusLines line = Board.gameBoardBonusLines[0];
 		foreach (GameBoardSetupPiece piece in line.setupPieces) game.Run("tap " + Board.name + "/" + piece.name, "wait 0.5");
 		game.Run("wait 1");
