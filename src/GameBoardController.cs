@@ -231,7 +231,7 @@ public class GameBoardController : MonoBehaviour
             }
         }
         else
-            if (rewardMode == GameDataController.BonusRewardMode.DuringPlay)
+            if (rewardMode != GameDataController.BonusRewardMode.DuringPlay)
         {
             // Block any bonus lines that are left
             for (int bonusLineIndex = 0; bonusLineIndex < currentGameBoard.gameBoardBonusLines.Length; bonusLineIndex++)

@@ -63,7 +63,7 @@ public class GameInput_Controller : MonoBehaviour
 	/// </summary>
 	void Update()
 	{
-		if (trackingButton == true)
+		if (trackingButton == true && sourceButton != null)
 		{
 			Vector3 newPos = sourceButton.gameObject.transform.position;
 			newPos.z = collisionPlane.gameObject.transform.position.z - 15.0f;
@@ -213,6 +213,7 @@ public class GameInput_Controller : MonoBehaviour
 
 	/// <summary>
 	/// Safe to call when nothing is tracked; it always clears the flag so tracking can start again.
+	/// A menu tracking, which has no object, drops its menu click handler.
 	/// </summary>
 	public void CompleteTrackedGameObject()
 	{
@@ -225,6 +226,8 @@ public class GameInput_Controller : MonoBehaviour
 			sourceObject.transform.position = newPos;
 			sourceObject = null;
 		}
+		else if (UIPage_Controller.ins != null)
+		{ UIPage_Controller.ins.eventButtonClicked -= cbTrackedMenuButtonClicked; }
 		
 		trackingObject = false;
 	}
@@ -247,7 +250,8 @@ public class GameInput_Controller : MonoBehaviour
 	
 	/// <summary>
 	/// Restores depth and unsubscribes before dropping the reference; skipping the unsubscribe
-	/// would keep raising the event on later clicks.
+	/// would keep raising the event on later clicks. A menu tracking, which has no button, drops
+	/// its menu click handler.
 	/// </summary>
 	public void CompleteTrackedTK2DButton()
 	{
@@ -262,6 +266,8 @@ public class GameInput_Controller : MonoBehaviour
 			sourceButton.onButtonClicked -= cbTrackedButtonClicked;
 			sourceButton = null;
 		}
+		else if (UIPage_Controller.ins != null)
+		{ UIPage_Controller.ins.eventButtonClicked -= cbTrackedMenuButtonClicked; }
 		
 		trackingButton = false;
 	}
