@@ -30,6 +30,10 @@ public class DB_SessionTempData  {
 
 		this.points_scored_on_board = 0;
 
+		this.num_bonuses_scored = 0;
+
+		this.bonus_types_scored = string.Empty;
+
 		this.power_ups_remaining = string.Empty;
 
 		this.powerups_running = string.Empty;

@@ -43,8 +43,6 @@ public class DB_WordWays_GameData : DB_SessionTempData {
 	/// </summary>
 	public void Reset() {
 		Initialize();
-		num_bonuses_scored = 0;
-		bonus_types_scored = string.Empty;
 
 		original_word = current_scrambled_word = current_written_word = string.Empty;
 		current_board_seed = 0;

@@ -236,7 +236,7 @@ public class GameBoard : MonoBehaviour
 													"easeType", iTween.EaseType.easeOutQuad
 		));
 		
-		StartCoroutine(coSpawnGameBoard());
+		StartCoroutine("coSpawnGameBoard");
 	}
 	
 	private IEnumerator coSpawnGameBoard()
@@ -251,6 +251,8 @@ public class GameBoard : MonoBehaviour
 	public void MoveGameBoardOffscreen(GameDataController.eWORD_SUBMISSION submissionType)
 	{
 		MoveGameBoardOffscreen();		
+		// Started from its enumerator, out of reach of ResetGameBoard's stop by name: the shatter's
+		// own oncomplete resets the board 0.1 seconds before this reports it offscreen.
 		StartCoroutine(coWaitForBoardToMoveOffscreen(submissionType));
 	}
 	
