@@ -427,7 +427,7 @@ public class GameDataController : MonoBehaviour {
 				CreateGameBoard(0, GlobalReferences.GameBoardType.Type_5C, "WORDS", "WSODR");
 				CreateGameBoard(1, GlobalReferences.GameBoardType.Type_6Pyramid, "PUZZLE", "EPLZUZ");
 				CreateGameBoard(2, GlobalReferences.GameBoardType.Type_7H, "AWESOME", "EWESMAO");
-				CreateGameBoard(3, GlobalReferences.GameBoardType.Type_6Vertical, "JUICY", "GOORVY");
+				CreateGameBoard(3, GlobalReferences.GameBoardType.Type_6Vertical, "GROOVY", "GOORVY");
 				CreateGameBoard(4, GlobalReferences.GameBoardType.Type_9Pyramid, "FANTASTIC", "FANTASTIC");
 				CreateGameBoard(5, GlobalReferences.GameBoardType.Type_8Diamond, "TREASURE", "RSEUTREA");
 				CreateGameBoard(6, GlobalReferences.GameBoardType.Type_5C, "WORDS", "WSODR");
@@ -463,10 +463,10 @@ public class GameDataController : MonoBehaviour {
 				CreateGameBoard(36, GlobalReferences.GameBoardType.Type_7H, "AWESOME", "EWESMAO");
 				CreateGameBoard(37, GlobalReferences.GameBoardType.Type_6Pyramid, "PUZZLE", "EPLZUZ");
 			} else if (SaveData_Local_Controller.Instance.switch_debug_specific_word) {
-				// Every iteration passes index 27. After the first board exists there, each later
-				// call returns it without creating a new one.
+				// Each iteration makes the board at its own index, so the first 35 boards all hold
+				// the specific word.
 				for (int x = 0; x < 35; x++) {
-					CreateGameBoard(27, GlobalReferences.GameBoardType.Type_5C, "WORDS", "WSODR");
+					CreateGameBoard(x, GlobalReferences.GameBoardType.Type_5C, "WORDS", "WSODR");
 				}
 			}
 		}
@@ -929,7 +929,7 @@ public class GameDataController : MonoBehaviour {
 	}
 	
 	private void GlowBonusLines() {
-		bonusLineGlowDeltaTime += Time.deltaTime;
+		if (bonusLinesGlowing) bonusLineGlowDeltaTime += Time.deltaTime;
 		if (bonusLinesGlowing && bonusLineGlowDeltaTime > GLOW_DISPLAY_RATE) {
 			// Subtracting the rate rather than zeroing it keeps the glow on a steady 2 second
 			// rhythm.

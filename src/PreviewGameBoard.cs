@@ -56,9 +56,7 @@ public class PreviewGameBoard : MonoBehaviour {
 		gameBoardRef = null;
 		gameBoardCategory = GlobalReferences.GameBoardCategory.GameBoardCategory_Normal;
 		gameBoardType = GlobalReferences.GameBoardType.Type_Empty;
-		// The returned sprite id is discarded here, so the visible sprite is not changed by this
-		// call.
-		gameBoardSprite.GetSpriteIdByName(GlobalReferences.GetBoardTypeSpriteName(gameBoardType));
+		gameBoardSprite.spriteId = gameBoardSprite.GetSpriteIdByName(GlobalReferences.GetBoardTypeSpriteName(gameBoardType));
 		gameBoardSprite.color = Color.white;
 		gameBoardCategorySprite.renderer.enabled = false;
 		gameBoardCategorySprite.color = Color.white;

@@ -122,7 +122,7 @@ public class PreviewGameBoardController : MonoBehaviour {
 
 		gameBoardsShaking = false;
 		warningPreviewGameBoards = false;
-		timerCountdown.enabled = false;
+		timerCountdown.renderer.enabled = false;
 		warningGameBoardSprite.renderer.enabled = false;
 
 
@@ -231,7 +231,7 @@ public class PreviewGameBoardController : MonoBehaviour {
 	void cbTetrisTimeChangeEvent(float timeLeft)
 	{
 		// The countdown is shown only for the last three seconds. For example, 2.3 seconds left
-		// shows "3", and the text is recommitted only when the digit changes.
+		// shows "3", and the text is recommitted only when the digit changes or it was hidden.
 		if (timeLeft > 3.0f)
 		{
 			if (timerCountdown.renderer.enabled)
@@ -243,7 +243,7 @@ public class PreviewGameBoardController : MonoBehaviour {
 		{
 			string text = Mathf.CeilToInt(timeLeft).ToString();
 
-			if (text != this.timerCountdown.text)
+			if (text != this.timerCountdown.text || !timerCountdown.renderer.enabled)
 			{
 				timerCountdown.renderer.enabled = true;
 				timerCountdown.text = text;

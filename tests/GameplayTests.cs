@@ -223,7 +223,7 @@ public class GameplayTests
 		game.Run("wait 21");
 		Assert.Equal(4, PreviewGameBoardController.Instance.incomingPreviewBoards.Count);
 		// Two free slots of six raise the stack's warning; one board fewer drops it.
-		Assert.Contains("Preview/Stack/P3: [board_", game.Show());
+		Assert.Matches(@"Preview/Stack/P3: \[board_(?!empty)", game.Show());
 		Assert.Contains("Preview/Warning: [warning]", game.Show());
 		for (int i = 0; i < 2; i++)
 		{
