@@ -106,6 +106,8 @@ public class GameplayTests
 	public void ClearingABonusLineSpawnsAPickupAndReturningALetterBlocksItAgain()
 	{
 		Game game = Play();
+		// A new board's lines sit at the back layer's depth.
+		Assert.All(Board.gameBoardBonusLines, l => Assert.Equal(BonusLine.BONUS_LINE_Z_BACK, l.bonusLine._pathControl.transform.localPosition.z));
 		GameBoardBonusLines line = Board.gameBoardBonusLines[0];
 		foreach (GameBoardSetupPiece piece in line.setupPieces) game.Run("tap " + Board.name + "/" + piece.name, "wait 0.5");
 		game.Run("wait 1");
@@ -221,7 +223,7 @@ public class GameplayTests
 		game.Run("wait 21");
 		Assert.Equal(4, PreviewGameBoardController.Instance.incomingPreviewBoards.Count);
 		// Two free slots of six raise the stack's warning; one board fewer drops it.
-		Assert.Contains("Preview/Stack/P3: [board_", game.Show());
+		Assert.Matches(@"Preview/Stack/P3: \[board_(?!empty)", game.Show());
 		Assert.Contains("Preview/Warning: [warning]", game.Show());
 		for (int i = 0; i < 2; i++)
 		{
