@@ -19,7 +19,9 @@ public class HudEvent_MultiplierEffect : HudEvent {
         star_sprite.renderer.enabled = false;
     }
 
-    private void Start() {
+    protected override void Start() {
+        base.Start();
+        
         // Both the normal and perfect scoring presentations drive the same star and flash
         // handlers, which do nothing unless this event is running.
         GameHudController.Instance.normalScoringPresentation.eventScoreDisplayStart += cbMultiplierScoreDisplayStart;
@@ -74,8 +76,10 @@ public class HudEvent_MultiplierEffect : HudEvent {
     }
 
     public override void StartEvent() {
+        // A completion wait left from a previous run would reset this run midway.
+        StopCoroutine("coWaitToComplete");
         base.StartEvent();
-        StartCoroutine(coStartEvent());
+        StartCoroutine("coStartEvent");
     }
 
     IEnumerator coStartEvent() {
@@ -156,6 +160,8 @@ public class HudEvent_MultiplierEffect : HudEvent {
     /// </summary>
     public void EndEvent() {                
         if (running) {
+            // A glow still waiting to appear would show again during the exit.
+            StopCoroutine("coStartEvent");
             OnStopScoringPresentationEvent();
             
             iTween.ScaleTo(radial_gradient1.gameObject, iTween.Hash("name", "iTweenMultiplierEvent", "scale", Vector3.zero, "time", GlobalReferences.EFFECT_MULTIPLIER_PUNCH_TIME * GlobalReferences.WORDWAYS_GAMESIM_ANIMATION_SPEED, "tween", iTween.EaseType.punch));
@@ -172,7 +178,7 @@ public class HudEvent_MultiplierEffect : HudEvent {
             // not jump.
             iTween.ValueTo(star_sprite.gameObject, iTween.Hash("name", "iTweenMultiplierEvent", "from", star_sprite.sprite.color.a, "to", 0f, "time", GlobalReferences.EFFECT_MULTIPLIER_PUNCH_TIME * GlobalReferences.WORDWAYS_GAMESIM_ANIMATION_SPEED, "tween", iTween.EaseType.easeOutExpo, "onupdate", "OnUpdateTweenAlpha"));
      
-            StartCoroutine(coWaitToComplete());
+            StartCoroutine("coWaitToComplete");
             
             // Event is over, let other events run while this one does its own die.
             base.EndEvent();

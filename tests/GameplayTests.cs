@@ -9,12 +9,13 @@ public class GameplayTests
 	static GameBoard Board { get { return GameBoardController.Instance.currentGameBoard; } }
 
 	// Taps Play, then the shop's Start, and waits out the Get Ready count.
-	internal static Game Play(GR.PowerupType powerup = GR.PowerupType.PowerupType_None, bool remote = false)
+	internal static Game Play(GR.PowerupType powerup = GR.PowerupType.PowerupType_None, bool remote = false, int awarded = 1)
 	{
 		var game = new Game(remote: remote);
 		// A starting powerup as the debug switch gives one.
 		SaveData_Local_Controller.Instance.switch_debug_starting_powerups = powerup != GR.PowerupType.PowerupType_None;
 		SaveData_Local_Controller.Instance.debug_starting_powerup = powerup;
+		if (awarded > 1) SaveData_Local_Controller.Instance.ceServerSettingsData.multiplier_awarded = SaveData_Local_Controller.Instance.ceServerSettingsData.freeze_awarded = awarded;
 		game.Run("tap PlayButton", "tap StartButton", "wait 4.2");
 		return game;
 	}
@@ -240,10 +241,10 @@ public class GameplayTests
 		Assert.Equal((int)GR.GameBoardType.Type_5C, Data.dbCurrentGameRound.game_boards[made].board_type);
 	}
 
-	// Starts a game holding a powerup and taps it.
-	static Game PlayWith(GR.PowerupType type)
+	// Starts a game holding a powerup (as many as the server's settings award) and taps it.
+	static Game PlayWith(GR.PowerupType type, int awarded = 1)
 	{
-		Game game = Play(type);
+		Game game = Play(type, awarded: awarded);
 		game.Run("tap PowerupButton", "wait 0.2");
 		return game;
 	}
@@ -272,6 +273,21 @@ public class GameplayTests
 		game.Run("wait 3");
 		Assert.Equal(Data.wwGameData.original_word, Data.wwGameData.current_written_word);
 		Assert.Contains("SubmitButton: [SubmitButton]", game.Show());
+	}
+
+	[Fact]
+	public void ASecondStarTappedAsTheFirstEndsKeepsItsEffectUntilItEnds()
+	{
+		Game game = PlayWith(GR.PowerupType.PowerupType_Star, 2);
+		HudEvent_MultiplierEffect effect = GameHudController.Instance.multiplierEffect;
+		// The first star's ten seconds run out; the second is tapped while the first one's exit plays.
+		game.Run("wait 10.4", "tap PowerupButton", "wait 0.4");
+		Assert.True(Data.multiplierTimeRunning);
+		Assert.True(effect.running);
+		Assert.True(effect.radial_gradient1.renderer.enabled);
+		game.Run("wait 11");
+		Assert.False(Data.multiplierTimeRunning);
+		Assert.False(effect.radial_gradient1.renderer.enabled);
 	}
 
 	[Fact]
