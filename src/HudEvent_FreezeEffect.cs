@@ -23,6 +23,9 @@ public class HudEvent_FreezeEffect : HudEvent
     public List<ScalableHudEventSprite> bottomRightPieces;
     public List<ScalableHudEventSprite> bottomLeftPieces;
 
+    // The z each area sprite had before its first freeze, which every start offsets from.
+    private Dictionary<tk2dSprite, float> areaStartZ = new Dictionary<tk2dSprite, float>();
+
     protected override void Awake()
     {
         base.Awake();
@@ -77,8 +80,7 @@ public class HudEvent_FreezeEffect : HudEvent
         Color color = Color.white;
         color.a = 0;
 
-        // Each coroutine named here is stopped by string; the shatter and completion coroutines
-        // are started by IEnumerator elsewhere.
+        // Each coroutine named here is started by the same name, so the string stops reach it.
         StopCoroutine("coWaitToComplete");
 
         StopCoroutine("coFreezeEffect");
@@ -113,6 +115,7 @@ public class HudEvent_FreezeEffect : HudEvent
 
             // Zero scale hides corner pieces until ScaleSprite grows them back to originalScale.
             topLeftPieces[i].gameObject.transform.localScale = Vector3.zero;
+            topLeftPieces[i].activated = false;
         }
 
         for(int i = 0; i < topRightPieces.Count; i++)
@@ -120,6 +123,7 @@ public class HudEvent_FreezeEffect : HudEvent
             iTween.Stop(topRightPieces[i].gameObject);
 
             topRightPieces[i].gameObject.transform.localScale = Vector3.zero;
+            topRightPieces[i].activated = false;
         }
 
         for(int i = 0; i < bottomRightPieces.Count; i++)
@@ -127,6 +131,7 @@ public class HudEvent_FreezeEffect : HudEvent
             iTween.Stop(bottomRightPieces[i].gameObject);
 
             bottomRightPieces[i].gameObject.transform.localScale = Vector3.zero;
+            bottomRightPieces[i].activated = false;
         }
 
         for(int i = 0; i < bottomLeftPieces.Count; i++)
@@ -134,6 +139,7 @@ public class HudEvent_FreezeEffect : HudEvent
             iTween.Stop(bottomLeftPieces[i].gameObject);
 
             bottomLeftPieces[i].gameObject.transform.localScale = Vector3.zero;
+            bottomLeftPieces[i].activated = false;
         }
 
         // The count is taken first because the loop removes from fallingPieces as it goes, always
@@ -259,7 +265,7 @@ public class HudEvent_FreezeEffect : HudEvent
         }
 
         // The delay passed is the total wave time, four spawn times after both waves.
-        StartCoroutine(coFreezeEffect(delay));
+        StartCoroutine("coFreezeEffect", delay);
     }
 
     private IEnumerator coFreezeEffect(float delay)
@@ -273,9 +279,11 @@ public class HudEvent_FreezeEffect : HudEvent
     protected void FreezeHudAreas(tk2dSprite sprite, float delay, float zOffset1, float zOffset2)
     {               
         Vector3 spritePos = sprite.gameObject.transform.position;
-        // The offset is applied to the current position each call, so repeated starts keep
-        // shifting the sprite along z.
-        spritePos.z = spritePos.z + zOffset1;
+        // The offset is applied to the z the sprite had before its first freeze, so repeated
+        // starts leave it at the same depth.
+        if(!areaStartZ.ContainsKey(sprite))
+            areaStartZ[sprite] = spritePos.z;
+        spritePos.z = areaStartZ[sprite] + zOffset1;
 
         sprite.renderer.enabled = true;
         sprite.gameObject.transform.position = spritePos;
@@ -390,7 +398,7 @@ public class HudEvent_FreezeEffect : HudEvent
                 iTween.ValueTo(frozen_background.gameObject, iTween.Hash("name", "iTweenFreezeBackground", "from", 1f, "to", 0f, "time", (GlobalReferences.EFFECT_FREEZE_SPAWN_TIME * 4f) * GlobalReferences.WORDWAYS_GAMESIM_ANIMATION_SPEED, "delay", 0f, "tween", iTween.EaseType.easeInOutSine, "onupdate", "OnUpdateTweenAlpha"));
             }
             
-            StartCoroutine(coShatterIcePieces());
+            StartCoroutine("coShatterIcePieces");
         }
     }
 
@@ -437,7 +445,7 @@ public class HudEvent_FreezeEffect : HudEvent
             ShatterSprite(previewBoardPieces[i], GlobalReferences.EFFECT_FREEZE_SHATTER_TIME, Random.Range(0f, GlobalReferences.EFFECT_FREEZE_SHATTER_TIME));
         }
 
-        StartCoroutine(coWaitToComplete());
+        StartCoroutine("coWaitToComplete");
 
         yield return 0;
     }

@@ -252,15 +252,21 @@ public class GameplayTests
 	[Fact]
 	public void FreezeStopsTheTimerStarDoublesTheWordAndHintSpellsIt()
 	{
-		Game game = PlayWith(GR.PowerupType.PowerupType_FreezeTime);
+		Game game = PlayWith(GR.PowerupType.PowerupType_FreezeTime, 2);
 		float left = Data.tetrisBoardTime;
 		Assert.Contains("TimeDisplay/Icon: [Timer_Frozen]", game.Show());
+		UnityEngine.Transform ice = GameHudController.Instance.freezeEffect.scoreAreaPieces[1].transform;
+		float depth = ice.position.z;
 		game.Run("wait 5");
 		Assert.Equal(left, Data.tetrisBoardTime);
 		game.Run("wait 6");
 		Assert.False(GameHudController.Instance.freezeEffect.running);
 		Assert.Contains("TimeDisplay/Icon: [Timer]", game.Show());
 		Assert.True(Data.tetrisBoardTime < left);
+		// A second freeze of the game lays its ice at the same depth as the first.
+		game.Run("tap PowerupButton", "wait 0.2");
+		Assert.True(GameHudController.Instance.freezeEffect.running);
+		Assert.Equal(depth, ice.position.z);
 
 		game = PlayWith(GR.PowerupType.PowerupType_Star);
 		string word = Data.wwGameData.original_word;
