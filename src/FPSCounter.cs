@@ -11,8 +11,7 @@ public class FPSCounter : MonoBehaviour
 	
 	void Start()
 	{
-		// The label is only checked when the display is on; with it off and no label set, the else
-		// branch fails.
+		// With the display off, a label that is set is hidden.
 		if (SaveData_Local_Controller.Instance.switch_global_display_fps) {
 			if (label == null)
 			{
@@ -20,7 +19,7 @@ public class FPSCounter : MonoBehaviour
 				return;
 			}
 			timeleft = updateInterval;
-		} else {
+		} else if (label != null) {
 			NGUITools.SetActive(label.gameObject, false);
 		}
 	}

@@ -34,9 +34,12 @@ public class HudEvent_BonusTime : HudEvent
     {
         base.ResetEvent ();
 
-        // Stops any fade or arrow tween still running on this object so a restarted event does not
-        // inherit a half-finished alpha.
+        // Stops any fade or arrow tween still running on this object and its sprites so a restarted
+        // event does not inherit a half-finished alpha.
         iTween.Stop(gameObject);
+        iTween.Stop(bonusValue.gameObject);
+        iTween.Stop(bonusTimeSprite.gameObject);
+        iTween.Stop(arrowSprite.gameObject);
 
         // Coroutines started by name can only be stopped by the same string, so these names must
         // match the StartCoroutine calls exactly.

@@ -175,12 +175,12 @@ public class HudEvent_HelperScoringLetterTiles : MonoBehaviour {
             letterGlowSprite.renderer.enabled = true;
             // Both glows rise to an alpha of 0.3 with an ease-in, so most of the change comes near
             // the end of the time given.
-            iTween.ValueTo(letterGlowSprite.gameObject, iTween.Hash("name", "iTweenMultiplierEvent", "from", 0.0f, "to", 0.3f, "time", time, "delay", delay, "tween", iTween.EaseType.easeInExpo, "onupdate", "OnUpdateTweenAlpha"));
+            iTween.ValueTo(letterGlowSprite.gameObject, iTween.Hash("name", "iTweenMultiplierEvent", "from", 0.0f, "to", 0.3f, "time", time, "delay", delay, "easetype", iTween.EaseType.easeInExpo, "onupdate", "OnUpdateTweenAlpha"));
         }
         
         if (bonusGlow) {
             bonusGlowSprite.renderer.enabled = true;
-            iTween.ValueTo(bonusGlowSprite.gameObject, iTween.Hash("name", "iTweenMultiplierEvent", "from", 0.0f, "to", 0.3f, "time", time, "delay", delay, "tween", iTween.EaseType.easeInExpo, "onupdate", "OnUpdateTweenAlpha"));           
+            iTween.ValueTo(bonusGlowSprite.gameObject, iTween.Hash("name", "iTweenMultiplierEvent", "from", 0.0f, "to", 0.3f, "time", time, "delay", delay, "easetype", iTween.EaseType.easeInExpo, "onupdate", "OnUpdateTweenAlpha"));           
         }
     }
     

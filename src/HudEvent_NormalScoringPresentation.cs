@@ -163,7 +163,7 @@ public class HudEvent_NormalScoringPresentation : HudEvent {
 			finalRotation = finalRotation * value;
 		
 		scoringLetterTilesRoot.transform.localPosition = scoringLetterTilesRootStartPos.transform.localPosition + finalPosition;
-		scoringLetterTilesRoot.transform.localRotation = Quaternion.Euler(scoreLabelStartPos.transform.localRotation.eulerAngles + finalRotation);
+		scoringLetterTilesRoot.transform.localRotation = Quaternion.Euler(scoringLetterTilesRootStartPos.transform.localRotation.eulerAngles + finalRotation);
 	}
 	
 	//---------------------------------------------

@@ -44,8 +44,9 @@ public class PowerupButton : GameHudButton
         else if (type == GlobalReferences.PowerupType.PowerupType_Hint)
         {
             powerupSprite.spriteId = powerupSprite.GetSpriteIdByName(GlobalReferences.POWERUP_HINT);
-            // These subscriptions are added on every Hint setup and never removed, so repeated
-            // setups make the handlers run more than once.
+            // Any subscription from an earlier Hint setup is removed first, so each handler runs once.
+            GameHudController.Instance.eventSubmitClicked -= new GameHudController.EventSubmitClicked_EventHandler(OnWordSubmittedEvent);
+            GameDataController.Instance.eventGameBoardInitialized -= new GameDataController.EventGameBoardInitialized_EventHandler(OnGameBoardInitializedEvent);
             GameHudController.Instance.eventSubmitClicked += new GameHudController.EventSubmitClicked_EventHandler(OnWordSubmittedEvent);
             GameDataController.Instance.eventGameBoardInitialized += new GameDataController.EventGameBoardInitialized_EventHandler(OnGameBoardInitializedEvent);
         }

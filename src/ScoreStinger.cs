@@ -109,31 +109,31 @@ public class ScoreStinger : MonoBehaviour
 		curScale.x *= 1.5f;
 		// Scales to 1.5 times the original, then back, starting from half size; the second tween
 		// is delayed by timeDelay to follow the first.
-		iTween.ScaleTo(gameObject, iTween.Hash("name", "wordScoring", "scale", curScale, "time", timeDelay, "tween", iTween.EaseType.easeInQuad));
-		iTween.ScaleTo(gameObject, iTween.Hash("name", "wordScoring", "scale", originalScale, "time", timeDelay, "delay", timeDelay, "tween", iTween.EaseType.easeOutQuad));
+		iTween.ScaleTo(gameObject, iTween.Hash("name", "wordScoring", "scale", curScale, "time", timeDelay, "easetype", iTween.EaseType.easeInQuad));
+		iTween.ScaleTo(gameObject, iTween.Hash("name", "wordScoring", "scale", originalScale, "time", timeDelay, "delay", timeDelay, "easetype", iTween.EaseType.easeOutQuad));
 		
-		// The fading labels follow the bonus flags: the extra-points labels fade when there is a
-		// bonus, the plain labels when there is none.
-		if (_isPerfectScore == true || _isMultiplierScore == true)
+		// The labels shown are the ones that fade: the extra-points labels with a perfect score,
+		// the plain labels otherwise.
+		if (_isPerfectScore == true)
 		{
-			iTween.ValueTo(extraPointsLabel.gameObject, iTween.Hash("name", "wordScoring", "from", 1.0f, "to", 0.0f, "time", timeDelay, "delay", timeDelay, "tween", iTween.EaseType.easeInExpo, "onupdate", "OnUpdateTweenAlpha"));
-			iTween.ValueTo(extraPointsLabelBackground.gameObject, iTween.Hash("name", "wordScoring", "from", 1.0f, "to", 0.0f, "time", timeDelay, "delay", timeDelay, "tween", iTween.EaseType.easeInExpo, "onupdate", "OnUpdateTweenAlpha"));
+			iTween.ValueTo(extraPointsLabel.gameObject, iTween.Hash("name", "wordScoring", "from", 1.0f, "to", 0.0f, "time", timeDelay, "delay", timeDelay, "easetype", iTween.EaseType.easeInExpo, "onupdate", "OnUpdateTweenAlpha"));
+			iTween.ValueTo(extraPointsLabelBackground.gameObject, iTween.Hash("name", "wordScoring", "from", 1.0f, "to", 0.0f, "time", timeDelay, "delay", timeDelay, "easetype", iTween.EaseType.easeInExpo, "onupdate", "OnUpdateTweenAlpha"));
 		}
 		else
 		{
-			iTween.ValueTo(pointLabel.gameObject, iTween.Hash("name", "wordScoring", "from", 1.0f, "to", 0.0f, "time", timeDelay, "delay", timeDelay, "tween", iTween.EaseType.easeInExpo, "onupdate", "OnUpdateTweenAlpha"));
-			iTween.ValueTo(pointLabelBackground.gameObject, iTween.Hash("name", "wordScoring", "from", 1.0f, "to", 0.0f, "time", timeDelay, "delay", timeDelay, "tween", iTween.EaseType.easeInExpo, "onupdate", "OnUpdateTweenAlpha"));
+			iTween.ValueTo(pointLabel.gameObject, iTween.Hash("name", "wordScoring", "from", 1.0f, "to", 0.0f, "time", timeDelay, "delay", timeDelay, "easetype", iTween.EaseType.easeInExpo, "onupdate", "OnUpdateTweenAlpha"));
+			iTween.ValueTo(pointLabelBackground.gameObject, iTween.Hash("name", "wordScoring", "from", 1.0f, "to", 0.0f, "time", timeDelay, "delay", timeDelay, "easetype", iTween.EaseType.easeInExpo, "onupdate", "OnUpdateTweenAlpha"));
 		}
 		
 		if (_isPerfectScore == true)
 		{
-			iTween.ValueTo(perfectLabel.gameObject, iTween.Hash("name", "wordScoring", "from", 1.0f, "to", 0.0f, "time", timeDelay, "delay", timeDelay, "tween", iTween.EaseType.easeInExpo, "onupdate", "OnUpdateTweenAlpha"));
+			iTween.ValueTo(perfectLabel.gameObject, iTween.Hash("name", "wordScoring", "from", 1.0f, "to", 0.0f, "time", timeDelay, "delay", timeDelay, "easetype", iTween.EaseType.easeInExpo, "onupdate", "OnUpdateTweenAlpha"));
 		}
 		
 		curPosition.y += 50.0f;
 		// The rise waits until grow and shrink are done (2 * timeDelay) and then takes as long
 		// again.
-		iTween.MoveTo(gameObject, iTween.Hash("name", "wordScoring", "position", curPosition, "time", timeDelay*2.0f, "delay", timeDelay*2.0f, "tween", iTween.EaseType.easeOutExpo, "oncomplete", "OnScoringAnimationComplete"));
+		iTween.MoveTo(gameObject, iTween.Hash("name", "wordScoring", "position", curPosition, "time", timeDelay*2.0f, "delay", timeDelay*2.0f, "easetype", iTween.EaseType.easeOutExpo, "oncomplete", "OnScoringAnimationComplete"));
 	}
 	
 	public void OnScoringAnimationComplete()

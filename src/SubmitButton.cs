@@ -258,6 +258,7 @@ public class SubmitButton : GameHudButton
     {
         // Stop the glow
         iTween.Stop(submitButtonGlowSprite.gameObject);
+        iTween.Stop(checkmarkGlowSprite.gameObject);
 
         // The glow starts fully transparent, so the fade-in begins from nothing.
         Color color = Color.white;
@@ -313,6 +314,7 @@ public class SubmitButton : GameHudButton
     public void ResetButtonEnabledEffect()
     {
         iTween.Stop(submitButtonGlowSprite.gameObject);
+        iTween.Stop(checkmarkGlowSprite.gameObject);
 
         submitButtonGlowSprite.renderer.enabled = false;
         checkmarkGlowSprite.renderer.enabled = false;
