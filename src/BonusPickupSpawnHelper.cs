@@ -153,7 +153,7 @@ public class BonusPickupSpawnHelper : MonoBehaviour
 		bonusPickupSprite.spriteId = bonusPickupSprite.GetSpriteIdByName( GlobalReferences.GetBonusPickupSpriteName(bonusPickupType,GlobalReferences.BonusPickupSpriteType.BonusPickupSpriteType_ScoreArea) );
 		bonusPickupSprite.renderer.enabled = true;
 		
-		iTween.ValueTo(bonusGlowSprite.gameObject, iTween.Hash("name", "initBonusPickupDummy", "from", 0.8f, "to", 0f, "time", GlobalReferences.CONST_TILE_JUMP_TIME / 2f * GlobalReferences.WORDWAYS_GAMESIM_ANIMATION_SPEED, "tween", iTween.EaseType.easeInExpo, "onupdate","OnUpdateTweenAlpha" ) );
+		iTween.ValueTo(bonusGlowSprite.gameObject, iTween.Hash("name", "initBonusPickupDummy", "from", 0.8f, "to", 0f, "time", GlobalReferences.CONST_TILE_JUMP_TIME / 2f * GlobalReferences.WORDWAYS_GAMESIM_ANIMATION_SPEED, "easeType", iTween.EaseType.easeInExpo, "onupdate","OnUpdateTweenAlpha" ) );
 		
 		this.bonusGlowSprite.spriteId = this.bonusPickupSprite.GetSpriteIdByName( GlobalReferences.GetBonusPickupSpriteName(this.bonusPickupType,GlobalReferences.BonusPickupSpriteType.BonusPickupSpriteType_ScoreAreaGlow) );
 		this.bonusGlowSprite.renderer.enabled = true;
@@ -204,6 +204,7 @@ public class BonusPickupSpawnHelper : MonoBehaviour
 		{
 			bonusLineReference.eventBonusLineBlocked -= cbBonusLineBlocked;
 		}
+		GameDataController.Instance.eventSubmitCollapseHelpers -= new GameDataController.EventSubmitCollapseHelpers_EventHandler(cbSubmitCollapseHelpers);
 		
 		// Stops ghost spawning even if EnableGhosting leaves the flag alone.
 		this.ghostDeltaTime = -1f;
@@ -212,8 +213,10 @@ public class BonusPickupSpawnHelper : MonoBehaviour
 		this.bonusLineReference = null;
 		this.bonusPickupType = GlobalReferences.BonusPickupType.BonusPickupType_None;
 		
-		// Stops only tweens on the root; tweens started on the child sprites are not stopped here.
+		// Stops the entry tweens on the root and on the child sprites.
 		iTween.Stop( this.gameObject);
+		iTween.Stop( this.bonusPickupSprite.gameObject);
+		iTween.Stop( this.bonusGlowSprite.gameObject);
 		
 		this.gameObject.transform.position = ScoreAreaBonusController.Instance.GetOffscreenSpawnPosition();
 		

@@ -41,7 +41,7 @@ public class GhostTrailHelper : MonoBehaviour
 			
 			// The delay equals the fade time, so the ghost holds its alpha for one lifetime and
 			// then fades over another; a 0.2s lifetime at speed 1 gives 0.4s in total.
-			iTween.ValueTo(ghostTrailSprite.gameObject, iTween.Hash("name", "bonusLineGlow", "from", initAlpha, "to", 0f, "time", lifetime * GlobalReferences.WORDWAYS_GAMESIM_ANIMATION_SPEED, "delay", lifetime * GlobalReferences.WORDWAYS_GAMESIM_ANIMATION_SPEED, "tween", iTween.EaseType.easeInExpo, "onupdate","OnUpdateTweenAlpha", "oncomplete", "OnGhostTrailEffectComplete" ) );
+			iTween.ValueTo(ghostTrailSprite.gameObject, iTween.Hash("name", "bonusLineGlow", "from", initAlpha, "to", 0f, "time", lifetime * GlobalReferences.WORDWAYS_GAMESIM_ANIMATION_SPEED, "delay", lifetime * GlobalReferences.WORDWAYS_GAMESIM_ANIMATION_SPEED, "easeType", iTween.EaseType.easeInExpo, "onupdate","OnUpdateTweenAlpha", "oncomplete", "OnGhostTrailEffectComplete" ) );
 			ghostTrailSprite.renderer.enabled = true;
 		}
 	}

@@ -174,6 +174,7 @@ public class LetterTileSpawnHelper : MonoBehaviour
 		_letterString = string.Empty;
 		_letterValue = 0;
 		iTween.Stop(this.gameObject);
+		GameDataController.Instance.eventSubmitCollapseHelpers -= new GameDataController.EventSubmitCollapseHelpers_EventHandler(cbSubmitCollapseHelpers);
 	
 		Util.Instance.HideGameObjectAndChildren(this.gameObject, true);
 		rigidbody.isKinematic = true;

@@ -351,7 +351,7 @@ public class ScoreAreaBonusController : MonoBehaviour {
 		}
 
 		// Each slot holds the bonus type as an int and 0 where there is none. For example, 3
-		// letters with type 2 on slot 1 gives "0,2,0,".
+		// letters with type 2 on slot 1 gives "0,2,0".
 		for (int i = 0; i < currentBonusPickupsOnScoreArea.Count; ++i) {
 			int bonusIndex = currentBonusPickupsOnScoreArea[i].scoreAreaTile.scoreTileIndex;
 			// Indexing here needs every bonus tile index to be below the scrambled word length, or
@@ -367,7 +367,7 @@ public class ScoreAreaBonusController : MonoBehaviour {
 			bonusPickupString += bonusPickupsList[i] + ",";
 		}
 		if (bonusPickupString.Length > 0) {
-			bonusPickupString.Remove(bonusPickupString.Length - 1);
+			bonusPickupString = bonusPickupString.Remove(bonusPickupString.Length - 1);
 		}
 		
 		return bonusPickupString;

@@ -102,9 +102,8 @@ public class ScoreAreaController : MonoBehaviour
 	/// </summary>
 	public void ResetScoreAreaToDefault()
 	{
-		// explodingScoreTiles is not cleared here; tiles still in it stay there until their
-		// explosion callback moves them.
 		currentWordScoreTiles.Clear();
+		explodingScoreTiles.Clear();
 		nextWordScoreTiles.Clear();
 		fallingScoreTiles.Clear();
 		leftOverScoreTiles.Clear();

@@ -426,8 +426,8 @@ public class ScoreAreaTileController
 	{
 		if(bonusType!=GlobalReferences.BonusPickupType.BonusPickupType_None)
 		{
-			// The type is cleared before the event fires, so listeners always receive
-			// BonusPickupType_None.
+			// The type is kept for the event, so listeners receive the bonus that was removed.
+			GlobalReferences.BonusPickupType deletedBonusType=bonusType;
 			bonusType=GlobalReferences.BonusPickupType.BonusPickupType_None;
 			SetContentFlag(ScoreAreaTileController.eScoreAreaTileContentFlag.FLAG_BONUS, false);
 			
@@ -436,7 +436,7 @@ public class ScoreAreaTileController
 			{
 				if(eventScoreAreaTileBonusDeleted!=null)
 				{
-					eventScoreAreaTileBonusDeleted(this,bonusType);
+					eventScoreAreaTileBonusDeleted(this,deletedBonusType);
 				}
 			}
 		}
@@ -484,12 +484,14 @@ public class ScoreAreaTileController
 		{
 			return;
 		}
+		
+		// Reset below sets eActiveState to offscreen itself, so the state being left is kept for
+		// the listeners.
+		ScoreAreaTileController.eScoreAreaTileActiveState currentState=this.eActiveState;
 			
 		if(this.eActiveState!=eScoreAreaTileActiveState.STATE_OFFSCREEN &&
 		   newState==eScoreAreaTileActiveState.STATE_OFFSCREEN)
 		{
-			// Reset sets eActiveState to offscreen itself, but the final assignment below does the
-			// same, so the order stays consistent.
 			ResetToOffscreen();
 		}
 		
@@ -521,8 +523,8 @@ public class ScoreAreaTileController
 		
 		if(onScoreAreaTileActiveStateChanged!=null)
 		{
-			// Listeners receive the old and new state while eActiveState still holds the old one.
-			onScoreAreaTileActiveStateChanged(this.eActiveState,newState);
+			// Listeners receive the state being left and the new one.
+			onScoreAreaTileActiveStateChanged(currentState,newState);
 		}
 		
 		if(newState==ScoreAreaTileController.eScoreAreaTileActiveState.STATE_SPAWNING)

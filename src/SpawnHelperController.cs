@@ -95,20 +95,19 @@ public class SpawnHelperController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// This moves every available helper into the used list, leaving the available list empty so
-	/// later Get calls return null.
+	/// Resets every used helper and moves it back into the available list.
 	/// </summary>
 	public void ResetAllBonusSpawnHelpers()
 	{
 		BonusPickupSpawnHelper bonusHelper = null;
-		while (availableBonusHelpers.Count > 0)
+		while (usedBonusHelpers.Count > 0)
 		{
-			bonusHelper = availableBonusHelpers[0];
+			bonusHelper = usedBonusHelpers[0];
 			bonusHelper.Reset();
 
 			// update the lists
-			availableBonusHelpers.Remove(bonusHelper);
-			usedBonusHelpers.Add(bonusHelper);
+			usedBonusHelpers.Remove(bonusHelper);
+			availableBonusHelpers.Add(bonusHelper);
 		}
 	}
 
@@ -137,20 +136,20 @@ public class SpawnHelperController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Like the bonus version, this empties the available list into the used list.
+	/// Like the bonus version, this returns every used helper to the available list.
 	/// </summary>
 	public void ResetAllLetterTileHelpers()
 	{
 		LetterTileSpawnHelper letterHelper = null;
-		while (availableLetterHelpers.Count > 0)
+		while (usedLetterHelpers.Count > 0)
 		{
-			letterHelper = availableLetterHelpers[0];
+			letterHelper = usedLetterHelpers[0];
 
 			letterHelper.Reset();
 			
 			// update the lists
-			availableLetterHelpers.Remove(letterHelper);
-			usedLetterHelpers.Add(letterHelper);
+			usedLetterHelpers.Remove(letterHelper);
+			availableLetterHelpers.Add(letterHelper);
 		}
 	}
 
@@ -222,20 +221,20 @@ public class SpawnHelperController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Empties the available list into the used list, as the other reset-all methods do.
+	/// Returns every used helper to the available list, as the other reset-all methods do.
 	/// </summary>
 	public void ResetAlGhostTrailHelpers()
 	{
 		GhostTrailHelper ghostHelper = null;
-		while (availableGhostTrailHelpers.Count > 0)
+		while (usedGhostTrailHelpers.Count > 0)
 		{
-			ghostHelper = availableGhostTrailHelpers[0];
+			ghostHelper = usedGhostTrailHelpers[0];
 
 			ghostHelper.Reset();
 			
 			// update the lists
-			availableGhostTrailHelpers.Remove(ghostHelper);
-			usedGhostTrailHelpers.Add(ghostHelper);
+			usedGhostTrailHelpers.Remove(ghostHelper);
+			availableGhostTrailHelpers.Add(ghostHelper);
 		}
 	}
 

@@ -122,6 +122,30 @@ public class GameplayTests
 	}
 
 	[Fact]
+	public void AScoreTileReportsTheBonusItLosesAndTheStateItLeaves()
+	{
+		Game game = Play();
+		string word = Data.wwGameData.original_word;
+		GameBoardBonusLines line = Board.gameBoardBonusLines[0];
+		// The line's letters go last: its pickup lands on a tile holding a letter, and the last letter's return blocks the line.
+		foreach (GameBoardSetupPiece piece in Board.setupBoardPieces.Where(p => !line.setupPieces.Contains(p)).Concat(line.setupPieces)) game.Run("tap " + Board.name + "/" + piece.name, "wait 0.5");
+		game.Run("wait 1");
+		ScoreAreaTileController tile = ScoreAreaBonusController.Instance.GetBonusDataByBonusLine(line).scoreAreaTile;
+		GR.BonusPickupType bonus = tile.bonusType, deleted = GR.BonusPickupType.BonusPickupType_None;
+		tile.eventScoreAreaTileBonusDeleted += (t, type) => deleted = type;
+		game.Run("tap ScoreArea/T" + (word.Length - 1), "wait 1");
+		Assert.NotEqual(GR.BonusPickupType.BonusPickupType_None, bonus);
+		Assert.Equal(bonus, deleted);
+		// A tile sent offscreen by a submit reports the state it left.
+		var left = ScoreAreaTileController.eScoreAreaTileActiveState.STATE_OFFSCREEN;
+		tile.onScoreAreaTileActiveStateChanged += (from, to) => { if (to == ScoreAreaTileController.eScoreAreaTileActiveState.STATE_OFFSCREEN) left = from; };
+		game.Run("tap ScoreArea/T0", "wait 1");
+		Spell(game, word);
+		game.Run("tap SubmitButton", "wait 1");
+		Assert.Equal(ScoreAreaTileController.eScoreAreaTileActiveState.STATE_ONSCREEN, left);
+	}
+
+	[Fact]
 	public void PassShufflesANewWordOnTheSameBoardAndWaitsOutItsCooldown()
 	{
 		Game game = Play();
