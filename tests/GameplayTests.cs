@@ -166,6 +166,21 @@ public class GameplayTests
 	}
 
 	[Fact]
+	public void PassOnANineLetterBoardBringsAFullRowWhileTheOldOneFalls()
+	{
+		Game game = Play();
+		Spell(game, Data.wwGameData.original_word);
+		game.Run("tap SubmitButton", "wait 4");
+		Assert.Equal(9, Data.wwGameData.original_word.Length);
+		game.Run("tap PassButton", "wait 2");
+		Assert.Equal(9, ScoreAreaController.Instance.fallingScoreTiles.Count);
+		string word = Data.wwGameData.original_word;
+		Spell(game, word);
+		Assert.Equal(9, ScoreAreaController.Instance.currentWordScoreTiles.Count);
+		Assert.Contains(ScoreAreaController.Instance.currentWordScoreTiles[8].name + "/Tile/Letter: \"" + word[8] + "\"", game.Show());
+	}
+
+	[Fact]
 	public void DelReturnsTheLastLetterAndClearReturnsAllAndTurnsSubmitOff()
 	{
 		Game game = Play();
