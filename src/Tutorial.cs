@@ -216,6 +216,10 @@ public class Tutorial : MonoBehaviour
 	/// </summary>
 	public virtual void Cleanup()
 	{
+		if (currentStep != null)
+		{
+			currentStep.eventComplete	-= cbStepForwrad;
+		}
 		stepIndex			= -1;
 		currentStep			= null;
 		tutorialData.available		= false;

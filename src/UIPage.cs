@@ -104,7 +104,7 @@ public class UIPage : MonoBehaviour {
 	/// <summary>
 	/// Called when the dis.
 	/// </summary>
-	protected virtual void OnDisabled() {
+	protected virtual void OnDisable() {
 		// pageRoot is used without a null check here, unlike in EnableDialog.
 		StopTweens();
 		pageRoot.transform.localScale = Vector3.one;
@@ -127,8 +127,8 @@ public class UIPage : MonoBehaviour {
 	/// Stops the tweens.
 	/// </summary>
 	protected virtual void StopTweens() {
-		// Coroutines are started by method reference, which string StopCoroutine does not stop.
-		// Only the tween components are reliably halted here.
+		// coTweenDisplayPopup is started by name, so it stops here; the others are started by
+		// method reference, which string StopCoroutine does not stop.
 		StopCoroutine("coTweenDisplay");
 		StopCoroutine("coTweenDisplayPopup");
 		StopCoroutine("coTweenHidePopup");
@@ -163,7 +163,7 @@ public class UIPage : MonoBehaviour {
 	/// <param name="originalPos">Original pos.</param>
 	public virtual void DisplayPopUp(Vector3 originalPos) {
 		EnableDialog(true);
-		StartCoroutine(coTweenDisplayPopup(originalPos));
+		StartCoroutine("coTweenDisplayPopup", originalPos);
 	}
 	
 	

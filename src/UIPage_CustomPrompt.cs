@@ -27,13 +27,9 @@ public class UIPage_CustomPrompt : UIPage
     public Action callback = null;
     public Action errback = null;
 
-    /// <summary>
-    /// Only the setter does anything. The getter casts the page itself to bool, so it does not
-    /// report the collider state.
-    /// </summary>
     public bool accept_enabled
     {
-        get { return (bool)this; }
+        get { return accept_button != null && accept_button.collider.enabled; }
         set
         {
             if (value)
@@ -48,14 +44,18 @@ public class UIPage_CustomPrompt : UIPage
     }
 
     /// <summary>
-    /// The setter shows or hides the accept button together with all its children. The getter casts
-    /// the page to bool rather than reading visibility.
+    /// The setter shows or hides the accept button together with all its children; a prompt laid
+    /// out without the button has nothing to show.
     /// </summary>
     public bool accept_visible
     {
-        get { return (bool)this; }
+        get { return accept_button != null && accept_button.gameObject.active; }
         set
         {
+            if (accept_button == null)
+            {
+                return;
+            }
             if (value)
             {
 				Util.Instance.ActivateNGUIGameObjectAndChildren( accept_button.gameObject );
@@ -69,7 +69,7 @@ public class UIPage_CustomPrompt : UIPage
 
     public bool decline_enabled
     {
-        get { return (bool)this; }
+        get { return decline_button != null && decline_button.collider.enabled; }
         set
         {
             if (value)
@@ -85,9 +85,13 @@ public class UIPage_CustomPrompt : UIPage
 
     public bool decline_visible
     {
-        get { return (bool)this; }
+        get { return decline_button != null && decline_button.gameObject.active; }
         set
         {
+            if (decline_button == null)
+            {
+                return;
+            }
             if (value)
             {
 				Util.Instance.ActivateNGUIGameObjectAndChildren( decline_button.gameObject );

@@ -56,8 +56,9 @@ public class UIPage_PowerupShop : UIPage {
 	/// Persists across scene loads; a duplicate that finds an initialized instance destroys itself
 	/// before wiring any handlers.
 	/// </summary>
-	private void Awake() {
-		if (instance != null && _initialized == true) {
+	protected override void Awake() {
+		base.Awake();
+		if (instance != null && instance._initialized == true) {
 			DestroyImmediate(this.gameObject);
 			return;
 		}
@@ -85,6 +86,9 @@ public class UIPage_PowerupShop : UIPage {
 	}
 
 	public void ResetShop() {
+		foreach (GlobalReferences.PowerupType type in powerupTypes) {
+			ReturnPowerupToStore(type);
+		}
 		powerupTypes.Clear();
 		powerupCost = 0;
 		totalCost = 0;

@@ -10,7 +10,8 @@ public class UIPage_SocialPostMessage : UIPage {
 	public UISprite post_icon;
 	public int characters_max;
 
-	private void Awake() {
+	protected override void Awake() {
+		base.Awake();
 		text_input.onInputChange += UpdateTwitterPostDialogDisplay;
 	}
 

@@ -70,6 +70,9 @@ public class PagesTests
 		Assert.Equal(8, screen.Split('\n').Count(l => l.Contains("/Letter: ")));
 		game.Run("tap CloseButton", "wait 1");
 		Assert.DoesNotContain("UIPage_GameOverSummary", game.Show());
+		// Closed while it still pops up: the summary is not reported open.
+		game.Run("tap SummaryButton", "tap CloseButton", "wait 1");
+		Assert.Single(game.log.ToString().Split('\n'), l => l.Contains("menu=GameOverSummary, action=Open"));
 		Pages.PushUIPagePopFromBottom(UIPage_SinglePlayerSummary.Instance);
 		screen = game.Run("wait 1", "show");
 		Assert.Contains("UIPage_SinglePlayerSummary(Clone)/Panel/TotalWords: \"2 Words\"", screen);
