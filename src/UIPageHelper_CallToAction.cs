@@ -102,7 +102,7 @@ public class UIPageHelper_CallToAction : MonoBehaviour {
 				relative_position = new Vector3(0f, GlobalReferences.HELPER_RELATIVE_DISTANCE, target_position.z - 1.0f);
 				break;
 			case GlobalReferences.Helper_RelativePositionType.RelativePosition_TopRight:
-				relative_rotation = new Vector3(0f,0f,145f);
+				relative_rotation = new Vector3(0f,0f,135f);
 				relative_position = new Vector3(GlobalReferences.HELPER_RELATIVE_DISTANCE*0.75f, GlobalReferences.HELPER_RELATIVE_DISTANCE*0.75f, target_position.z - 1.0f);
 				break;
 			case GlobalReferences.Helper_RelativePositionType.RelativePosition_Right:
@@ -126,7 +126,7 @@ public class UIPageHelper_CallToAction : MonoBehaviour {
 				relative_position = new Vector3(-GlobalReferences.HELPER_RELATIVE_DISTANCE, 0f, target_position.z - 1.0f);
 				break;
 			case GlobalReferences.Helper_RelativePositionType.RelativePosition_TopLeft:
-				relative_rotation = new Vector3(0f,0f,-145f);
+				relative_rotation = new Vector3(0f,0f,-135f);
 				relative_position = new Vector3(-GlobalReferences.HELPER_RELATIVE_DISTANCE*0.75f, GlobalReferences.HELPER_RELATIVE_DISTANCE*0.75f, target_position.z - 1.0f);
 				break;
 		}

@@ -179,7 +179,7 @@ public class UIPageHelper_PowerupRandomization : MonoBehaviour {
 		// each item's travel time.
 		iTween.ValueTo(gameObject, iTween.Hash("name", "PowerupCycleAnimationSpeed", 
 							                   "from", 1.0f, "to", 7.5f, "time", POWERUP_ACCELERATION_TIME, 
-							                   "tween", iTween.EaseType.easeInExpo, 
+							                   "easetype", iTween.EaseType.easeInExpo, 
 							                   "onupdate", "OnPowerupCycleAnimationSpeed"));
 		{
 			// timeCycled adds the base 0.1 s interval, not the stretched wait, so this loop runs

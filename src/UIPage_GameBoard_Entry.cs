@@ -74,13 +74,13 @@ public class UIPage_GameBoard_Entry : MonoBehaviour {
 		if (spriteKey == "Perfect_Score") {
 			return GlobalReferences.SPRITE_PERFECT;
 		}
-		switch(GlobalReferences.PowerupType.PowerupType_FreezeTime.ToString("g")) {
+		switch(spriteKey) {
 		case "PowerupType_FreezeTime":
 			return GlobalReferences.POWERUP_FREEZE;
 		case "PowerupType_Hint":
-			return GlobalReferences.POWERUP_FREEZE;
+			return GlobalReferences.POWERUP_HINT;
 		case "PowerupType_Star":
-			return GlobalReferences.POWERUP_FREEZE;
+			return GlobalReferences.POWERUP_STAR;
 		}
 
 		return string.Empty;
