@@ -265,7 +265,7 @@ public class SaveData_Local_Controller : MonoBehaviour {
 				this._ceGameplayHighScoreNames = "Ace, Blaze, Comet, Dash, Echo, Flash, Glide, Hero, Iris, Jet";
 			}
 
-			Util.Instance.DebugLog(this._ceUserAccountJSON,LogType.SAVE_DATA_LOCAL_CONTROLLER);
+			Util.Instance.DebugLog("User account data read: " + this._ceUserAccountJSON.Length + " characters",LogType.SAVE_DATA_LOCAL_CONTROLLER);
 
 		}
 	}

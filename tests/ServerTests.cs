@@ -62,8 +62,12 @@ public class ServerTests
 		REST_UserAccount.Instance.UserSubmitNewPassword(User.user_id, User.session_password, "other", "other");
 		game.Run("wait 1");
 		Assert.Equal("Password Error: Wrong user or password.", refused);
-		// Neither the request nor the reply carrying the new password is written to the log.
+		// Neither the request nor the reply carrying the new password is written to the log, nor the
+		// saved account with its session password when the next start reads it.
 		Assert.DoesNotContain("secret", game.log.ToString());
+		game.Run("quit");
+		game.Restart();
+		Assert.DoesNotContain("session_password", game.log.ToString());
 	}
 
 	[Fact]
