@@ -1,12 +1,5 @@
 using UnityEngine;
-using System.Security.Cryptography;
 using System.Linq;
-using System.Net.Sockets;
-using System.Net.NetworkInformation;
-using System.Runtime.CompilerServices;
-using System.Runtime.ExceptionServices;
-using System.Runtime.Versioning;
-using System.Security;
 using JsonFx.Json;
 using EVTELIO.GameSession;
 

@@ -1,8 +1,5 @@
 using UnityEngine;
-using System.Security.Cryptography;
 using System.Collections.Generic;
-using System.Net.Sockets;
-using System.Net.NetworkInformation;
 using JsonFx.Json;
 
 namespace EVTELIO.GameSession
