@@ -72,8 +72,7 @@ public class RemoteConnection : MonoBehaviour {
 	public string BuildJSONString(Dictionary<string,object> dataPacket){
 		Dictionary<string,object> packet = new Dictionary<string, object> ();
 		packet.Add ("data", dataPacket);
-		string json = JsonWriter.Serialize(packet);
-		return json;
+		return JsonWriter.Serialize(packet);
 	}
 
 	public void RemoteJSONCall(string remote_location,string json,Action<string> callback = null, Action<string> errback = null, float timeout = 0f){
@@ -104,8 +103,7 @@ public class RemoteConnection : MonoBehaviour {
 		headers.Add("Content-Type", "application/json");
 		headers.Add("Content-Length", json.Length);
 
-		WWW wwwCall = null;
-		wwwCall = new WWW(httpAddress, encoding, headers);
+		WWW wwwCall = new WWW(httpAddress, encoding, headers);
 
 		ServerPackage serverPackage = new ServerPackage ();
 		serverPackage.callback = callback;
@@ -198,8 +196,7 @@ public class RemoteConnection : MonoBehaviour {
 				WWW www = new WWW(url);
 				yield return www;
 				if(www.error == null && www.texture && !this.webTextures.ContainsKey (url)){
-					Texture2D mTex = www.texture;
-					this.webTextures.Add(url,mTex);
+					this.webTextures.Add(url,www.texture);
 				}
 				www.Dispose();
 			}		

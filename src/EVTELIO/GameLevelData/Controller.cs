@@ -94,8 +94,7 @@ namespace EVTELIO.GameLevelData
 		
 		public void SetGameSimAnimSpeed( int currentLevel )
 		{
-			float speed = controllerData.currentDifficultyLevel.GetGameSimAnimSpeed( currentLevel );
-			GlobalReferences.WORDWAYS_GAMESIM_ANIMATION_SPEED = speed;
+			GlobalReferences.WORDWAYS_GAMESIM_ANIMATION_SPEED = controllerData.currentDifficultyLevel.GetGameSimAnimSpeed( currentLevel );
 		}
 		
 		/// <summary>
@@ -112,9 +111,7 @@ namespace EVTELIO.GameLevelData
 		/// </summary>
 		public int GetNewGameBoardType( int currentLevel, int previousBoard, bool firstInLevel )
 		{
-			int newBoard = controllerData.currentDifficultyLevel.GetRandomGameBoardType( currentLevel, previousBoard, firstInLevel );
-			
-			return newBoard;
+			return controllerData.currentDifficultyLevel.GetRandomGameBoardType( currentLevel, previousBoard, firstInLevel );
 		}
 		
 		public GlobalReferences.GameBoardCategory GetNewBoardCategory( int currentLevel )

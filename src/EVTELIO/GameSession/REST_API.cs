@@ -133,11 +133,9 @@ namespace EVTELIO.GameSession
 		private void cbREST_CreateSessionSuccess(string response)
 		{
 			Util.Instance.DebugLog (">>CLIENT SETTINGS<< OnGameSessionCreateSuccess", 12);
-			DB_GameSession newSessionData = null;
-			
 			// A response that is not valid JSON for DB_GameSession makes Deserialize throw before
 			// the event is raised.
-			newSessionData = JsonReader.Deserialize<DB_GameSession>(response);
+			DB_GameSession newSessionData = JsonReader.Deserialize<DB_GameSession>(response);
 			
 			if(eventCreateSessionSuccess != null)
 			{
@@ -181,8 +179,7 @@ namespace EVTELIO.GameSession
 		}
 		private void cbREST_StartGameSessionSuccess(string response)
 		{
-			DB_GameSession newSessionData = null;
-			newSessionData = JsonReader.Deserialize<DB_GameSession>(response);
+			DB_GameSession newSessionData = JsonReader.Deserialize<DB_GameSession>(response);
 			
 			if(eventStartGameSessionSuccess != null)
 			{
@@ -219,10 +216,9 @@ namespace EVTELIO.GameSession
 		private void cbREST_GetSessionDataSuccess(string response)
 		{
 			Util.Instance.DebugLog (">>CLIENT SETTINGS<< OnUpdateGameSessionDataSuccess", 12);
-			DB_UpdatePacketGameData newSessionData = null;
 			// The result is a DB_UpdatePacketGameData packet, not a bare session; listeners pull
 			// the user from it.
-			newSessionData = JsonReader.Deserialize<DB_UpdatePacketGameData>(response);
+			DB_UpdatePacketGameData newSessionData = JsonReader.Deserialize<DB_UpdatePacketGameData>(response);
 			
 			if(eventGetSessionDataSuccess != null)
 			{
