@@ -19,7 +19,7 @@ public class UserAccount_Local_Controller : UserAccount_Controller
 		int firstLoginDays = currentTime.Subtract(controllerData.user.first_login).Days;
 		int lastLoginDays = currentTime.Subtract(controllerData.user.last_login).Days;
 		// A first session means still on the day of first login with no games played yet.
-		bool firstSession = (firstLoginDays == 0 && controllerData.user.games_played == 0 ? true: false);
+		bool firstSession = (firstLoginDays == 0 && controllerData.user.games_played == 0);
 		
 		controllerData.user.days_played = firstLoginDays;
 		controllerData.user.days_off = lastLoginDays;
