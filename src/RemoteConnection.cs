@@ -97,13 +97,13 @@ public class RemoteConnection : MonoBehaviour {
 			httpAddress += "https://" + WORDWAYS_APP_PRODUCTION_URL + ":" + WORDWAYS_API_PRODUCTION_PORT +"/" + remote_location;
 
 		ASCIIEncoding ASCII = new ASCIIEncoding();
-		byte[] encoding = ASCII.GetBytes(json);
+		byte[] postData = ASCII.GetBytes(json);
 
 		Hashtable headers = new Hashtable();
 		headers.Add("Content-Type", "application/json");
 		headers.Add("Content-Length", json.Length);
 
-		WWW wwwCall = new WWW(httpAddress, encoding, headers);
+		WWW wwwCall = new WWW(httpAddress, postData, headers);
 
 		ServerPackage serverPackage = new ServerPackage ();
 		serverPackage.callback = callback;
