@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using System.Security.Cryptography;
 using System.Text;
 using System.Linq;
 using System;
@@ -73,8 +72,7 @@ public class RemoteConnection : MonoBehaviour {
 	public string BuildJSONString(Dictionary<string,object> dataPacket){
 		Dictionary<string,object> packet = new Dictionary<string, object> ();
 		packet.Add ("data", dataPacket);
-		string json = JsonWriter.Serialize(packet);
-		return json;
+		return JsonWriter.Serialize(packet);
 	}
 
 	public void RemoteJSONCall(string remote_location,string json,Action<string> callback = null, Action<string> errback = null, float timeout = 0f){
@@ -99,14 +97,13 @@ public class RemoteConnection : MonoBehaviour {
 			httpAddress += "https://" + WORDWAYS_APP_PRODUCTION_URL + ":" + WORDWAYS_API_PRODUCTION_PORT +"/" + remote_location;
 
 		ASCIIEncoding ASCII = new ASCIIEncoding();
-		byte[] encoding = ASCII.GetBytes(json);
+		byte[] postData = ASCII.GetBytes(json);
 
 		Hashtable headers = new Hashtable();
 		headers.Add("Content-Type", "application/json");
 		headers.Add("Content-Length", json.Length);
 
-		WWW wwwCall = null;
-		wwwCall = new WWW(httpAddress, encoding, headers);
+		WWW wwwCall = new WWW(httpAddress, postData, headers);
 
 		ServerPackage serverPackage = new ServerPackage ();
 		serverPackage.callback = callback;
@@ -199,8 +196,7 @@ public class RemoteConnection : MonoBehaviour {
 				WWW www = new WWW(url);
 				yield return www;
 				if(www.error == null && www.texture && !this.webTextures.ContainsKey (url)){
-					Texture2D mTex = www.texture;
-					this.webTextures.Add(url,mTex);
+					this.webTextures.Add(url,www.texture);
 				}
 				www.Dispose();
 			}		
