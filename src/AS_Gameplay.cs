@@ -55,10 +55,9 @@ public class AS_Gameplay : AppStep
         Analytics_Controller.Instance.OnEventEndGame(UserAccount_Controller.Instance.controllerData.user, GameDataController.Instance.wwGameData);
 
         // Show the GameOver UImenu
-        UIPage tempPage = UIPage_Controller.instance.GetUIPage(GlobalReferences.UIPageType.UIPage_GameOver);
         // The GameOver page is pushed on the UI menu camera, so that camera is made current right
         // after or the page is not seen.
-        UIPage_Controller.ins.PushUIPagePopFromBottom(tempPage, GlobalReferences.CameraType.UIMENU_CAMERA);
+        UIPage_Controller.ins.PushUIPagePopFromBottom(UIPage_Controller.instance.GetUIPage(GlobalReferences.UIPageType.UIPage_GameOver), GlobalReferences.CameraType.UIMENU_CAMERA);
 
         CameraController.instance.SetCamera(GlobalReferences.CameraType.UIMENU_CAMERA);
     }

@@ -49,9 +49,8 @@ public class AS_InitData : AppStep
         Util.Instance.DebugLog(">>>>> AS_InitData <<<<<  LOGIN SUCCESS! " + UserAccount_Controller.Instance.controllerData.ToString());
         Util.Instance.DebugLog(">>>>> AS_InitData <<<<<  LOGIN SUCCESS! " + UserAccount_Controller.Instance.controllerData.user.ToString());
 
-        DB_User tempDB_User = UserAccount_Controller.Instance.controllerData.user;
         //fire an event for the account created and logged in
-        Analytics_Controller.Instance.OnEventLoginUser(tempDB_User, newUser);
+        Analytics_Controller.Instance.OnEventLoginUser(UserAccount_Controller.Instance.controllerData.user, newUser);
 
 
         // Transition to next app step.

@@ -222,8 +222,7 @@ public class CameraController : MonoBehaviour {
 		
 		// Random.Range with int arguments excludes the upper bound, so 0 to 3 picks one of the
 		// four screen edges.
-		int random = Random.Range(0, 4);
-		switch(random) {
+		switch(Random.Range(0, 4)) {
 		case 0:
 			pos.y = GlobalReferences.CONST_OFFSCREEN_DISTANCE;
 			break;

@@ -39,8 +39,7 @@ public class FPSCounter : MonoBehaviour
 			{
 				// display two fractional digits (f2 format)
 				float fps = accum/frames;
-				string format = System.String.Format("{0:F2} FPS",fps);
-				label.text = format;
+				label.text = System.String.Format("{0:F2} FPS",fps);
 				
 				// Colour bands: below 10 red, below 30 yellow, otherwise green.
 				if (fps < 10)

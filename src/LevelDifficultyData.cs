@@ -70,9 +70,7 @@ public class LevelDifficultyData : MonoBehaviour
 	
 	public int GetRandomGameBoardType( int currentLevel, int previousBoard, bool firstInLevel )
 	{
-		int boardType = bonusDistribution[currentLevel-1].GetRandomGameBoardType( previousBoard, firstInLevel );
-		
-		return boardType;
+		return bonusDistribution[currentLevel-1].GetRandomGameBoardType( previousBoard, firstInLevel );
 	}
 	
 	public float GetGameSimAnimSpeed( int currentLevel )
@@ -109,9 +107,7 @@ public class LevelDifficultyData : MonoBehaviour
 	
 	public int GetRandomBonusPickupCategory( int currentLevel )
 	{
-		int bonusPickupCategory = bonusDistribution[currentLevel-1].GetRandomBonusPickupCatgegory();
-		
-		return bonusPickupCategory;
+		return bonusDistribution[currentLevel-1].GetRandomBonusPickupCatgegory();
 	}
 	
 	public GlobalReferences.BonusPickupType GetRandomBonusPickup( int numCurrentBonuses, int currentLevel )
