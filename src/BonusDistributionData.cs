@@ -128,16 +128,16 @@ public class BonusDistributionData : MonoBehaviour
 	/// </summary>
 	public int GetRandomGameBoardType( int prevBoard, bool leveledUp )
 	{
-		int newBoardType = -1;
+		int distributionIndex = -1;
 		
 		if( leveledUp && levelInitBoardPercentSpawn.Count > 0 )
 		{
-			newBoardType = RandFuncs.Sample( levelInitBoardPercentSpawn.ToArray() );
-			return (int)levelInitBoardDistribution[newBoardType];
+			distributionIndex = RandFuncs.Sample( levelInitBoardPercentSpawn.ToArray() );
+			return (int)levelInitBoardDistribution[distributionIndex];
 		}
 		
-		newBoardType = RandFuncs.Sample( boardPercentSpawn.ToArray() );
-		return (int)boardDistribution[newBoardType];
+		distributionIndex = RandFuncs.Sample( boardPercentSpawn.ToArray() );
+		return (int)boardDistribution[distributionIndex];
 	}
 	#endregion
 }

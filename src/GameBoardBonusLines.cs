@@ -105,17 +105,17 @@ public class GameBoardBonusLines : MonoBehaviour
 		// Any single piece back in the letter state blocks a cleared line again.
 		if (bonusLineCleared == true)
 		{
-			bool allPiecesClear = false;
+			bool anyPieceHasLetter = false;
 			for (int i = 0; i < setupPieces.Count; i++)
 			{
 				GameBoardSetupPiece setupPiece = setupPieces[i];
 				if (setupPiece.eState == GameBoardSetupPiece.eSetupPiece_State.eSTATE_LETTER)
 				{
-					allPiecesClear = true;
+					anyPieceHasLetter = true;
 				}
 			}
 			
-			if (allPiecesClear == true)
+			if (anyPieceHasLetter == true)
 			{
 				bonusLineCleared = false;
 				if (eventBonusLineBlocked != null) { eventBonusLineBlocked(this); }

@@ -113,7 +113,7 @@ public class GameBoardController : MonoBehaviour
     /// </summary>
     protected virtual void cbInitializeCoreGameController()
     {
-        GameHudController.Instance.eventClearClicked += new GameHudController.EventClearClicked_EventHandler(cbDelClicked);
+        GameHudController.Instance.eventClearClicked += new GameHudController.EventClearClicked_EventHandler(cbClearClicked);
         GameHudController.Instance.eventHudEventStarted += new GameHudController.EventHudEventStarted_EventHandler(cbHudEventStarted);
 
         GameDataController.Instance.eventGameBoardInitialized += new GameDataController.EventGameBoardInitialized_EventHandler(cbGameBoardInitialized);
@@ -144,7 +144,7 @@ public class GameBoardController : MonoBehaviour
     {
     }
 
-    protected virtual void cbDelClicked()
+    protected virtual void cbClearClicked()
     {
     }
 

@@ -951,8 +951,8 @@ public class GameDataController : MonoBehaviour {
 		// start_game_board_index, so they are queued before the first board is shown.
 		if (lastUnspawnedBoardIndex > startingBoardIndex) {
 			for (int i = startingBoardIndex; i < lastUnspawnedBoardIndex; i++){
-				DB_GameBoard none = CreateGameBoard(i, GlobalReferences.GameBoardType.Type_Empty);
-				if (eventGameBoardSpawned != null) eventGameBoardSpawned(none);
+				DB_GameBoard gameBoardData = CreateGameBoard(i, GlobalReferences.GameBoardType.Type_Empty);
+				if (eventGameBoardSpawned != null) eventGameBoardSpawned(gameBoardData);
 			}
 		}
 		
