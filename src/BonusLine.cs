@@ -157,10 +157,10 @@ public class BonusLine : MonoBehaviour
 		_glowLine.renderer.enabled = false;
 		_transitionBonusLine.renderer.enabled = false;
 		
-		Color tempColor = Color.white;
-		tempColor.a = 0.0f;
-		_bonusLine.color = tempColor;
-		_glowLine.color = tempColor;
+		Color alphaWhite = Color.white;
+		alphaWhite.a = 0.0f;
+		_bonusLine.color = alphaWhite;
+		_glowLine.color = alphaWhite;
 	}
 	
 	public void InitializeBonusLine()
@@ -279,9 +279,9 @@ public class BonusLine : MonoBehaviour
 		
 		SetBonusLineSprite_Deactivated(_bonusLine);
 		
-		Color tempAlpha = Color.white;
-		tempAlpha.a = 0.0f;
-		_transitionBonusLine.color = tempAlpha;
+		Color alphaWhite = Color.white;
+		alphaWhite.a = 0.0f;
+		_transitionBonusLine.color = alphaWhite;
 		
 		SetBonusLineSprite_Flash(_transitionBonusLine);
 		
@@ -306,9 +306,9 @@ public class BonusLine : MonoBehaviour
 	{		
 		SetBonusLineSprite_Deactivated(_bonusLine);
 		
-		Color tempAlpha = Color.white;
-		tempAlpha.a = 0.0f;
-		_transitionBonusLine.color = tempAlpha;
+		Color alphaWhite = Color.white;
+		alphaWhite.a = 0.0f;
+		_transitionBonusLine.color = alphaWhite;
 		
 		SetBonusLineSprite_Glow(_transitionBonusLine);
 		
@@ -428,10 +428,10 @@ public class BonusLine : MonoBehaviour
 	
 	private IEnumerator DeactivatePath()
 	{
-		Color tempAlpha = Color.white;
-		tempAlpha.a = 1.0f;
+		Color alphaWhite = Color.white;
+		alphaWhite.a = 1.0f;
 		// Starts fully visible so the blocked state shows as a fade-out of the glow.
-		_transitionBonusLine.color = tempAlpha;
+		_transitionBonusLine.color = alphaWhite;
 		
 		SetBonusLineSprite_Glow(_transitionBonusLine);
 		
