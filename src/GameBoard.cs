@@ -373,7 +373,6 @@ public class GameBoard : MonoBehaviour
 	{
 		for (int i = 0; i < gameBoardBonusLines.Length; i++)
 		{
-			GameBoardBonusLines bonus = gameBoardBonusLines[i].GetComponent<GameBoardBonusLines>();
 			gameBoardBonusLines[i].ResetComboCount();
 		}
 	}

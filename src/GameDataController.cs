@@ -654,7 +654,6 @@ public class GameDataController : MonoBehaviour {
 	}
 	
 	protected virtual void ProgressCurrentGameBoard() {
-		int numBoards = PreviewGameBoardController.Instance.GetNumAvailableBoardSlots();
 		wwGameData.current_game_board_index++;
 		wwGameData.current_game_cleared_boards++;
 	}
@@ -784,8 +783,6 @@ public class GameDataController : MonoBehaviour {
 		bool isFreezePowerupActivate = freezeTimeRunning;
 		bool isHintPowerupActivated = inHintMode;
 		
-		int boardWordScore = -1;
-		int boardRoundScore = -1;
 		// The order sets which score is banked. The multiplier score wins over the perfect score,
 		// which wins over the plain score. This matches the displayScore order in cbHudEventEnded,
 		// so the amount shown equals the amount added.

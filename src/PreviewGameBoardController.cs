@@ -329,7 +329,6 @@ public class PreviewGameBoardController : MonoBehaviour {
 	public void AdjustGameBoardsPosition()
 	{
 
-		GameObject slotObj = null; 
 		PreviewGameBoard previewBoardObj = null; 
 		Vector3 pos = Vector3.zero;
 
@@ -424,10 +423,9 @@ public class PreviewGameBoardController : MonoBehaviour {
 
 			gameBoardsShaking = true;
 
-			PreviewGameBoard boardObj = null;
 			for (int c = 0; c < incomingPreviewBoards.Count; c++)
 			{
-				int dir = Random.Range(0, 2) == 0 ? -1 : 1;;
+				int dir = Random.Range(0, 2) == 0 ? -1 : 1;
 				// Each board starts tilted 30 degrees to a random side and ping-pongs to the
 				// opposite tilt.
 				incomingPreviewBoards[c].transform.localRotation = Quaternion.Euler(0f, 0f, 30f * dir);
@@ -455,15 +453,13 @@ public class PreviewGameBoardController : MonoBehaviour {
 		{
 			gameBoardsShaking = false;
 
-			PreviewGameBoard boardObj = null;
-
 			// The shake tweens must be stopped before the rotate-to-zero tween, or the loop would
 			// override it.
 			StopTweeningIncomingBoards("ShakePreviewGameBoard");
 			
 			for (int c = 0; c < incomingPreviewBoards.Count; c++)
 			{
-				int dir = Random.Range(0, 2) == 0 ? -1 : 1;;
+				int dir = Random.Range(0, 2) == 0 ? -1 : 1;
 				iTween.RotateTo(incomingPreviewBoards[c].gameObject, iTween.Hash("name", "StopPreviewGameBoard", 
 				                                                                 "rotation", new Vector3(0, 0, 0 * -dir), 
 				                                                                 "time", 0.25f * GlobalReferences.WORDWAYS_GAMESIM_ANIMATION_SPEED,
