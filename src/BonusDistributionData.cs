@@ -80,9 +80,7 @@ public class BonusDistributionData : MonoBehaviour
 	/// </summary>
 	public GlobalReferences.GameBoardCategory GetNewBoardCategory()
 	{
-		int category = RandFuncs.Sample( gameBoardPropertyPercentSpawn.ToArray() );
-		
-		return (GlobalReferences.GameBoardCategory)category;
+		return (GlobalReferences.GameBoardCategory)RandFuncs.Sample( gameBoardPropertyPercentSpawn.ToArray() );
 	}
 	
 	/// <summary>
@@ -91,9 +89,7 @@ public class BonusDistributionData : MonoBehaviour
 	/// </summary>
 	public int GetRandomBonusPickupCatgegory()
 	{
-		int bonusPickupCategory = RandFuncs.Sample( _bonusChances );
-		
-		return bonusPickupCategory;
+		return RandFuncs.Sample( _bonusChances );
 	}
 	
 	/// <summary>

@@ -472,8 +472,7 @@ public class BonusLine : MonoBehaviour
 		}
 		else
 		{
-			BONUS_LINE_SORTING fixedStart = (BONUS_LINE_SORTING)(start);
-			SetArrowDepthPosition(fixedStart);
+			SetArrowDepthPosition((BONUS_LINE_SORTING)start);
 		}
 	}
 	
@@ -490,8 +489,7 @@ public class BonusLine : MonoBehaviour
 		}
 		else
 		{
-			BONUS_LINE_SORTING fixedStart = (BONUS_LINE_SORTING)(start);
-			SetArrowDepthPosition(fixedStart);
+			SetArrowDepthPosition((BONUS_LINE_SORTING)start);
 		}
 	}
 	#endregion

@@ -1211,8 +1211,7 @@ public class GameDataController : MonoBehaviour {
 	}
 	
 	public virtual string GetLetterFromOriginalWord(int letterIndex) {
-		string letter = wwGameData.original_word[letterIndex].ToString();
-		return letter;
+		return wwGameData.original_word[letterIndex].ToString();
 	}
 	
 	public void ShuffleCurrentWord(string newShuffledWord) {

@@ -104,13 +104,11 @@ public class LetterTile : MonoBehaviour
         buttonInstance.disableOverride = !enable;
         if (!enable)
         {
-            Color newColor = Color.grey;
-            buttonSprite.color = newColor;
+            buttonSprite.color = Color.grey;
         }
         else
         {
-            Color newColor = Color.white;
-            buttonSprite.color = newColor;
+            buttonSprite.color = Color.white;
         }
     }
 

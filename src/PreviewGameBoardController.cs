@@ -192,9 +192,7 @@ public class PreviewGameBoardController : MonoBehaviour {
 	{
 		if (incomingPreviewBoards.Count > 0)
 		{
-			PreviewGameBoard incomingBoard = incomingPreviewBoards[0];
-
-			return incomingBoard.gameBoardType;
+			return incomingPreviewBoards[0].gameBoardType;
 		}
 
 		return GlobalReferences.GameBoardType.Type_Empty;
@@ -204,9 +202,7 @@ public class PreviewGameBoardController : MonoBehaviour {
 	{
 		if (incomingPreviewBoards.Count > 0)
 		{
-			PreviewGameBoard incomingBoard = incomingPreviewBoards[0];
-			
-			return incomingBoard.gameBoardCategory;
+			return incomingPreviewBoards[0].gameBoardCategory;
 		}
 		
 		return GlobalReferences.GameBoardCategory.GameBoardCategory_Normal;
@@ -220,9 +216,7 @@ public class PreviewGameBoardController : MonoBehaviour {
 		{
 			PreviewGameBoard previewBoard = incomingPreviewBoards[usedBoardIndex];
 
-			Vector3 pos = gameBoardSlots[previewBoard.slotIndex].gameObject.transform.position;
-
-			return pos;
+			return gameBoardSlots[previewBoard.slotIndex].gameObject.transform.position;
 		}
 
 		return Vector3.zero;
