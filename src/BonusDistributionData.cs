@@ -80,9 +80,7 @@ public class BonusDistributionData : MonoBehaviour
 	/// </summary>
 	public GlobalReferences.GameBoardCategory GetNewBoardCategory()
 	{
-		int category = RandFuncs.Sample( gameBoardPropertyPercentSpawn.ToArray() );
-		
-		return (GlobalReferences.GameBoardCategory)category;
+		return (GlobalReferences.GameBoardCategory)RandFuncs.Sample( gameBoardPropertyPercentSpawn.ToArray() );
 	}
 	
 	/// <summary>
@@ -91,9 +89,7 @@ public class BonusDistributionData : MonoBehaviour
 	/// </summary>
 	public int GetRandomBonusPickupCatgegory()
 	{
-		int bonusPickupCategory = RandFuncs.Sample( _bonusChances );
-		
-		return bonusPickupCategory;
+		return RandFuncs.Sample( _bonusChances );
 	}
 	
 	/// <summary>
@@ -128,16 +124,16 @@ public class BonusDistributionData : MonoBehaviour
 	/// </summary>
 	public int GetRandomGameBoardType( int prevBoard, bool leveledUp )
 	{
-		int newBoardType = -1;
+		int distributionIndex = -1;
 		
 		if( leveledUp && levelInitBoardPercentSpawn.Count > 0 )
 		{
-			newBoardType = RandFuncs.Sample( levelInitBoardPercentSpawn.ToArray() );
-			return (int)levelInitBoardDistribution[newBoardType];
+			distributionIndex = RandFuncs.Sample( levelInitBoardPercentSpawn.ToArray() );
+			return (int)levelInitBoardDistribution[distributionIndex];
 		}
 		
-		newBoardType = RandFuncs.Sample( boardPercentSpawn.ToArray() );
-		return (int)boardDistribution[newBoardType];
+		distributionIndex = RandFuncs.Sample( boardPercentSpawn.ToArray() );
+		return (int)boardDistribution[distributionIndex];
 	}
 	#endregion
 }

@@ -654,7 +654,6 @@ public class GameDataController : MonoBehaviour {
 	}
 	
 	protected virtual void ProgressCurrentGameBoard() {
-		int numBoards = PreviewGameBoardController.Instance.GetNumAvailableBoardSlots();
 		wwGameData.current_game_board_index++;
 		wwGameData.current_game_cleared_boards++;
 	}
@@ -784,8 +783,6 @@ public class GameDataController : MonoBehaviour {
 		bool isFreezePowerupActivate = freezeTimeRunning;
 		bool isHintPowerupActivated = inHintMode;
 		
-		int boardWordScore = -1;
-		int boardRoundScore = -1;
 		// The order sets which score is banked. The multiplier score wins over the perfect score,
 		// which wins over the plain score. This matches the displayScore order in cbHudEventEnded,
 		// so the amount shown equals the amount added.
@@ -951,8 +948,8 @@ public class GameDataController : MonoBehaviour {
 		// start_game_board_index, so they are queued before the first board is shown.
 		if (lastUnspawnedBoardIndex > startingBoardIndex) {
 			for (int i = startingBoardIndex; i < lastUnspawnedBoardIndex; i++){
-				DB_GameBoard none = CreateGameBoard(i, GlobalReferences.GameBoardType.Type_Empty);
-				if (eventGameBoardSpawned != null) eventGameBoardSpawned(none);
+				DB_GameBoard gameBoardData = CreateGameBoard(i, GlobalReferences.GameBoardType.Type_Empty);
+				if (eventGameBoardSpawned != null) eventGameBoardSpawned(gameBoardData);
 			}
 		}
 		
@@ -1214,8 +1211,7 @@ public class GameDataController : MonoBehaviour {
 	}
 	
 	public virtual string GetLetterFromOriginalWord(int letterIndex) {
-		string letter = wwGameData.original_word[letterIndex].ToString();
-		return letter;
+		return wwGameData.original_word[letterIndex].ToString();
 	}
 	
 	public void ShuffleCurrentWord(string newShuffledWord) {

@@ -192,9 +192,7 @@ public class PreviewGameBoardController : MonoBehaviour {
 	{
 		if (incomingPreviewBoards.Count > 0)
 		{
-			PreviewGameBoard incomingBoard = incomingPreviewBoards[0];
-
-			return incomingBoard.gameBoardType;
+			return incomingPreviewBoards[0].gameBoardType;
 		}
 
 		return GlobalReferences.GameBoardType.Type_Empty;
@@ -204,9 +202,7 @@ public class PreviewGameBoardController : MonoBehaviour {
 	{
 		if (incomingPreviewBoards.Count > 0)
 		{
-			PreviewGameBoard incomingBoard = incomingPreviewBoards[0];
-			
-			return incomingBoard.gameBoardCategory;
+			return incomingPreviewBoards[0].gameBoardCategory;
 		}
 		
 		return GlobalReferences.GameBoardCategory.GameBoardCategory_Normal;
@@ -220,9 +216,7 @@ public class PreviewGameBoardController : MonoBehaviour {
 		{
 			PreviewGameBoard previewBoard = incomingPreviewBoards[usedBoardIndex];
 
-			Vector3 pos = gameBoardSlots[previewBoard.slotIndex].gameObject.transform.position;
-
-			return pos;
+			return gameBoardSlots[previewBoard.slotIndex].gameObject.transform.position;
 		}
 
 		return Vector3.zero;
@@ -329,7 +323,6 @@ public class PreviewGameBoardController : MonoBehaviour {
 	public void AdjustGameBoardsPosition()
 	{
 
-		GameObject slotObj = null; 
 		PreviewGameBoard previewBoardObj = null; 
 		Vector3 pos = Vector3.zero;
 
@@ -424,10 +417,9 @@ public class PreviewGameBoardController : MonoBehaviour {
 
 			gameBoardsShaking = true;
 
-			PreviewGameBoard boardObj = null;
 			for (int c = 0; c < incomingPreviewBoards.Count; c++)
 			{
-				int dir = Random.Range(0, 2) == 0 ? -1 : 1;;
+				int dir = Random.Range(0, 2) == 0 ? -1 : 1;
 				// Each board starts tilted 30 degrees to a random side and ping-pongs to the
 				// opposite tilt.
 				incomingPreviewBoards[c].transform.localRotation = Quaternion.Euler(0f, 0f, 30f * dir);
@@ -455,15 +447,13 @@ public class PreviewGameBoardController : MonoBehaviour {
 		{
 			gameBoardsShaking = false;
 
-			PreviewGameBoard boardObj = null;
-
 			// The shake tweens must be stopped before the rotate-to-zero tween, or the loop would
 			// override it.
 			StopTweeningIncomingBoards("ShakePreviewGameBoard");
 			
 			for (int c = 0; c < incomingPreviewBoards.Count; c++)
 			{
-				int dir = Random.Range(0, 2) == 0 ? -1 : 1;;
+				int dir = Random.Range(0, 2) == 0 ? -1 : 1;
 				iTween.RotateTo(incomingPreviewBoards[c].gameObject, iTween.Hash("name", "StopPreviewGameBoard", 
 				                                                                 "rotation", new Vector3(0, 0, 0 * -dir), 
 				                                                                 "time", 0.25f * GlobalReferences.WORDWAYS_GAMESIM_ANIMATION_SPEED,
