@@ -8,7 +8,7 @@ public class PassButton : GameHudButton
 #region Constants
 
     /// <summary>
-    /// OnClick sets the timer to its own 5.0f literal rather than this constant.
+    /// Seconds the button stays disabled after a pass; OnClick starts the countdown from it.
     /// </summary>
     const float PASS_BUTTON_COOLDOWN = 5.0f;
 
@@ -110,7 +110,7 @@ public class PassButton : GameHudButton
         OnDisableButtonEvent();
         // The countdown starts before listeners run, so a pass always triggers a 5 second
         // cooldown.
-        timer = 5.0f;
+        timer = PASS_BUTTON_COOLDOWN;
 
         base.OnClick();
     }
