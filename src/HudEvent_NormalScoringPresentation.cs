@@ -281,7 +281,7 @@ public class HudEvent_NormalScoringPresentation : HudEvent {
 	/// </summary>
 	protected virtual void InitializeScoringLetterTiles() {
 		int tileCount = GameDataController.Instance.wwGameData.current_written_word.Length;
-		int tempCount = scoringLetterTiles.Count;
+		int scoringTileCount = scoringLetterTiles.Count;
 		
 		adjustedScoringLetterTilesScale.x = originalScoringLetterTilesScale.x * (tileCount / scoringLetterTiles.Count);
 		adjustedScoringLetterTilesScale.y = originalScoringLetterTilesScale.y * (tileCount / scoringLetterTiles.Count);
@@ -291,7 +291,7 @@ public class HudEvent_NormalScoringPresentation : HudEvent {
 		for (int i=0; i < scoringLetterTiles.Count; i++) {
 			if (i < tileCount) {
 				scoringLetterTiles[i].Initialize(ScoreAreaController.Instance.GetScoreAreaTileByIndex(i));
-			} else if (i < tempCount) {
+			} else if (i < scoringTileCount) {
 				scoringLetterTiles[i].HideLetterTile();
 			}
 		}

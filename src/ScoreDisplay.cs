@@ -43,11 +43,11 @@ public class ScoreDisplay : MonoBehaviour
     /// <summary>
     /// Updates the amount of score using iTween to give a countup effect
     /// </summary>
-    /// <param name="newScore">New score.</param>
-    public void UpdateTotalScore( int newScore )             
+    /// <param name="deltaScore">Score to add.</param>
+    public void UpdateTotalScore( int deltaScore )             
     {
-        // newScore is a delta. With curScore 100 and newScore 50, the count runs from 100 to 150.
-        targetScore = curScore + newScore;   // curent_round_score would (should) already be increment by the new score value
+        // With curScore 100 and deltaScore 50, the count runs from 100 to 150.
+        targetScore = curScore + deltaScore;   // curent_round_score would (should) already be increment by the new score value
 
 		// Stop any current countups still happening
 		iTween.Stop(gameObject);
