@@ -51,8 +51,6 @@ public class HudEvent_BombEffect : HudEvent
 
     protected void OnBombArrivedAtTargetEvent(HudEvent_BombHelper bomb)
     {
-        int curBombIndex = usedBombs.Count;
-
         // Needs at least one available explosion; an empty list throws here.
         HudEvent_ExplosionHelper explosion = availableExplosions[0];
         availableExplosions.Remove(explosion);
