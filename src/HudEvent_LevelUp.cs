@@ -5,8 +5,7 @@ using System.Collections;
 /// Event to handle and display the Level Up screen that comes
 /// up after the player completes a board well enough.
 /// </summary>
-public class
- HudEvent_LevelUp : HudEvent {
+public class HudEvent_LevelUp : HudEvent {
 
     public EffectHelper levelShowEffect;
     public EffectHelper upShowEffect;
