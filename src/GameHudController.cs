@@ -165,8 +165,8 @@ public class GameHudController : MonoBehaviour
                 // Only reached when no controller is in the scene; this needs a prefab named
                 // GameHudController under a Resources folder, and the cast fails if the load
                 // returns null.
-                GameObject prefab = (GameObject)Instantiate(Resources.Load("GameHudController"));
-                instance = prefab.GetComponent<GameHudController>();
+                GameObject controllerObj = (GameObject)Instantiate(Resources.Load("GameHudController"));
+                instance = controllerObj.GetComponent<GameHudController>();
             }
             return instance;
         }
