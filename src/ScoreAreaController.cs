@@ -296,9 +296,9 @@ public class ScoreAreaController : MonoBehaviour
 	/// Clears the clicked tile and every tile to its right, raising eventScoreTileDropped per
 	/// index; an unknown tile leaves hasStarted false and nothing changes. bonuses is not read.
 	/// </summary>
-	public void ProcessTileClickedInScoreArea(ScoreAreaTileController scoreAreaTileIndex, bool bonuses, bool letters)
+	public void ProcessTileClickedInScoreArea(ScoreAreaTileController clickedTile, bool bonuses, bool letters)
 	{
-		if (scoreAreaTileIndex != null && currentWordScoreTiles.Count > 0)
+		if (clickedTile != null && currentWordScoreTiles.Count > 0)
 		{		
 			ScoreAreaTileController topText = currentWordScoreTiles[0];
 			
@@ -308,7 +308,7 @@ public class ScoreAreaController : MonoBehaviour
 			{
 				ScoreAreaTileController scoreAreaTile = currentWordScoreTiles[i];
 				
-				if (scoreAreaTile == scoreAreaTileIndex)
+				if (scoreAreaTile == clickedTile)
 					hasStarted = true;
 				
 				if (hasStarted && scoreAreaTile)
@@ -367,7 +367,7 @@ public class ScoreAreaController : MonoBehaviour
 	public void cbScoreAreaTileCancelledPress(ScoreAreaTileController tileController)
 	{
 		// Throws if the row is empty, unlike the press and click handlers which check Count first.
-		ScoreAreaTileController topText = currentWordScoreTiles[0];
+		ScoreAreaTileController firstTile = currentWordScoreTiles[0];
 		
 		//everything cancelled
 		if (tileController == lastPressedScoreTileController)

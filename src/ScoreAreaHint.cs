@@ -105,8 +105,8 @@ public class ScoreAreaHint : MonoBehaviour
 			// Random.Range with ints excludes the upper bound, so this picks 0 or 1, giving a
 			// clockwise or anticlockwise spin of 60 to 180 degrees.
 			int intToCheck = Random.Range(0, 2);
-			float val = (intToCheck == 1) ? 1.0f : -1.0f;
-			Vector3 rotateAmount = new Vector3(0, 0, Random.Range(60f, 180f) * val);
+			float spinDirection = (intToCheck == 1) ? 1.0f : -1.0f;
+			Vector3 rotateAmount = new Vector3(0, 0, Random.Range(60f, 180f) * spinDirection);
 			iTween.RotateBy(hintFlashHelper.gameObject,iTween.Hash("name","iTweenFlashHint","amount",rotateAmount,"time",GlobalReferences.EFFECT_HINT_FLASH_TIME * 2.0f * GlobalReferences.WORDWAYS_GAMESIM_ANIMATION_SPEED,"delay",0.0,"tween",iTween.EaseType.easeOutExpo));
 			
 			Util.Instance.ShowGameObjectAndChildren(hintTileSprite.gameObject, true);

@@ -504,13 +504,13 @@ public class ScoreAreaTileController
 
 			// Random spin within ±π/2, scaled by 32000, and the same kind of value later gives the
 			// sideways push a random direction.
-			float torqueVector=Random.Range(-(Mathf.PI*0.5f),(Mathf.PI*0.5f));
-			rigidbody.AddTorque(32000.0f*Vector3.forward*torqueVector);
+			float torque=Random.Range(-(Mathf.PI*0.5f),(Mathf.PI*0.5f));
+			rigidbody.AddTorque(32000.0f*Vector3.forward*torque);
 			
-			torqueVector=Random.Range(-(Mathf.PI*0.5f),(Mathf.PI*0.5f));
+			torque=Random.Range(-(Mathf.PI*0.5f),(Mathf.PI*0.5f));
 
 			rigidbody.AddForce((32000.0f)*Random.Range(0.25f,0.75f)*Vector3.up);
-			rigidbody.AddForce((16000.0f)*Random.Range(0.25f,0.75f)*(Vector3.right*torqueVector)); 
+			rigidbody.AddForce((16000.0f)*Random.Range(0.25f,0.75f)*(Vector3.right*torque)); 
 		}
 		else if(newState==eScoreAreaTileActiveState.STATE_OFFSCREEN || 
 		        newState==eScoreAreaTileActiveState.STATE_SPAWNING)
