@@ -158,9 +158,6 @@ public class ScoreAreaController : MonoBehaviour
 		Vector3 targetPosition = centerScreenObject.transform.position;
 		targetPosition.y = scoreAreaOffscreenObj.transform.position.y;
 		
-		Vector3 dummyBonusPickupTargetPosition = targetPosition;
-		dummyBonusPickupTargetPosition.y += GlobalReferences.HEIGHT_LETTER_TILE * 0.5f;
-		
 		//First come in score area tiles
 		GlobalReferences.GameBoardType boardType = (GlobalReferences.GameBoardType)GameDataController.Instance.dbCurrentGameBoard.board_type;
 		int numLetters = GameBoardController.Instance.GetBoardArrangementNumTiles(boardType);
@@ -300,8 +297,6 @@ public class ScoreAreaController : MonoBehaviour
 	{
 		if (clickedTile != null && currentWordScoreTiles.Count > 0)
 		{		
-			ScoreAreaTileController topText = currentWordScoreTiles[0];
-			
 			bool hasStarted = false;
 			
 			for (int i = 0; i < currentWordScoreTiles.Count; i++)
@@ -334,8 +329,6 @@ public class ScoreAreaController : MonoBehaviour
 		// cancelled.
 		if (tileController != lastPressedScoreTileController && currentWordScoreTiles.Count > 0)
 		{	
-			ScoreAreaTileController topText = currentWordScoreTiles[0];
-			
 			bool hasStarted = false;
 			
 			for (int i = 0; i < currentWordScoreTiles.Count; i++)

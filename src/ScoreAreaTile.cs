@@ -75,11 +75,9 @@ public class ScoreAreaTile
 		// with it (230/80 against 90/30 on screen).
 		if(newState==ScoreAreaTileController.eScoreAreaTileActiveState.STATE_CANCELLING)
 		{
-			Color greyColor=Color.grey;
-			
 			//Letter Tile
 			letterTileSprite.spriteId=letterTileSprite.GetSpriteIdByName("letter_tile_gray");
-			letterTileSprite.color=greyColor;
+			letterTileSprite.color=Color.grey;
 			
 			//Letter Fonts
 			letterLabel.font=ScoreAreaController.Instance.cancellingFont;
@@ -91,10 +89,8 @@ public class ScoreAreaTile
 		}
 		else if(newState==ScoreAreaTileController.eScoreAreaTileActiveState.STATE_ONSCREEN)
 		{
-			Color whiteColor=Color.white;
-			
 			//Letter Tile
-			letterTileSprite.color=whiteColor;
+			letterTileSprite.color=Color.white;
 			// Leaving cancelling has to restore the bonus sprite, because the grey sprite replaced
 			// it.
 			InitializeLetterTileForBonus();
@@ -121,15 +117,11 @@ public class ScoreAreaTile
 		
 		if(!enable)
 		{
-			Color greyColor=Color.grey;
-		
-			letterTileSprite.color=greyColor;
+			letterTileSprite.color=Color.grey;
 		}
 		else
 		{
-			Color whiteColor=Color.white;
-		
-			letterTileSprite.color=whiteColor;
+			letterTileSprite.color=Color.white;
 		}
 	}
 	//--------------------------------

@@ -88,10 +88,8 @@ public class ScoreAreaTileButton
 		
 		if(newState==ScoreAreaTileController.eScoreAreaTileActiveState.STATE_CANCELLING)
 		{
-			Color greyColor=Color.grey;
-			
 			//Letter Tile
-			buttonSprite.color=greyColor;
+			buttonSprite.color=Color.grey;
 			
 			// While cancelling, the collider grows to the full score area, so a tap anywhere there
 			// reaches this tile.
@@ -99,10 +97,8 @@ public class ScoreAreaTileButton
 		}
 		else
 		{
-			Color whiteColor=Color.white;
-			
 			//Letter Tile
-			buttonSprite.color=whiteColor;
+			buttonSprite.color=Color.white;
 			
 			// Every other state, offscreen and disabled included, goes back to the smaller housing
 			// collider.

@@ -459,8 +459,6 @@ public class ScoreAreaTileController
 	{
 		ScoreAreaTileController.eScoreAreaTileContentFlag flag=eContentFlag;
 		
-		flag=this.eContentFlag;
-		
 		if(setToFlag)
 		{
 			flag|=newFlag;
