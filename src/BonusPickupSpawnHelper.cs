@@ -162,7 +162,7 @@ public class BonusPickupSpawnHelper : MonoBehaviour
 		
 		// Only this tween has an oncomplete, and it is the only one that runs the full jump time,
 		// so completion fires after all the others have ended.
-		iTween.MoveBy(this.gameObject.gameObject, iTween.Hash("name", "initBonusPickupDummy", "amount", diff, "time", GlobalReferences.CONST_TILE_JUMP_TIME * GlobalReferences.WORDWAYS_GAMESIM_ANIMATION_SPEED, "easeType", iTween.EaseType.linear, "oncomplete", "OnBonusPickupSpawnHelperInitializeComplete" ) );
+		iTween.MoveBy(this.gameObject, iTween.Hash("name", "initBonusPickupDummy", "amount", diff, "time", GlobalReferences.CONST_TILE_JUMP_TIME * GlobalReferences.WORDWAYS_GAMESIM_ANIMATION_SPEED, "easeType", iTween.EaseType.linear, "oncomplete", "OnBonusPickupSpawnHelperInitializeComplete" ) );
 	}
 	
 	private void EnableGhosting(bool enabled)

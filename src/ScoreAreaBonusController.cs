@@ -104,7 +104,7 @@ public class ScoreAreaBonusController : MonoBehaviour {
 			// The seed is set just above from the board seed plus the interim count, so the same
 			// board and the same number of pending bonuses always draw the same bonus type and
 			// slot, whatever words came before.
-			int bonusPickup = (int) Controller.Instance.GetRandomBonusPickup(interimBonusPickupsOnScoreArea.Count, GameDataController.Instance.wwGameData.current_game_level);
+			GlobalReferences.BonusPickupType bonusPickup = Controller.Instance.GetRandomBonusPickup(interimBonusPickupsOnScoreArea.Count, GameDataController.Instance.wwGameData.current_game_level);
 			// This runs after the seed is set, so the random slot choice below is repeatable too.
 			// -1 means every slot under the scrambled word is taken, and the loop then stops
 			// without spawning the rest of numBonus.
@@ -115,7 +115,7 @@ public class ScoreAreaBonusController : MonoBehaviour {
 
 			BonusPickupData bonusData = new BonusPickupData();
 			bonusData.bonusLine = bonusLine;
-			bonusData.bonusType = (GlobalReferences.BonusPickupType) bonusPickup;
+			bonusData.bonusType = bonusPickup;
 			bonusData.scoreAreaIndex = bonusSlotIndex;
 			bonusData.scoreAreaTile = ScoreAreaController.Instance.GetScoreAreaTileByIndex(bonusSlotIndex);
 
@@ -124,7 +124,7 @@ public class ScoreAreaBonusController : MonoBehaviour {
 			interimBonusPickupsOnScoreArea.Add(bonusData);
 			bonusData.scoreAreaTile.ResetBonusFlagAndReference();
 			bonusData.scoreAreaTile.ResetBonusSpawnerFlagAndReference();
-			bonusData.scoreAreaTile.InitializeFlagBonus(gameBoardSetupPiece, bonusLine, (GlobalReferences.BonusPickupType)bonusPickup);
+			bonusData.scoreAreaTile.InitializeFlagBonus(gameBoardSetupPiece, bonusLine, bonusPickup);
 
 			if (eventBonusPickupSpawned != null) {
 				eventBonusPickupSpawned(bonusData);

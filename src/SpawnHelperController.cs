@@ -35,7 +35,7 @@ public class SpawnHelperController : MonoBehaviour
 				GameObject go = (GameObject)Instantiate(Resources.Load("SpawnHelperController"));
 				// Falls back to instantiating the prefab from Resources when no instance exists in
 				// the scene.
-				instance = go.GetComponent<SpawnHelperController>() as SpawnHelperController;
+				instance = go.GetComponent<SpawnHelperController>();
 			}
 
 			return instance;
@@ -192,7 +192,7 @@ public class SpawnHelperController : MonoBehaviour
 
 	public void OnResetLetterTileSpawnHelperEvent(LetterTileSpawnHelper letterHelperObj)
 	{
-		LetterTileSpawnHelper letterHelper = letterHelperObj.gameObject.GetComponent<LetterTileSpawnHelper>() as LetterTileSpawnHelper;
+		LetterTileSpawnHelper letterHelper = letterHelperObj.gameObject.GetComponent<LetterTileSpawnHelper>();
 		Instance.ResetLetterTileHelper(letterHelper);
 	}
 
