@@ -76,7 +76,7 @@ public class ScoreAreaTile
 		if(newState==ScoreAreaTileController.eScoreAreaTileActiveState.STATE_CANCELLING)
 		{
 			//Letter Tile
-			letterTileSprite.spriteId=letterTileSprite.GetSpriteIdByName("letter_tile_gray");
+			letterTileSprite.spriteId=letterTileSprite.GetSpriteIdByName(GlobalReferences.GREY_TILE_SPRITE);
 			letterTileSprite.color=Color.grey;
 			
 			//Letter Fonts
@@ -192,7 +192,7 @@ public class ScoreAreaTile
 		
 		// Matches CONST_LETTER_TILE_Z_OFFSET on the controller, which keeps the letter drawn in
 		// front of the hint and bonus layers.
-		screenPos.z+=-10.0f;
+		screenPos.z+=ScoreAreaTileController.CONST_LETTER_TILE_Z_OFFSET;
 		gameObject.transform.position=screenPos;
 		
 		Color whiteColor=Color.white;
