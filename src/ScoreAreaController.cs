@@ -158,9 +158,6 @@ public class ScoreAreaController : MonoBehaviour
 		Vector3 targetPosition = centerScreenObject.transform.position;
 		targetPosition.y = scoreAreaOffscreenObj.transform.position.y;
 		
-		Vector3 dummyBonusPickupTargetPosition = targetPosition;
-		dummyBonusPickupTargetPosition.y += GlobalReferences.HEIGHT_LETTER_TILE * 0.5f;
-		
 		//First come in score area tiles
 		GlobalReferences.GameBoardType boardType = (GlobalReferences.GameBoardType)GameDataController.Instance.dbCurrentGameBoard.board_type;
 		int numLetters = GameBoardController.Instance.GetBoardArrangementNumTiles(boardType);
@@ -296,19 +293,17 @@ public class ScoreAreaController : MonoBehaviour
 	/// Clears the clicked tile and every tile to its right, raising eventScoreTileDropped per
 	/// index; an unknown tile leaves hasStarted false and nothing changes. bonuses is not read.
 	/// </summary>
-	public void ProcessTileClickedInScoreArea(ScoreAreaTileController scoreAreaTileIndex, bool bonuses, bool letters)
+	public void ProcessTileClickedInScoreArea(ScoreAreaTileController clickedTile, bool bonuses, bool letters)
 	{
-		if (scoreAreaTileIndex != null && currentWordScoreTiles.Count > 0)
+		if (clickedTile != null && currentWordScoreTiles.Count > 0)
 		{		
-			ScoreAreaTileController topText = currentWordScoreTiles[0];
-			
 			bool hasStarted = false;
 			
 			for (int i = 0; i < currentWordScoreTiles.Count; i++)
 			{
 				ScoreAreaTileController scoreAreaTile = currentWordScoreTiles[i];
 				
-				if (scoreAreaTile == scoreAreaTileIndex)
+				if (scoreAreaTile == clickedTile)
 					hasStarted = true;
 				
 				if (hasStarted && scoreAreaTile)
@@ -334,8 +329,6 @@ public class ScoreAreaController : MonoBehaviour
 		// cancelled.
 		if (tileController != lastPressedScoreTileController && currentWordScoreTiles.Count > 0)
 		{	
-			ScoreAreaTileController topText = currentWordScoreTiles[0];
-			
 			bool hasStarted = false;
 			
 			for (int i = 0; i < currentWordScoreTiles.Count; i++)
@@ -367,7 +360,7 @@ public class ScoreAreaController : MonoBehaviour
 	public void cbScoreAreaTileCancelledPress(ScoreAreaTileController tileController)
 	{
 		// Throws if the row is empty, unlike the press and click handlers which check Count first.
-		ScoreAreaTileController topText = currentWordScoreTiles[0];
+		ScoreAreaTileController firstTile = currentWordScoreTiles[0];
 		
 		//everything cancelled
 		if (tileController == lastPressedScoreTileController)
