@@ -263,7 +263,7 @@ public class UIPage_Controller : MonoBehaviour {
 	/// enum name and cached, so each prefab name must match a UIPageType name.
 	/// </summary>
 	public virtual UIPage GetUIPage( UIPageType type ) {
-		Util.Instance.DebugLog (">>DIALOG CONVERSION_REWARD_TYPE_TOKENSTROLLER<< GetUIPage type.ToString()" + type.ToString (), 14);
+		Util.Instance.DebugLog (">>UIPAGE_CONTROLLER<< GetUIPage type.ToString()" + type.ToString (), 14);
 
 		for( int i=0; i < availableUIPages.Count; i++ ) {
 			if( availableUIPages[i].uiPageData.dialogType == type ) {
