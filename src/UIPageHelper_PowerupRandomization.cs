@@ -212,21 +212,21 @@ public class UIPageHelper_PowerupRandomization : MonoBehaviour {
 	}
 
 	private void RunPowerupAnimateRoutine(string spriteName, bool finalAnimation) {
-		UISprite highlightSprite = null;
+		UISprite powerupSprite = null;
 		
 			// Two sprites take turns, so the next item can enter while the previous one is still
 			// moving out.
 			if(displayHighlightPowerup) {
-				highlightSprite = highlightPowerupSprite;
+				powerupSprite = highlightPowerupSprite;
 			}
 			else {
-				highlightSprite = backgroundPowerupSprite;
+				powerupSprite = backgroundPowerupSprite;
 			}
 		
-		highlightSprite.alpha = 1.0f;
-		highlightSprite.spriteName = spriteName;
-		highlightSprite.transform.localPosition = spawnPosition;
-		highlightSprite.enabled = true;
+		powerupSprite.alpha = 1.0f;
+		powerupSprite.spriteName = spriteName;
+		powerupSprite.transform.localPosition = spawnPosition;
+		powerupSprite.enabled = true;
 		
 		
 		//show

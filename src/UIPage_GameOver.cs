@@ -464,12 +464,12 @@ public class UIPage_GameOver : UIPage
         Analytics_Controller.Instance.OnEventMenuAction(uiPageName, "PlayGame_Clicked");
         Analytics_Controller.Instance.OnEventPlayGame(user_profile, uiPageName, false);
 
-        // This is found by name, and the message is optional, so a missing audio object or
+        // This is found by name, and the message is optional, so a missing AS_Gameplay object or
         // receiver is silently ignored.
-        GameObject audio_source = GameObject.Find("AS_Gameplay");
-        if (audio_source != null)
+        GameObject gameplayAppState = GameObject.Find("AS_Gameplay");
+        if (gameplayAppState != null)
         {
-            audio_source.SendMessage("StartGameSession", SendMessageOptions.DontRequireReceiver);
+            gameplayAppState.SendMessage("StartGameSession", SendMessageOptions.DontRequireReceiver);
         }
     }
 }

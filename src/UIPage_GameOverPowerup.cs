@@ -143,10 +143,10 @@ public class UIPage_GameOverPowerup : UIPage
         Analytics_Controller.Instance.OnEventMenuAction(uiPageName, "PlayGame_Clicked");
         Analytics_Controller.Instance.OnEventPlayGame(UserAccount_Controller.Instance.controllerData.user,  uiPageName, true );
 
-        GameObject audio_source = GameObject.Find("AS_Gameplay");
-        if (audio_source != null)
+        GameObject gameplayAppState = GameObject.Find("AS_Gameplay");
+        if (gameplayAppState != null)
         {
-            audio_source.SendMessage("StartGameSession", SendMessageOptions.DontRequireReceiver);
+            gameplayAppState.SendMessage("StartGameSession", SendMessageOptions.DontRequireReceiver);
         }
     }
 }
