@@ -175,8 +175,7 @@ public class UIPage_CustomPrompt : UIPage
     {
         var typed_data = ((UIPageData_CustomPrompt)uiPageData);
 
-        GlobalReferences.UIPageButtonArrangement button_arrangement = typed_data.button_arrangement;
-        switch (button_arrangement)
+        switch (typed_data.button_arrangement)
         {
             case GlobalReferences.UIPageButtonArrangement.Arrangement_None:
                 accept_visible = false;

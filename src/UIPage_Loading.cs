@@ -19,7 +19,6 @@ public class UIPage_Loading : UIPage {
 
 	private void OnUpdateTweenDigiclock(float value) {
 		// The sprite moves between y 30 and y 70 at a fixed x of -185.
-		Vector3 positionDigiClockBody = new Vector3(-185f, 30f + value, 0f);
-		loading_sprite.transform.localPosition = positionDigiClockBody;
+		loading_sprite.transform.localPosition = new Vector3(-185f, 30f + value, 0f);
 	}
 }

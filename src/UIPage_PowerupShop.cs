@@ -123,16 +123,13 @@ public class UIPage_PowerupShop : UIPage {
 	/// </summary>
 	private void RemovePowerupFromButtonIndex(int index) {
 		if (index == 1) {
-			GlobalReferences.PowerupType _powerupType = powerupTypes[0];
-			ReturnPowerupToStore(_powerupType);
+			ReturnPowerupToStore(powerupTypes[0]);
 			powerupTypes.RemoveAt(0);
 		} else if (index == 2) {
-			GlobalReferences.PowerupType _powerupType = powerupTypes[1];
-			ReturnPowerupToStore(_powerupType);
+			ReturnPowerupToStore(powerupTypes[1]);
 			powerupTypes.RemoveAt(1);
 		} else if (index == 3) {
-			GlobalReferences.PowerupType _powerupType = powerupTypes[2];
-			ReturnPowerupToStore(_powerupType);
+			ReturnPowerupToStore(powerupTypes[2]);
 			powerupTypes.RemoveAt(2);
 		}
 		UpdatePowerupButtons();
