@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using JsonFx.Json;
-
 public class Tutorial_ExtraPointBonus : Tutorial_ThreeItems
 {
 }
