@@ -70,8 +70,7 @@ public class AS_Gameplay : AppStep
     //--------------------------------------------
     public void StartGameSession()
     {
-        // The log text names AS_InitData, although this runs in AS_Gameplay.
-        Util.Instance.DebugLog(">>>>> AS_InitData <<<<<  BEGIN INITIALIZATION!");
+        Util.Instance.DebugLog(">>>>> AS_Gameplay <<<<<  BEGIN INITIALIZATION!");
         
         // Shows the loading page while the session is built; OnInterstitialCompleted pops it
         // again.
@@ -90,7 +89,7 @@ public class AS_Gameplay : AppStep
     //--------------------------------------------
     private void OnInterstitialCompleted()
     {
-        Util.Instance.DebugLog(">>>>> AS_InitData <<<<<  INTERSTITIAL COMPLETED!");
+        Util.Instance.DebugLog(">>>>> AS_Gameplay <<<<<  INTERSTITIAL COMPLETED!");
 
 		//Don't forget to create the new game session here so we can use it to initialize the gameplay properly
 		GameSession_Controller.Instance.CreateNewSinglePlayerSession();
